@@ -1,0 +1,13 @@
+namespace SELDANOR.MobileData.Enums
+{
+    /// <summary>
+    /// Stored in Calendar.REnd; None is 0 and is different from Never.
+    /// </summary>
+    public enum Calendar_RecurrenceEnd
+    {
+        None,
+        Never,
+        NumOccurrences,
+        EndDate
+    }
+}

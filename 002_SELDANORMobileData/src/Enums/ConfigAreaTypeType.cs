@@ -1,0 +1,32 @@
+namespace SELDANOR.MobileData.Enums
+{
+    /// <summary>
+    /// The configurationarea which the client want to configure
+    /// </summary>
+    public enum ConfigAreaTypeType
+    {
+
+        /// <summary>
+        /// Never defined/none configurationarea
+        /// </summary>
+        None = 0,
+
+
+        /// <summary>
+        /// Signature of the user is configured
+        /// </summary>
+        GlobalConfig = 1,
+
+
+        /// <summary>
+        /// The user address like Tel No or Street is configured
+        /// </summary>
+        AddressConfig = 2,
+
+
+        /// <summary>
+        /// Personal setting to manipulate the Calendar
+        /// </summary>
+        CalendarConfig = 3
+    }
+}

@@ -1,0 +1,39 @@
+using System;
+
+namespace SELDANOR.MobileApps.Data.DataObjects.DeviceSystem
+{
+    /// <summary>
+    /// Broadcast payload; the type of SerializedData depends on Module and Action.
+    /// </summary>
+    public class BroadcastReceiverObject
+    {
+        private int module;
+        private int action;
+        private string serializedData = string.Empty;
+        /// <summary>
+        /// The notification text is used only when this flag is set; it defaults to false.
+        /// </summary>
+        private bool receiveToastNotificationToUI = false;
+        private string notificationText = string.Empty;
+
+        public int Module { get { return module; } set { module = value; } }
+        public int Action { get { return action; } set { action = value; } }
+        public string SerializedData { get { return serializedData; } set { serializedData = value; } }
+        public bool ReceiveToastNotificationToUI { get { return receiveToastNotificationToUI; } set { receiveToastNotificationToUI = value; } }
+        public string NotificationText { get { return notificationText; } set { notificationText = value; } }
+    }
+
+        /// <summary>
+        /// Details for a system notification; the service id defaults to 100 when it is not set.
+        /// </summary>
+        public class SystemNotification
+    {
+        private string notificationText = string.Empty;
+        private string intendName;
+        private int serviceId = 100;
+
+        public string NotificationText { get { return notificationText; } set { notificationText = value; } }
+        public string IntendName { get { return intendName; } set { intendName = value; } }
+        public int ServiceId { get { return serviceId; } set { serviceId = value; } }
+    }
+}
