@@ -2234,6 +2234,1736 @@ namespace SELDANOR.MobileApps {
             public const int withText = 2131231830;
             
             public const int wrap_content = 2131231831;
+            
+            public const int AddressKey = 2131231832;
+            
+            public const int AddressName = 2131231833;
+            
+            public const int Address_Type_Icon = 2131231834;
+            
+            public const int BotWebViewLayout = 2131231835;
+            
+            public const int Button_Action_ConnectionInfo = 2131231836;
+            
+            public const int Button_Action_ErrorLog = 2131231837;
+            
+            public const int Button_Action_InfoLog = 2131231838;
+            
+            public const int Button_Action_LoadConfig = 2131231839;
+            
+            public const int Button_Action_SynchronizeNow = 2131231840;
+            
+            public const int Button_BackSearchBar_CalendarMainView = 2131231841;
+            
+            public const int Button_BackSearchBar_MessageMainView = 2131231842;
+            
+            public const int Button_ClearListOfSearchCalendar_CalendarMainView = 2131231843;
+            
+            public const int Button_DeleteSearchAddresses_AddressMainView = 2131231844;
+            
+            public const int Button_Edit_CalendarDetailsView = 2131231845;
+            
+            public const int Button_LoadNext_FolderEntriesView = 2131231846;
+            
+            public const int Button_MagnifyingGlass_AddressMainView = 2131231847;
+            
+            public const int Button_MagnifyingGlass_CalendarMainView = 2131231848;
+            
+            public const int Button_Menu_AddressMainView = 2131231849;
+            
+            public const int Button_Menu_CalendarEditorView = 2131231850;
+            
+            public const int Button_Menu_CalendarMainView = 2131231851;
+            
+            public const int Button_Menu_Clear_ConfigLogView = 2131231852;
+            
+            public const int Button_Menu_Export_ConfigLogView = 2131231853;
+            
+            public const int Button_Menu_MessageFolderView = 2131231854;
+            
+            public const int Button_NewDraft_DraftEntriesView = 2131231855;
+            
+            public const int Button_Next_CalendarLayoutView = 2131231856;
+            
+            public const int Button_No_YesNoCancelView = 2131231857;
+            
+            public const int Button_Previews_CalendarLayoutView = 2131231858;
+            
+            public const int Button_Refresh_FolderEntriesView = 2131231859;
+            
+            public const int Button_Refresh_MessageFolderView = 2131231860;
+            
+            public const int Button_SelectBook_AddressMainView = 2131231861;
+            
+            public const int Button_SelectBook_CalendarMainView = 2131231862;
+            
+            public const int Button_Select_MessageFolderView = 2131231863;
+            
+            public const int Button_Yes_YesNoCancelView = 2131231864;
+            
+            public const int CalendarDetailsView_LinearLayout_AppointmentType = 2131231865;
+            
+            public const int CalendarDetailsView_LinearLayout_Attendees = 2131231866;
+            
+            public const int CalendarDetailsView_LinearLayout_Books = 2131231867;
+            
+            public const int CalendarDetailsView_LinearLayout_Description = 2131231868;
+            
+            public const int CalendarDetailsView_LinearLayout_Equipment = 2131231869;
+            
+            public const int CalendarDetailsView_LinearLayout_Facilities = 2131231870;
+            
+            public const int CalendarDetailsView_LinearLayout_Location = 2131231871;
+            
+            public const int CalendarDetailsView_LinearLayout_Recurrence = 2131231872;
+            
+            public const int CalendarDetailsView_LinearLayout_ShowAs = 2131231873;
+            
+            public const int CalendarDetailsView_LinearLayout_Stop = 2131231874;
+            
+            public const int CalendarDetailsView_LinearLayout_Subject = 2131231875;
+            
+            public const int CalendarDetailsView_TextView_AppointmentTypeContent = 2131231876;
+            
+            public const int CalendarDetailsView_TextView_AttendeesContent = 2131231877;
+            
+            public const int CalendarDetailsView_TextView_DescriptionContent = 2131231878;
+            
+            public const int CalendarDetailsView_TextView_EquipmentContent = 2131231879;
+            
+            public const int CalendarDetailsView_TextView_FacilitiesContent = 2131231880;
+            
+            public const int CalendarDetailsView_TextView_GroupsContent = 2131231881;
+            
+            public const int CalendarDetailsView_TextView_LocationContent = 2131231882;
+            
+            public const int CalendarDetailsView_TextView_RecurrenceContent = 2131231883;
+            
+            public const int CalendarDetailsView_TextView_ShowAsContent = 2131231884;
+            
+            public const int CalendarDetailsView_TextView_StartContent = 2131231885;
+            
+            public const int CalendarDetailsView_TextView_StopContent = 2131231886;
+            
+            public const int CalendarDetailsView_TextView_SubjectContent = 2131231887;
+            
+            public const int CalendarGridView = 2131231888;
+            
+            public const int CalendarLayoutView = 2131231889;
+            
+            public const int Calendar_Editor_DailyButton = 2131231890;
+            
+            public const int Calendar_Editor_Daily_Day_EditText = 2131231891;
+            
+            public const int Calendar_Editor_Daily_Day_Layout = 2131231892;
+            
+            public const int Calendar_Editor_Daily_Layout = 2131231893;
+            
+            public const int Calendar_Editor_Daily_Repeat_Lbl = 2131231894;
+            
+            public const int Calendar_Editor_Daily_Repeat_Switch = 2131231895;
+            
+            public const int Calendar_Editor_EndDate = 2131231896;
+            
+            public const int Calendar_Editor_EndTime = 2131231897;
+            
+            public const int Calendar_Editor_MonthlyButton = 2131231898;
+            
+            public const int Calendar_Editor_Monthly_Layout = 2131231899;
+            
+            public const int Calendar_Editor_Monthly_Repeat_Switch = 2131231900;
+            
+            public const int Calendar_Editor_Recurrence_EndDate = 2131231901;
+            
+            public const int Calendar_Editor_Recurrence_Pattern_Layout = 2131231902;
+            
+            public const int Calendar_Editor_RecurringEndDateButton = 2131231903;
+            
+            public const int Calendar_Editor_RecurringNoEndButton = 2131231904;
+            
+            public const int Calendar_Editor_RecurringOccurrencesButton = 2131231905;
+            
+            public const int Calendar_Editor_Recurring_Ends_After_Layout = 2131231906;
+            
+            public const int Calendar_Editor_Recurring_Ends_By_Date_Layout = 2131231907;
+            
+            public const int Calendar_Editor_Recurring_No_Ends_After_Layout = 2131231908;
+            
+            public const int Calendar_Editor_StartDate = 2131231909;
+            
+            public const int Calendar_Editor_StartTime = 2131231910;
+            
+            public const int Calendar_Editor_WeeklyButton = 2131231911;
+            
+            public const int Calendar_Editor_Weekly_Fri_Switch = 2131231912;
+            
+            public const int Calendar_Editor_Weekly_Layout = 2131231913;
+            
+            public const int Calendar_Editor_Weekly_Mon_Switch = 2131231914;
+            
+            public const int Calendar_Editor_Weekly_Repeat_Switch = 2131231915;
+            
+            public const int Calendar_Editor_Weekly_Sat_Switch = 2131231916;
+            
+            public const int Calendar_Editor_Weekly_Sun_Switch = 2131231917;
+            
+            public const int Calendar_Editor_Weekly_Thu_Switch = 2131231918;
+            
+            public const int Calendar_Editor_Weekly_Tue_Switch = 2131231919;
+            
+            public const int Calendar_Editor_Weekly_Wed_Switch = 2131231920;
+            
+            public const int Calendar_Editor_YearlyButton = 2131231921;
+            
+            public const int Calendar_Editor_Yearly_Layout = 2131231922;
+            
+            public const int Calendar_Editor_Yearly_Repeat_Switch = 2131231923;
+            
+            public const int CancelFromForm_Button = 2131231924;
+            
+            public const int ComponentDialogTableLayout_UserConfig = 2131231925;
+            
+            public const int ComponentDialogTableLayout_UserConfig2 = 2131231926;
+            
+            public const int CreationDate = 2131231927;
+            
+            public const int CreationTime = 2131231928;
+            
+            public const int Date = 2131231929;
+            
+            public const int DocNo = 2131231930;
+            
+            public const int EditText_SearchAddresses_AddressMainView = 2131231931;
+            
+            public const int EditText_SearchCalendar_CalendarMainView = 2131231932;
+            
+            public const int FileListRowViewHolder_Image = 2131231933;
+            
+            public const int FileListRowViewHolder_Text = 2131231934;
+            
+            public const int FolderView_GridView = 2131231935;
+            
+            public const int GridView_DraftEntriesView = 2131231936;
+            
+            public const int GridView_Logs_ConfigLogView = 2131231937;
+            
+            public const int ImageAttachment = 2131231938;
+            
+            public const int ImageView_AddAttendees_CalendarEditorView_ = 2131231939;
+            
+            public const int ImageView_AddEquipment_CalendarEditorView_ = 2131231940;
+            
+            public const int ImageView_AddFacilities_CalendarEditorView_ = 2131231941;
+            
+            public const int ImageView_AddGroups_CalendarEditorView_ = 2131231942;
+            
+            public const int ImageView_DropDown_ComponentDialogDescriptionTextSelector_SetMaxRecords = 2131231943;
+            
+            public const int ImageView_DropDown_ComponentDialogDescriptionTextSelector_SetMaxRecordsCalendar = 2131231944;
+            
+            public const int ImageView_DropDown_ComponentDialogDescriptionTextSelector_SyncIntervAddresses = 2131231945;
+            
+            public const int ImageView_DropDown_ComponentDialogDescriptionTextSelector_SyncIntervCalendar = 2131231946;
+            
+            public const int ImageView_DropDown_ComponentDialogDescriptionTextSelector_SyncIntervDeletedObjects = 2131231947;
+            
+            public const int ImageView_DropDown_ComponentDialogDescriptionTextSelector_SyncIntervMessages = 2131231948;
+            
+            public const int ImageView_Url2Edit = 2131231949;
+            
+            public const int ImageView_UrlEdit = 2131231950;
+            
+            public const int ImageView_WebserviceInfo = 2131231951;
+            
+            public const int InputHeader_ScaleShared = 2131231952;
+            
+            public const int InputLabel_ScaleShared = 2131231953;
+            
+            public const int InputView_ScaleShared = 2131231954;
+            
+            public const int LinearLayout01 = 2131231955;
+            
+            public const int LinearLayout_ActualBookInformationBar = 2131231956;
+            
+            public const int LinearLayout_SearchTopOfMainActivity = 2131231957;
+            
+            public const int LinearLayout_Search_Buttons = 2131231958;
+            
+            public const int MessageDate = 2131231959;
+            
+            public const int MessageRef = 2131231960;
+            
+            public const int MessageSender = 2131231961;
+            
+            public const int MessageSubject = 2131231962;
+            
+            public const int Name = 2131231963;
+            
+            public const int OKButton_ComponentDialogCommNumber = 2131231964;
+            
+            public const int RelativeLayout1 = 2131231965;
+            
+            public const int RelativeLayoutMain = 2131231966;
+            
+            public const int RelativeLayoutMessage = 2131231967;
+            
+            public const int RelativeLayout_NoSearchNavigationTopOfMainActivity = 2131231968;
+            
+            public const int RelativeLayout_Show_Buttons = 2131231969;
+            
+            public const int RelativeLayout_gridview = 2131231970;
+            
+            public const int Rs_checkText = 2131231971;
+            
+            public const int SaveFromForm_Button = 2131231972;
+            
+            public const int ScrollView_CalendarDetailsView = 2131231973;
+            
+            public const int SenderOrReceiver = 2131231974;
+            
+            public const int ShowAddrGridView = 2131231975;
+            
+            public const int SimpleSpinnerItem_Name = 2131231976;
+            
+            public const int StatusOpenSwitch = 2131231977;
+            
+            public const int Subject = 2131231978;
+            
+            public const int SwipeRefreshLayout_Logs_ConfigLogView = 2131231979;
+            
+            public const int SwipeRefreshLayout_ShowAddresses_AddressMainView = 2131231980;
+            
+            public const int Switch_Toggle_ComponentDialogSwitch_ActiveDatatransfer = 2131231981;
+            
+            public const int Switch_Toggle_ComponentDialogSwitch_ConfirmSender = 2131231982;
+            
+            public const int Switch_Toggle_ComponentDialogSwitch_CreateErrorLogs = 2131231983;
+            
+            public const int Switch_Toggle_ComponentDialogSwitch_CreateInfoLogs = 2131231984;
+            
+            public const int Switch_Toggle_ComponentDialogSwitch_IndividualMessages = 2131231985;
+            
+            public const int Switch_Toggle_ComponentDialogSwitch_IsHtmlTextEnabled = 2131231986;
+            
+            public const int Switch_Toggle_ComponentDialogSwitch_MutliThreadingDatatransfer = 2131231987;
+            
+            public const int Switch_Toggle_ComponentDialogSwitch_PresetSender = 2131231988;
+            
+            public const int Switch_Toggle_ComponentDialogSwitch_ReadOnlyOnDevice = 2131231989;
+            
+            public const int Switch_Toggle_ComponentDialogSwitch_ReplyOrEditWithHeader = 2131231990;
+            
+            public const int Switch_Toggle_ComponentDialogSwitch_SearchInText = 2131231991;
+            
+            public const int Switch_Toggle_ComponentDialogSwitch_SearchOnlyKeys = 2131231992;
+            
+            public const int Switch_Toggle_ComponentDialogSwitch_ShowOnlyActiveJournals = 2131231993;
+            
+            public const int Switch_Toggle_ComponentDialogSwitch_ShowOnlyCompany = 2131231994;
+            
+            public const int SymbolForIsClosed = 2131231995;
+            
+            public const int Text = 2131231996;
+            
+            public const int TextViewStatusOpenCaption = 2131231997;
+            
+            public const int TextView_URL2Text_ConfigMainView = 2131231998;
+            
+            public const int TextView_URLText_ConfigMainView = 2131231999;
+            
+            public const int Text_ComponentDialogDescriptionText_SetMaxRecords = 2131232000;
+            
+            public const int Text_ComponentDialogDescriptionText_SetMaxRecordsCalendar = 2131232001;
+            
+            public const int Text_ComponentDialogDescriptionText_SyncIntervAddresses = 2131232002;
+            
+            public const int Text_ComponentDialogDescriptionText_SyncIntervCalendar = 2131232003;
+            
+            public const int Text_ComponentDialogDescriptionText_SyncIntervDeletedObjects = 2131232004;
+            
+            public const int Text_ComponentDialogDescriptionText_SyncIntervMessages = 2131232005;
+            
+            public const int Text_ComponentDialogSwitchStatus_ConfirmSender = 2131232006;
+            
+            public const int Text_ComponentDialogSwitchStatus_IndividualMessages = 2131232007;
+            
+            public const int Text_ComponentDialogSwitchStatus_PresetSender = 2131232008;
+            
+            public const int Text_ComponentDialogSwitchStatus_ReadOnlyOnDevice = 2131232009;
+            
+            public const int Text_ComponentDialogSwitchStatus_SearchOnlyKeys = 2131232010;
+            
+            public const int Text_ComponentDialogSwitchStatus_ShowOnlyActiveJournals = 2131232011;
+            
+            public const int Text_ComponentDialogSwitchStatus_ShowOnlyCompanies = 2131232012;
+            
+            public const int Text_ComponentDialogSwitchStatus__ActiveDatatransfer = 2131232013;
+            
+            public const int Text_ComponentDialogSwitchStatus__CreateErrorLogs = 2131232014;
+            
+            public const int Text_ComponentDialogSwitchStatus__CreateInfoLogs = 2131232015;
+            
+            public const int Text_ComponentDialogSwitchStatus__IsHtmlEnable = 2131232016;
+            
+            public const int Text_ComponentDialogSwitchStatus__MutliThreadingDatatransfer = 2131232017;
+            
+            public const int Text_ComponentDialogSwitchStatus__ReplyOrEditWithHeader = 2131232018;
+            
+            public const int Text_ComponentDialogSwitchStatus__SearchInText = 2131232019;
+            
+            public const int Text_UserConfigResult_UUID_Result = 2131232020;
+            
+            public const int Text_UserConfigResult_Version_Result = 2131232021;
+            
+            public const int Text_UserConfigResult_Version_Webservice_Result = 2131232022;
+            
+            public const int UI_Button_Button1_Menu3 = 2131232023;
+            
+            public const int UI_Button_Button2_Menu3 = 2131232024;
+            
+            public const int UI_Button_Button3_Menu3 = 2131232025;
+            
+            public const int UI_Button_DeleteAll_PendingView = 2131232026;
+            
+            public const int UI_Button_No_YesNoCancel = 2131232027;
+            
+            public const int UI_Button_Yes_YesNoCancel = 2131232028;
+            
+            public const int UI_GridView_ShowPending_PendingView = 2131232029;
+            
+            public const int UI_ImageView_Title_Menu3 = 2131232030;
+            
+            public const int UI_LinearLayout_Button2_Menu3 = 2131232031;
+            
+            public const int UI_LinearLayout_Button3_Menu3 = 2131232032;
+            
+            public const int UI_SwipeRefreshLayout_ShowMessagesPendingView = 2131232033;
+            
+            public const int UI_TextView_Title_Menu3 = 2131232034;
+            
+            public const int add_button = 2131232035;
+            
+            public const int addressListViewRow = 2131232036;
+            
+            public const int afterOfficeCheckBox_ComponentDialogCommNumber = 2131232037;
+            
+            public const int alertNotificationBodyText = 2131232038;
+            
+            public const int alertNotificationCANCEL = 2131232039;
+            
+            public const int alertNotificationFunction1 = 2131232040;
+            
+            public const int alertNotificationFunction1Separator = 2131232041;
+            
+            public const int alertNotificationFunction2 = 2131232042;
+            
+            public const int alertNotificationFunction2Separator = 2131232043;
+            
+            public const int alertNotificationFunction3 = 2131232044;
+            
+            public const int alertNotificationFunction3Separator = 2131232045;
+            
+            public const int alertNotificationFunction4 = 2131232046;
+            
+            public const int alertNotificationFunction4Separator = 2131232047;
+            
+            public const int alertNotificationFunction5 = 2131232048;
+            
+            public const int alertNotificationFunction5Separator = 2131232049;
+            
+            public const int alertNotificationFunction6 = 2131232050;
+            
+            public const int alertNotificationFunction6Separator = 2131232051;
+            
+            public const int alertNotificationFunction7 = 2131232052;
+            
+            public const int alertNotificationFunction7Separator = 2131232053;
+            
+            public const int alertNotificationFunction8 = 2131232054;
+            
+            public const int alertNotificationFunction8Separator = 2131232055;
+            
+            public const int alertNotificationImage = 2131232056;
+            
+            public const int alertNotificationNO = 2131232057;
+            
+            public const int alertNotificationTitleText = 2131232058;
+            
+            public const int alertNotificationYES = 2131232059;
+            
+            public const int areaCodeEditText_ComponentDialogCommNumber = 2131232060;
+            
+            public const int areaCodeLinearLayout_ComponentDialogCommNumber = 2131232061;
+            
+            public const int asDefaultCheckBox_ComponentDialogCommNumber = 2131232062;
+            
+            public const int attachmentLogo = 2131232063;
+            
+            public const int base_column_element = 2131232064;
+            
+            public const int btn_dismiss = 2131232065;
+            
+            public const int btn_loadNext_storageEntries = 2131232066;
+            
+            public const int btn_refresh_storageEntries = 2131232067;
+            
+            public const int btn_yes = 2131232068;
+            
+            public const int buttonMenu_DraftEditorView = 2131232069;
+            
+            public const int buttonMenu_FolderView = 2131232070;
+            
+            public const int buttonRefresh_FolderView = 2131232071;
+            
+            public const int buttonSelect_FolderView = 2131232072;
+            
+            public const int buttonSend_DraftDetailsView = 2131232073;
+            
+            public const int button_Action_ComponentDialogButton = 2131232074;
+            
+            public const int button_Action_ComponentDialogButton_ = 2131232075;
+            
+            public const int button_Address_BCCRcpt_DraftEditorView = 2131232076;
+            
+            public const int button_Address_CCRcpt_DraftEditorView = 2131232077;
+            
+            public const int button_Address_Rcpt_DraftEditorView = 2131232078;
+            
+            public const int button_After_CalendarEditorView_ = 2131232079;
+            
+            public const int button_Back_AddrDetailsView = 2131232080;
+            
+            public const int button_Cancel_CalendarEditorView_ = 2131232081;
+            
+            public const int button_Cancel_ComponentDialogTextInsert = 2131232082;
+            
+            public const int button_Cancel_DialogMenu_ = 2131232083;
+            
+            public const int button_Cancel_Dialog_ = 2131232084;
+            
+            public const int button_Cancel_RecordPicker = 2131232085;
+            
+            public const int button_Edit_AddrDetailsView = 2131232086;
+            
+            public const int button_EndByDate_CalendarEditorView_ = 2131232087;
+            
+            public const int button_Function1_DialogMenu_ = 2131232088;
+            
+            public const int button_Function2_DialogMenu_ = 2131232089;
+            
+            public const int button_Function3_DialogMenu_ = 2131232090;
+            
+            public const int button_LongText_Button = 2131232091;
+            
+            public const int button_Menu_AddrDetailsView = 2131232092;
+            
+            public const int button_Menu_DraftEditorView = 2131232093;
+            
+            public const int button_Menu_FolderEntrieDetailsView = 2131232094;
+            
+            public const int button_Monday_CalendarEditorView_ = 2131232095;
+            
+            public const int button_Never_CalendarEditorView_ = 2131232096;
+            
+            public const int button_Next_AddrDetailsView = 2131232097;
+            
+            public const int button_No_ComponentDialog_YesNoCancel = 2131232098;
+            
+            public const int button_No_DialogYesNoCancel_ = 2131232099;
+            
+            public const int button_OK_ComponentDialogTextInsert = 2131232100;
+            
+            public const int button_Paste_DraftEditorView = 2131232101;
+            
+            public const int button_Save_AddrDetailsView = 2131232102;
+            
+            public const int button_Save_CalendarEditorView_ = 2131232103;
+            
+            public const int button_Save_DraftEditorView = 2131232104;
+            
+            public const int button_SelectAction_EditorView = 2131232105;
+            
+            public const int button_SelectBCCReceiver_EditorView = 2131232106;
+            
+            public const int button_SelectCCReceiver_EditorView = 2131232107;
+            
+            public const int button_SelectClipboard_EditorView = 2131232108;
+            
+            public const int button_SelectExtra_EditorView = 2131232109;
+            
+            public const int button_SelectMenu_EditorView = 2131232110;
+            
+            public const int button_SelectReceiver_EditorView = 2131232111;
+            
+            public const int button_SelectSave_EditorView = 2131232112;
+            
+            public const int button_Sunday_CalendarEditorView_ = 2131232113;
+            
+            public const int button_TextCancel_Menu = 2131232114;
+            
+            public const int button_TextFunction1_Menu = 2131232115;
+            
+            public const int button_TextFunction2_Menu = 2131232116;
+            
+            public const int button_Tuesday_CalendarEditorView_ = 2131232117;
+            
+            public const int button_WebserviceConnect_LoginView = 2131232118;
+            
+            public const int button_Wednesday_CalendarEditorView_ = 2131232119;
+            
+            public const int button_YesNoCancel_No = 2131232120;
+            
+            public const int button_YesNoCancel_Yes = 2131232121;
+            
+            public const int button_Yes_ComponentDialog_YesNoCancel = 2131232122;
+            
+            public const int button_Yes_DialogYesNoCancel_ = 2131232123;
+            
+            public const int button_accept_InputWithDocNum = 2131232124;
+            
+            public const int button_cancel_InputView = 2131232125;
+            
+            public const int button_cancel_InputWithDocNum = 2131232126;
+            
+            public const int button_cancel_Menu = 2131232127;
+            
+            public const int button_cancel_RecordSelector = 2131232128;
+            
+            public const int button_cancel_Recordinsert = 2131232129;
+            
+            public const int button_conf_no = 2131232130;
+            
+            public const int button_conf_yes = 2131232131;
+            
+            public const int button_function1_Menu = 2131232132;
+            
+            public const int button_function2_Menu = 2131232133;
+            
+            public const int button_menu_FolderMessageDetailsView = 2131232134;
+            
+            public const int button_ok_InputView = 2131232135;
+            
+            public const int button_ok_RecordSelector = 2131232136;
+            
+            public const int button_ok_Recordinsert = 2131232137;
+            
+            public const int calendarEditorView_AddEquipmentsLayout = 2131232138;
+            
+            public const int calendarEditorView_AddFacilitiesLayout = 2131232139;
+            
+            public const int calendarEditorView_AddGroupsLayout = 2131232140;
+            
+            public const int calendarEditorView_CalendarKind_ImageView = 2131232141;
+            
+            public const int calendarEditorView_CalendarKind_TextView = 2131232142;
+            
+            public const int calendarEditorView_CalendarStatusAnswer_ImageView = 2131232143;
+            
+            public const int calendarEditorView_CalendarStatus_ImageView = 2131232144;
+            
+            public const int calendarEditorView_CalendarType_ImageView = 2131232145;
+            
+            public const int calendarEditorView_CalendarType_TextView = 2131232146;
+            
+            public const int calendarEditorView_DailyReccuringButton = 2131232147;
+            
+            public const int calendarEditorView_MinutelyReccuringButton = 2131232148;
+            
+            public const int calendarEditorView_MonthlyReccuringButton = 2131232149;
+            
+            public const int calendarEditorView_RecurringDateButton = 2131232150;
+            
+            public const int calendarEditorView_RecurringNeverButton = 2131232151;
+            
+            public const int calendarEditorView_RecurringOccurencyButton = 2131232152;
+            
+            public const int calendarEditorView_WeeklyReccuringButton = 2131232153;
+            
+            public const int cancelButton_ComponentDialogCommNumber = 2131232154;
+            
+            public const int cancelButton_ComponentDialogFileList = 2131232155;
+            
+            public const int cancel_button = 2131232156;
+            
+            public const int commentEditText_ComponentDialogCommNumber = 2131232157;
+            
+            public const int commentText_CalendarEditorView_ = 2131232158;
+            
+            public const int config_button_clear = 2131232159;
+            
+            public const int config_button_export_errors = 2131232160;
+            
+            public const int config_gridView_logs = 2131232161;
+            
+            public const int config_switch_has_permission_on_webserver = 2131232162;
+            
+            public const int config_switch_is_connected_to_prim_webserver = 2131232163;
+            
+            public const int config_switch_is_connected_to_sec_webserver = 2131232164;
+            
+            public const int config_switch_is_online = 2131232165;
+            
+            public const int config_switch_is_roaming = 2131232166;
+            
+            public const int config_switch_is_wifi = 2131232167;
+            
+            public const int config_textView_text_is_connected_to_value = 2131232168;
+            
+            public const int contentOneColumnList = 2131232169;
+            
+            public const int countryCodeLinearLayout_ComponentDialogCommNumber = 2131232170;
+            
+            public const int countryCodeSpinner_ComponentDialogCommNumber = 2131232171;
+            
+            public const int dayOfTheWeek_DropdownArrow = 2131232172;
+            
+            public const int dayOfTheWeek_SelectField = 2131232173;
+            
+            public const int day_edit = 2131232174;
+            
+            public const int descriptionText_CalendarEditorView_ = 2131232175;
+            
+            public const int editText_DeclineText_CalendarEditorView_ = 2131232176;
+            
+            public const int editText_DescriptionText_Data = 2131232177;
+            
+            public const int editText_DescriptionText_WithExpander_Data = 2131232178;
+            
+            public const int editText_Description_CalendarEditorView_ = 2131232179;
+            
+            public const int editText_DraftMessage_detail_MessageSubject = 2131232180;
+            
+            public const int editText_DraftMessage_detail_MessageText = 2131232181;
+            
+            public const int editText_DraftMessage_detail_MessageTime = 2131232182;
+            
+            public const int editText_DraftMessage_toRecv = 2131232183;
+            
+            public const int editText_FindSearch = 2131232184;
+            
+            public const int editText_LocationText_CalendarEditorView_ = 2131232185;
+            
+            public const int editText_MessageText_DraftEditorView = 2131232186;
+            
+            public const int editText_SubjectText_CalendarEditorView_ = 2131232187;
+            
+            public const int editText_Subject_DraftEditorView = 2131232188;
+            
+            public const int editText_Text_EditText = 2131232189;
+            
+            public const int editText_actionsText_ComponentDialogInput = 2131232190;
+            
+            public const int editText_description_ComponentDialogDescriptionText = 2131232191;
+            
+            public const int editText_description_ComponentDialogDescriptionTextWithExpander = 2131232192;
+            
+            public const int editText_deviceId_LoginView = 2131232193;
+            
+            public const int editText_mail_Recordinsert = 2131232194;
+            
+            public const int editText_message_EditorView = 2131232195;
+            
+            public const int editText_primaryUrl_LoginView = 2131232196;
+            
+            public const int editText_search_RecordSelector = 2131232197;
+            
+            public const int edit_Remarks = 2131232198;
+            
+            public const int editorView_MonthlyReccurenceByDayOfWeek_ImageView = 2131232199;
+            
+            public const int editorView_MonthlyReccurenceByDay_ImageView = 2131232200;
+            
+            public const int editorView_YearlyRecurrenceByDayOfWeek_ImageView = 2131232201;
+            
+            public const int editorView_YearlyRecurrenceByDay_ImageView = 2131232202;
+            
+            public const int editorView_YearlyRecurrenceByMonth_ImageView = 2131232203;
+            
+            public const int edittext_AddrComment_AddrDetailsView_ = 2131232204;
+            
+            public const int edittext_AddrPostAddress_AddrDetailsView_ = 2131232205;
+            
+            public const int edittext_AddrPostTown_AddrDetailsView_ = 2131232206;
+            
+            public const int edittext_AddrPostZipCode_AddrDetailsView_ = 2131232207;
+            
+            public const int edittext_AddrVisitAddress_AddrDetailsView_ = 2131232208;
+            
+            public const int edittext_AddrVisitTown_AddrDetailsView_ = 2131232209;
+            
+            public const int edittext_AddrVisitZipCode_AddrDetailsView_ = 2131232210;
+            
+            public const int edittext_Company_AddrDetailsView_ = 2131232211;
+            
+            public const int edittext_FirstName_AddrDetailsView_ = 2131232212;
+            
+            public const int edittext_Initials_AddrDetailsView_ = 2131232213;
+            
+            public const int edittext_Key_AddrDetailsView_ = 2131232214;
+            
+            public const int edittext_LastName_AddrDetailsView_ = 2131232215;
+            
+            public const int edittext_MiddleName_AddrDetailsView_ = 2131232216;
+            
+            public const int edittext_Title_AddrDetailsView_ = 2131232217;
+            
+            public const int edittext_description = 2131232218;
+            
+            public const int edittext_toggle_description = 2131232219;
+            
+            public const int endByDate_DateField = 2131232220;
+            
+            public const int endByDate_DropdownArrow = 2131232221;
+            
+            public const int everyday_Switch = 2131232222;
+            
+            public const int everyday_SwitchText = 2131232223;
+            
+            public const int fri_Switch = 2131232224;
+            
+            public const int fri_SwitchText = 2131232225;
+            
+            public const int gridHeaderRow = 2131232226;
+            
+            public const int gridView_RecordPicker = 2131232227;
+            
+            public const int gridView_RecordPicker_ = 2131232228;
+            
+            public const int gridView_records_RecordSelector = 2131232229;
+            
+            public const int grid_view_storageEntries = 2131232230;
+            
+            public const int headerDescription_TextView = 2131232231;
+            
+            public const int hint_InputView = 2131232232;
+            
+            public const int idAppointmentShowAsDowdwonTextView = 2131232233;
+            
+            public const int idCalendarEditModifyGridLayoutAttendeeLinearLayoutDynamic = 2131232234;
+            
+            public const int idCalendarEditModifyGridLayoutEquipmentLinearLayoutDynamic = 2131232235;
+            
+            public const int idCalendarEditModifyGridLayoutFacilityLinearLayoutDynamic = 2131232236;
+            
+            public const int idCalendarEditModifyGridLayoutRsvpLinearLayoutDynamic = 2131232237;
+            
+            public const int idEditAppointmentModifyStartDateTextView = 2131232238;
+            
+            public const int idEditAppointmentModifyStartTimeTextView = 2131232239;
+            
+            public const int idEditAppointmentModifyStopDateTextView = 2131232240;
+            
+            public const int idEditAppointmentModifyStopTimeTextView = 2131232241;
+            
+            public const int idEditCalendarModifyAllDaySwitch = 2131232242;
+            
+            public const int idEditCalendarModifyAllDaySwitchLabelTextView = 2131232243;
+            
+            public const int idEditCalendarModifyPrivateSwitch = 2131232244;
+            
+            public const int idEditCalendarModifyPrivateSwitchLabelTextView = 2131232245;
+            
+            public const int idEditCalendarModifyRecurrenceSwitch = 2131232246;
+            
+            public const int idEditCalendarModifyRecurrenceToggleButton = 2131232247;
+            
+            public const int idEditRecurrenceModifyRecurrenceChangeEndTextView = 2131232248;
+            
+            public const int idEditRecurrenceModifyRecurrenceDailyLabelTextView = 2131232249;
+            
+            public const int idEditRecurrenceModifyRecurrenceDailyModifyEditTextView = 2131232250;
+            
+            public const int idEditRecurrenceModifyRecurrenceDailyToggleButton = 2131232251;
+            
+            public const int idEditRecurrenceModifyRecurrenceEndAfterModifyEditTextView = 2131232252;
+            
+            public const int idEditRecurrenceModifyRecurrenceMonthlyLabelTextView = 2131232253;
+            
+            public const int idEditRecurrenceModifyRecurrenceMonthlyModifyEditTextView = 2131232254;
+            
+            public const int idEditRecurrenceModifyRecurrenceMonthlyRepeatingEveryMonthModifyEditTextView = 2131232255;
+            
+            public const int idEditRecurrenceModifyRecurrenceMonthlyToggleButton = 2131232256;
+            
+            public const int idEditRecurrenceModifyRecurrenceWeeklyAll = 2131232257;
+            
+            public const int idEditRecurrenceModifyRecurrenceWeeklyFriday = 2131232258;
+            
+            public const int idEditRecurrenceModifyRecurrenceWeeklyModifyEditTextView = 2131232259;
+            
+            public const int idEditRecurrenceModifyRecurrenceWeeklyMonday = 2131232260;
+            
+            public const int idEditRecurrenceModifyRecurrenceWeeklySaturday = 2131232261;
+            
+            public const int idEditRecurrenceModifyRecurrenceWeeklySunday = 2131232262;
+            
+            public const int idEditRecurrenceModifyRecurrenceWeeklyThursday = 2131232263;
+            
+            public const int idEditRecurrenceModifyRecurrenceWeeklyTuesday = 2131232264;
+            
+            public const int idEditRecurrenceModifyRecurrenceWeeklyWednesday = 2131232265;
+            
+            public const int idEditRecurrenceModifyRecurrenceYearlyLabelTextView = 2131232266;
+            
+            public const int idEditRecurrenceModifyRecurrenceYearlyRepeatingEveryYearModifyEditTextView = 2131232267;
+            
+            public const int idEditRecurrenceModifyRecurrenceYearlyToggleButton = 2131232268;
+            
+            public const int idMonthlyRecurrenceByDayDropDownTextView = 2131232269;
+            
+            public const int idMonthlyRecurrenceDayOfWeekDropDownTextView = 2131232270;
+            
+            public const int idMyResponseDropDownTextView = 2131232271;
+            
+            public const int idYearlyRecurrenceByDayDropDownTextView = 2131232272;
+            
+            public const int idYearlyRecurrenceDayOfWeekDropDownTextView = 2131232273;
+            
+            public const int idYearlyRecurrenceMonthOfYearDropDownTextView = 2131232274;
+            
+            public const int imageView_AddCommNumber_AddrDetailsView_ = 2131232275;
+            
+            public const int imageView_AttachmentDataImage = 2131232276;
+            
+            public const int imageView_Attachment_Icon = 2131232277;
+            
+            public const int imageView_Attachment_Menu = 2131232278;
+            
+            public const int imageView_ComponentMenu_ComponentAttachments = 2131232279;
+            
+            public const int imageView_DescriptionText_WithExpander_Expander = 2131232280;
+            
+            public const int imageView_DropDownWithMenu_CalendarEditorView_ = 2131232281;
+            
+            public const int imageView_DropDownWithMenu_Status_CalendarEditorView_ = 2131232282;
+            
+            public const int imageView_DropDown_DropDown = 2131232283;
+            
+            public const int imageView_DropDown_StartDate_CalendarEditorView_ = 2131232284;
+            
+            public const int imageView_Menu = 2131232285;
+            
+            public const int imageView_attachmentType_Attachment = 2131232286;
+            
+            public const int imageView_attachment_Icon = 2131232287;
+            
+            public const int imageView_clear_RecordSelector = 2131232288;
+            
+            public const int imageView_componentDelete_ComponentDialogDescriptionTextClear = 2131232289;
+            
+            public const int imageView_expander = 2131232290;
+            
+            public const int imageView_expander_ComponentDialogDescriptionTextWithExpander = 2131232291;
+            
+            public const int imageView_icon_Menu = 2131232292;
+            
+            public const int imageView_preview_ComponentDialogAttachments = 2131232293;
+            
+            public const int imageView_type_ComponentAttachments = 2131232294;
+            
+            public const int image_icon_recurring = 2131232295;
+            
+            public const int imageview_Menu_ = 2131232296;
+            
+            public const int imgView_CancelPickerSearch = 2131232297;
+            
+            public const int imgView_ComponentMenu_ComponentDialogAttachments = 2131232298;
+            
+            public const int imgView_ComponentRcptPicker_DraftEditorView = 2131232299;
+            
+            public const int img_ProposeDate = 2131232300;
+            
+            public const int img_ProposeEndDate = 2131232301;
+            
+            public const int img_StopDateTime = 2131232302;
+            
+            public const int img_appointmentType = 2131232303;
+            
+            public const int img_showAs = 2131232304;
+            
+            public const int incoming = 2131232305;
+            
+            public const int inputField_InputView = 2131232306;
+            
+            public const int inputViewCloseButton_ScaleShared = 2131232307;
+            
+            public const int inputViewOKButton_ScaleShared = 2131232308;
+            
+            public const int isNotReadMailLogo = 2131232309;
+            
+            public const int layout_AttachmentContainer = 2131232310;
+            
+            public const int layout_AttachmentContainer_DraftMessageDetail = 2131232311;
+            
+            public const int layout_AttachmentDataInformation = 2131232312;
+            
+            public const int layout_Attendees = 2131232313;
+            
+            public const int layout_DraftMessage_bodyContainer = 2131232314;
+            
+            public const int layout_DraftMessage_detail_MessageSubject = 2131232315;
+            
+            public const int layout_DraftMessage_detail_MessageTime = 2131232316;
+            
+            public const int layout_DraftMessage_toRecvContainer = 2131232317;
+            
+            public const int layout_InvProposal = 2131232318;
+            
+            public const int layout_InvitationState = 2131232319;
+            
+            public const int layout_PrivateState = 2131232320;
+            
+            public const int layout_Remarks = 2131232321;
+            
+            public const int layout_ShowPerson = 2131232322;
+            
+            public const int layout_StopDateTime = 2131232323;
+            
+            public const int layout_appointmentType = 2131232324;
+            
+            public const int layout_recurring = 2131232325;
+            
+            public const int layout_showAs = 2131232326;
+            
+            public const int layout_showPatternText = 2131232327;
+            
+            public const int linLayout_Attach_DraftEditorView = 2131232328;
+            
+            public const int linLayout_Container_Attachment = 2131232329;
+            
+            public const int linLayout_DropDown_DraftEditorView = 2131232330;
+            
+            public const int linLayout_Rcpt_DraftEditorView = 2131232331;
+            
+            public const int linLayout_RecipientsDescriptionDraftEditorView = 2131232332;
+            
+            public const int linLayout_Switch = 2131232333;
+            
+            public const int linearLayout_1Function_DialogMenu_1_ = 2131232334;
+            
+            public const int linearLayout_1Function_DialogMenu_2_ = 2131232335;
+            
+            public const int linearLayout_1Function_DialogMenu_3_ = 2131232336;
+            
+            public const int linearLayout_AllDay_CalendarEditorView_ = 2131232337;
+            
+            public const int linearLayout_Attachment_NameSize = 2131232338;
+            
+            public const int linearLayout_Checkbox_AddrComment_DetailsAddrDetailsView_ = 2131232339;
+            
+            public const int linearLayout_Checkbox_AddrPostAddress_DetailsAddrDetailsView_ = 2131232340;
+            
+            public const int linearLayout_Checkbox_AddrPostTown_DetailsAddrDetailsView_ = 2131232341;
+            
+            public const int linearLayout_Checkbox_AddrPostZipCode_DetailsAddrDetailsView_ = 2131232342;
+            
+            public const int linearLayout_Checkbox_AddrTitle_DetailsAddrDetailsView_ = 2131232343;
+            
+            public const int linearLayout_Checkbox_AddrVisitAddress_DetailsAddrDetailsView_ = 2131232344;
+            
+            public const int linearLayout_Checkbox_AddrVisitTown_DetailsAddrDetailsView_ = 2131232345;
+            
+            public const int linearLayout_Checkbox_AddrVisitZipCode_DetailsAddrDetailsView_ = 2131232346;
+            
+            public const int linearLayout_Checkbox_Address_DetailsAddrDetailsView_ = 2131232347;
+            
+            public const int linearLayout_Checkbox_DateOfBirth_DetailsAddrDetailsView_ = 2131232348;
+            
+            public const int linearLayout_Checkbox_FirstName_AddrDetailsView_ = 2131232349;
+            
+            public const int linearLayout_Checkbox_Initials_AddrDetailsView_ = 2131232350;
+            
+            public const int linearLayout_Checkbox_Key_AddrDetailsView_ = 2131232351;
+            
+            public const int linearLayout_Checkbox_LastName_AddrDetailsView_ = 2131232352;
+            
+            public const int linearLayout_Checkbox_MiddleName_AddrDetailsView_ = 2131232353;
+            
+            public const int linearLayout_Decline_CalendarEditorView_ = 2131232354;
+            
+            public const int linearLayout_DescriptionText_Main = 2131232355;
+            
+            public const int linearLayout_DescriptionText_WithExpander_Main = 2131232356;
+            
+            public const int linearLayout_Dialog_AttachEntrieDetails = 2131232357;
+            
+            public const int linearLayout_Dialog_AttachEntrieDetails_ValueComponent = 2131232358;
+            
+            public const int linearLayout_Dialog_DateEntrieDetails = 2131232359;
+            
+            public const int linearLayout_Dialog_RcptEntrieDetails_Value = 2131232360;
+            
+            public const int linearLayout_Dialog_SenderEntrieDetails = 2131232361;
+            
+            public const int linearLayout_Dialog_SubjectEntrieDetails = 2131232362;
+            
+            public const int linearLayout_Location_CalendarEditorView_ = 2131232363;
+            
+            public const int linearLayout_MainInput_Attendees_CalendarEditorView_ = 2131232364;
+            
+            public const int linearLayout_MainInput_Equipment_CalendarEditorView_ = 2131232365;
+            
+            public const int linearLayout_MainInput_Facilities_CalendarEditorView_ = 2131232366;
+            
+            public const int linearLayout_MainInput_Groups_CalendarEditorView_ = 2131232367;
+            
+            public const int linearLayout_Main_CalendarEditorView_Part4 = 2131232368;
+            
+            public const int linearLayout_Main_Component = 2131232369;
+            
+            public const int linearLayout_Main_ComponentDialogButton_ = 2131232370;
+            
+            public const int linearLayout_Main_ComponentDialogTextActions_ = 2131232371;
+            
+            public const int linearLayout_Main_Equipment_CalendarEditorView_ = 2131232372;
+            
+            public const int linearLayout_Main_Facilities_CalendarEditorView_ = 2131232373;
+            
+            public const int linearLayout_Main_Groups_CalendarEditorView_ = 2131232374;
+            
+            public const int linearLayout_MessageDetailsAttachments = 2131232375;
+            
+            public const int linearLayout_MessageDetailsRcptInfo = 2131232376;
+            
+            public const int linearLayout_MessageDetailsSendTimeInfo = 2131232377;
+            
+            public const int linearLayout_MessageDetailsSenderInfo = 2131232378;
+            
+            public const int linearLayout_MessageDetailsSubjectInfo = 2131232379;
+            
+            public const int linearLayout_MsgDetails_Attachments = 2131232380;
+            
+            public const int linearLayout_MsgDetails_Date = 2131232381;
+            
+            public const int linearLayout_MsgDetails_Recipients = 2131232382;
+            
+            public const int linearLayout_MsgDetails_Senders = 2131232383;
+            
+            public const int linearLayout_MsgDetails_Subject = 2131232384;
+            
+            public const int linearLayout_RS_Attachement = 2131232385;
+            
+            public const int linearLayout_Spinner_Gender_AddrDetailsView_ = 2131232386;
+            
+            public const int linearLayout_Spinner_Nationality_AddrDetailsView_ = 2131232387;
+            
+            public const int linearLayout_Spinner_Position_AddrDetailsView_ = 2131232388;
+            
+            public const int linearLayout_Spinner_Title_AddrDetailsView_ = 2131232389;
+            
+            public const int linearLayout_Subject_CalendarEditorView_ = 2131232390;
+            
+            public const int linearLayout_VisitPostAddress_DetailsAddrDetailsView_ = 2131232391;
+            
+            public const int linearLayout_attachInfo_ComponentDialogAttachments = 2131232392;
+            
+            public const int linearLayout_attachmentMain_ComponentDialogAttachments = 2131232393;
+            
+            public const int linearLayout_attachment_Description = 2131232394;
+            
+            public const int linearLayout_attachments_EditorView = 2131232395;
+            
+            public const int linearLayout_component_EditorView = 2131232396;
+            
+            public const int linearLayout_descriptionTextMode = 2131232397;
+            
+            public const int linearLayout_descriptionTextToggleMode = 2131232398;
+            
+            public const int linearLayout_hostLayout_ButtonFunction1_Menu = 2131232399;
+            
+            public const int linearLayout_hostLayout_ButtonFunction2_Menu = 2131232400;
+            
+            public const int linearLayout_hostLayout_ComponentAttachment = 2131232401;
+            
+            public const int linearLayout_hostLayout_ComponentDialogButton = 2131232402;
+            
+            public const int linearLayout_hostLayout_ComponentDialogSwitch = 2131232403;
+            
+            public const int linearLayout_individual_EditorView = 2131232404;
+            
+            public const int linearLayout_item_ComponentDialogAttachments = 2131232405;
+            
+            public const int linearLayout_item_ComponentDialogDescriptionText = 2131232406;
+            
+            public const int linearLayout_item_ComponentDialogDescriptionTextWithExpander = 2131232407;
+            
+            public const int linearLayout_linearLayout_Name_Size_ComponentAttachments = 2131232408;
+            
+            public const int linearLayout_rootView_EditorView = 2131232409;
+            
+            public const int linearlayout_description_calendar = 2131232410;
+            
+            public const int linlayout_Container_ComponentDialogButton = 2131232411;
+            
+            public const int linlayout_TextFunction1_Menu = 2131232412;
+            
+            public const int linlayout_TextFunction2_Menu = 2131232413;
+            
+            public const int linloyout_AttachmentInfoContainer_Attachment = 2131232414;
+            
+            public const int locationText_CalendarEditorView_ = 2131232415;
+            
+            public const int menuDialogCANCEL = 2131232416;
+            
+            public const int menuDialogHeaderIcon = 2131232417;
+            
+            public const int menuDialogTitleText = 2131232418;
+            
+            public const int messageDescription_TextView = 2131232419;
+            
+            public const int messageListViewCol = 2131232420;
+            
+            public const int mon_Switch = 2131232421;
+            
+            public const int mon_SwitchText = 2131232422;
+            
+            public const int month_edit = 2131232423;
+            
+            public const int month_primaryLinearLayout = 2131232424;
+            
+            public const int month_secondaryLinearLayout = 2131232425;
+            
+            public const int monthly_Switch = 2131232426;
+            
+            public const int monthly_SwitchText = 2131232427;
+            
+            public const int name = 2131232428;
+            
+            public const int notificationOK_Button = 2131232429;
+            
+            public const int notificationState_ImageView = 2131232430;
+            
+            public const int numberEditText_ComponentDialogCommNumber = 2131232431;
+            
+            public const int numberLinearLayout_ComponentDialogCommNumber = 2131232432;
+            
+            public const int occ_Edit = 2131232433;
+            
+            public const int path_filingComponentFileList = 2131232434;
+            
+            public const int portraitPopupFooter_CancelButton = 2131232435;
+            
+            public const int portraitPopupFooter_FilterTextView = 2131232436;
+            
+            public const int rLayout_DropDown_ComponentDialogDescriptionTextClear = 2131232437;
+            
+            public const int rLayout_DropDown_ComponentDialogDescriptionTextSelector = 2131232438;
+            
+            public const int recOccurrence_DropdownArrow = 2131232439;
+            
+            public const int recOccurrence_SelectField = 2131232440;
+            
+            public const int recordsPicker_GridView = 2131232441;
+            
+            public const int relativeLayout_Main_ComponentDialogDescriptionTextClear_ = 2131232442;
+            
+            public const int relativeLayout_Main_ImageViewDispositions_ = 2131232443;
+            
+            public const int relativeLayout_NewEvent_CalendarEditorView_ = 2131232444;
+            
+            public const int relativeLayout_hostLayout_ComponentDialogDescriptionSelector = 2131232445;
+            
+            public const int relativeLayout_hostLayout_ComponentDialogDescriptionTextClear = 2131232446;
+            
+            public const int relativelayout_frame = 2131232447;
+            
+            public const int relativelayout_message_email_comm_instruction = 2131232448;
+            
+            public const int rs_DataView = 2131232449;
+            
+            public const int sEditor_RecurringEndDate = 2131232450;
+            
+            public const int sEditor_StartDateText = 2131232451;
+            
+            public const int sEditor_StartTimeText = 2131232452;
+            
+            public const int sEditor_StopDateText = 2131232453;
+            
+            public const int sEditor_StopTimeText = 2131232454;
+            
+            public const int sat_Switch = 2131232455;
+            
+            public const int sat_SwitchText = 2131232456;
+            
+            public const int scrollView_DraftDetailsView = 2131232457;
+            
+            public const int scrollView_FolderEntrieDetails = 2131232458;
+            
+            public const int scrollView_Main_AddrDetailsView_ = 2131232459;
+            
+            public const int scrollView_main = 2131232460;
+            
+            public const int scrollView_msgDetailsView = 2131232461;
+            
+            public const int scrollview_ScrollableArea_CalendarEditorView_ = 2131232462;
+            
+            public const int second_column_element = 2131232463;
+            
+            public const int selectServiceSpinner_ComponentDialogCommNumber = 2131232464;
+            
+            public const int spinner_Country_AddrDetailsView_ = 2131232465;
+            
+            public const int spinner_Gender_AddrDetailsView_ = 2131232466;
+            
+            public const int spinner_Nationality_AddrDetailsView_ = 2131232467;
+            
+            public const int spinner_Position_AddrDetailsView_ = 2131232468;
+            
+            public const int spinner_Title_AddrDetailsView_ = 2131232469;
+            
+            public const int subjectText_CalendarEditorView_ = 2131232470;
+            
+            public const int sun_Switch = 2131232471;
+            
+            public const int sun_SwitchText = 2131232472;
+            
+            public const int swipeRefreshLayout_Folders_FolderView = 2131232473;
+            
+            public const int swipeRefreshLayout_Folders_MessageFolderView = 2131232474;
+            
+            public const int swipe_network_info_configconnectioninformation = 2131232475;
+            
+            public const int swipe_showLogs_configlogview = 2131232476;
+            
+            public const int switch_AllDay_CalendarEditorView_ = 2131232477;
+            
+            public const int switch_InformationStatus_CalendarEditorView_ = 2131232478;
+            
+            public const int switch_PrivateState = 2131232479;
+            
+            public const int switch_PrivateState_Label = 2131232480;
+            
+            public const int switch_RecurringPattern = 2131232481;
+            
+            public const int switch_Recurring_CalendarEditorView_ = 2131232482;
+            
+            public const int switch_Recurring_Label = 2131232483;
+            
+            public const int switch_TextButton_Switch = 2131232484;
+            
+            public const int switch_Toggle_ComponentDialogSwitch = 2131232485;
+            
+            public const int textBlock_row_subject = 2131232486;
+            
+            public const int textView_AllDayText_CalendarEditorView_ = 2131232487;
+            
+            public const int textView_AttachmentDataName = 2131232488;
+            
+            public const int textView_AttachmentDataSize = 2131232489;
+            
+            public const int textView_Attachment_Name = 2131232490;
+            
+            public const int textView_Attachment_Size = 2131232491;
+            
+            public const int textView_DescriptionText_ComponentDialogDescriptionSelector = 2131232492;
+            
+            public const int textView_DescriptionText_Description = 2131232493;
+            
+            public const int textView_DescriptionText_WithExpander_Description = 2131232494;
+            
+            public const int textView_Description_ComponentDialogTextActions_ = 2131232495;
+            
+            public const int textView_Description_Dialog_ = 2131232496;
+            
+            public const int textView_Header_DropDown = 2131232497;
+            
+            public const int textView_Header_Switch = 2131232498;
+            
+            public const int textView_LabelText_ComponentDialogDescriptionTextClear = 2131232499;
+            
+            public const int textView_LabelText_ComponentDialogDescriptionTextSelector = 2131232500;
+            
+            public const int textView_MessageDetails_MessageContent = 2131232501;
+            
+            public const int textView_NewEvent_CalendarEditorView_ = 2131232502;
+            
+            public const int textView_RcptText_ComponentDialogDescriptionTextClear = 2131232503;
+            
+            public const int textView_StartDate_CalendarEditorView_ = 2131232504;
+            
+            public const int textView_Status_Switch = 2131232505;
+            
+            public const int textView_SwitchDescriptionText_ComponentDialogSwitch = 2131232506;
+            
+            public const int textView_SwitchStatusDescriptionText_ComponentDialogSwitch = 2131232507;
+            
+            public const int textView_Text_DropDown = 2131232508;
+            
+            public const int textView_attachFileName_ComponentDialogAttachments = 2131232509;
+            
+            public const int textView_attachFileSize_ComponentDialogAttachments = 2131232510;
+            
+            public const int textView_attachment_Extra = 2131232511;
+            
+            public const int textView_daterange = 2131232512;
+            
+            public const int textView_description_ComponentDialogDescriptionText = 2131232513;
+            
+            public const int textView_description_ComponentDialogDescriptionTextWithExpander = 2131232514;
+            
+            public const int textView_gridHeader_Menu = 2131232515;
+            
+            public const int textView_gridHeader_RecordSelector = 2131232516;
+            
+            public const int textView_messageText_MsgDetailsView = 2131232517;
+            
+            public const int textView_name_Attachment = 2131232518;
+            
+            public const int textView_name_ComponentAttachments = 2131232519;
+            
+            public const int textView_plainText_main = 2131232520;
+            
+            public const int textView_size_Attachment = 2131232521;
+            
+            public const int textView_startSize_ComponentAttachments = 2131232522;
+            
+            public const int textView_titelText_InputWithDocNum = 2131232523;
+            
+            public const int text_ComponentDialogHeader = 2131232524;
+            
+            public const int text_Header_Menu = 2131232525;
+            
+            public const int text_InvState = 2131232526;
+            
+            public const int text_ProposeComment = 2131232527;
+            
+            public const int text_ProposeDate = 2131232528;
+            
+            public const int text_ProposeEndDate = 2131232529;
+            
+            public const int text_StopDateTime = 2131232530;
+            
+            public const int text_appointmentType = 2131232531;
+            
+            public const int text_showAs = 2131232532;
+            
+            public const int textview_CommNumberEdit_ComponentDialogDescriptionTextClear_ = 2131232533;
+            
+            public const int textview_DateOfBirth_AddrDetailsView_ = 2131232534;
+            
+            public const int textview_HeaderTitle_Menu_ = 2131232535;
+            
+            public const int textview_Name_AddrDetailsView_ = 2131232536;
+            
+            public const int textview_TitleBar_AddrDetailsView_ = 2131232537;
+            
+            public const int textview_Type_AddrDetailsView_ = 2131232538;
+            
+            public const int textview_attachment_Description = 2131232539;
+            
+            public const int textview_descriptionText = 2131232540;
+            
+            public const int textview_toggleText = 2131232541;
+            
+            public const int thu_Switch = 2131232542;
+            
+            public const int thu_SwitchText = 2131232543;
+            
+            public const int title_InputView = 2131232544;
+            
+            public const int treeView = 2131232545;
+            
+            public const int tue_Switch = 2131232546;
+            
+            public const int tue_SwitchText = 2131232547;
+            
+            public const int txt_day = 2131232548;
+            
+            public const int txt_infoLog_date = 2131232549;
+            
+            public const int txt_infoLog_message = 2131232550;
+            
+            public const int txt_infoLog_time = 2131232551;
+            
+            public const int typeTextView_ComponentDialogCommNumber = 2131232552;
+            
+            public const int view_showPatternText = 2131232553;
+            
+            public const int webView_DraftMessage_detail_MessageBody = 2131232554;
+            
+            public const int webView_MessageDetails_MessageContent = 2131232555;
+            
+            public const int webView_msgWebView_MsgDetailsView = 2131232556;
+            
+            public const int webView_text_main = 2131232557;
+            
+            public const int wed_Switch = 2131232558;
+            
+            public const int wed_SwitchText = 2131232559;
+            
+            public const int week_Edit = 2131232560;
+            
+            public const int year_dayOfTheWeek_DropdownArrow = 2131232561;
+            
+            public const int year_dayOfTheWeek_SelectField = 2131232562;
+            
+            public const int year_day_edit = 2131232563;
+            
+            public const int year_primaryLinearLayout = 2131232564;
+            
+            public const int year_recMonth_DropdownArrow = 2131232565;
+            
+            public const int year_recMonth_SelectField = 2131232566;
+            
+            public const int year_recOccurrence_DropdownArrow = 2131232567;
+            
+            public const int year_recOccurrence_SelectField = 2131232568;
+            
+            public const int year_secondaryLinearLayout = 2131232569;
+            
+            public const int yearly_Switch = 2131232570;
+            
+            public const int yearly_SwitchText = 2131232571;
+        }
+        
+        public partial class Color {
+            
+            public const int RSUI_Grey = 2131034112;
+            
+            public const int colorDarkGrey = 2131034113;
+            
+            public const int colorPrimary = 2131034114;
+            
+            public const int colorPrimaryLight = 2131034115;
+            
+            public const int colorRedBrown = 2131034116;
+            
+            public const int colorWhite = 2131034117;
+            
+            public const int gkBlue = 2131034118;
+            
+            public const int rs_color_primary_lavender = 2131034119;
+            
+            public const int rs_color_secondary_talon_mint = 2131034120;
+            
+            public const int rs_grey_light = 2131034121;
+            
+            public const int switch_text_on = 2131034122;
+            
+            public const int switch_track_on = 2131034123;
+            
+            public const int textOnBackground_disabled = 2131034124;
+        }
+        
+        public partial class Drawable {
+            
+            public const int Agency41metroComponents = 2131165184;
+            
+            public const int BranchIcon = 2131165185;
+            
+            public const int Cal_icon_birthday = 2131165186;
+            
+            public const int Document_Blank_icon = 2131165187;
+            
+            public const int Exception_ = 2131165188;
+            
+            public const int Home = 2131165189;
+            
+            public const int Ic_Action_Submit_Light_Large = 2131165190;
+            
+            public const int Information_ = 2131165191;
+            
+            public const int Installasation41metroComponents = 2131165192;
+            
+            public const int Mobile = 2131165193;
+            
+            public const int PersonFemaleIcon = 2131165194;
+            
+            public const int PersonMaleIcon = 2131165195;
+            
+            public const int PersonNeutralIcon = 2131165196;
+            
+            public const int Personell41metroComponents = 2131165197;
+            
+            public const int PositionIcon = 2131165198;
+            
+            public const int ProjectIcon = 2131165199;
+            
+            public const int RSUI_Dropdown = 2131165200;
+            
+            public const int RSUI_Dropdown_Greyed = 2131165201;
+            
+            public const int RS_UI_Alert_Notification_Icon_Exclamation = 2131165202;
+            
+            public const int RS_UI_Alert_Notification_Icon_Information = 2131165203;
+            
+            public const int RS_UI_Alert_Notification_Icon_Warning = 2131165204;
+            
+            public const int Warning_ = 2131165205;
+            
+            public const int arrow_incoming_e26_orange = 2131165206;
+            
+            public const int arrow_outgoing_e26_blue = 2131165207;
+            
+            public const int attachments = 2131165208;
+            
+            public const int client40 = 2131165209;
+            
+            public const int default_bg_white = 2131165210;
+            
+            public const int department40 = 2131165211;
+            
+            public const int dropdown = 2131165212;
+            
+            public const int female40 = 2131165213;
+            
+            public const int folder = 2131165214;
+            
+            public const int ic_action_attachment_black_hdpi = 2131165215;
+            
+            public const int ic_attach_2 = 2131165216;
+            
+            public const int ic_dialog_call = 2131165217;
+            
+            public const int ic_dialog_delete = 2131165218;
+            
+            public const int ic_dialog_mail = 2131165219;
+            
+            public const int ic_envelop_blue = 2131165220;
+            
+            public const int ic_envelop_green = 2131165221;
+            
+            public const int ic_xlsa48 = 2131165222;
+            
+            public const int icon_16_trash_gray = 2131165223;
+            
+            public const int icon__circle_menu_server_color_send = 2131165224;
+            
+            public const int icon__xaf = 2131165225;
+            
+            public const int male40 = 2131165226;
+            
+            public const int menu_factory_icon = 2131165227;
+            
+            public const int recurring = 2131165228;
+            
+            public const int recurringException = 2131165229;
+        }
+        
+        public partial class Layout {
+            
+            public const int AddressItem = 2131427328;
+            
+            public const int CalendarDetailsLayout = 2131427329;
+            
+            public const int CalendarLayout = 2131427330;
+            
+            public const int ConfigGlobalFrame = 2131427331;
+            
+            public const int Custom_AddressDetail = 2131427332;
+            
+            public const int DraftDetailsFragmentView = 2131427333;
+            
+            public const int DraftEditorView = 2131427334;
+            
+            public const int FolderEntrieDetails = 2131427335;
+            
+            public const int FolderMessageDetailsFragment = 2131427336;
+            
+            public const int FragmentBot = 2131427337;
+            
+            public const int Fragment_Address = 2131427338;
+            
+            public const int Main = 2131427339;
+            
+            public const int MainTaskBar = 2131427340;
+            
+            public const int MessageDetailsView = 2131427341;
+            
+            public const int MessageFolderView_Layout = 2131427342;
+            
+            public const int MessageItem = 2131427343;
+            
+            public const int OneColumnList = 2131427344;
+            
+            public const int RSUI_CalendarEditor = 2131427345;
+            
+            public const int RS_Attachment = 2131427346;
+            
+            public const int RS_ComponentDialogCommNumber = 2131427347;
+            
+            public const int RS_ComponentDialogFileList = 2131427348;
+            
+            public const int RS_InputView = 2131427349;
+            
+            public const int RS_NotificationAlert = 2131427350;
+            
+            public const int RS_RecordInsertView = 2131427351;
+            
+            public const int RS_RecordSelectorView = 2131427352;
+            
+            public const int RS_UI_Control_Alert_Notification = 2131427353;
+            
+            public const int RS_UI_Control_Button = 2131427354;
+            
+            public const int RS_UI_Control_Description_Text = 2131427355;
+            
+            public const int RS_UI_Control_Description_Text_With_Clear = 2131427356;
+            
+            public const int RS_UI_Control_Description_Text_With_Expander = 2131427357;
+            
+            public const int RS_UI_Control_Description_Text_With_Single_Title = 2131427358;
+            
+            public const int RS_UI_Control_Switch = 2131427359;
+            
+            public const int RS_UI_Control_Text_Actions = 2131427360;
+            
+            public const int RS_UI_Control_YesNoCancel = 2131427361;
+            
+            public const int SimpleSpinnerItem = 2131427362;
+            
+            public const int StorageLayout = 2131427363;
+            
+            public const int UI_Layout_Pending = 2131427364;
+            
+            public const int cal_configu_entries_grid_row = 2131427365;
+            
+            public const int country_list_row_line_1 = 2131427366;
+            
+            public const int custom_calendar_appointment_listview_entry = 2131427367;
+            
+            public const int custom_send_grid_simple_address_listview_entry = 2131427368;
+            
+            public const int diag_infolog_entry = 2131427369;
+            
+            public const int draft_entry_grid_row = 2131427370;
+            
+            public const int file_list_row = 2131427371;
+            
+            public const int folder_entries_fragment = 2131427372;
+            
+            public const int folder_entry_grid_row = 2131427373;
+            
+            public const int folder_fragment = 2131427374;
+            
+            public const int fragment_config_connection_information = 2131427375;
+            
+            public const int fragment_config_error_log = 2131427376;
+            
+            public const int fragment_config_login = 2131427377;
+            
+            public const int fragment_editor = 2131427378;
+            
+            public const int log_entry_grid_row = 2131427379;
+            
+            public const int message_file_entry_grid_row = 2131427380;
+            
+            public const int pending_entry_grid_row = 2131427381;
+            
+            public const int single_right_column_header_gridview_entry = 2131427382;
+            
+            public const int storage_entries_list = 2131427383;
+            
+            public const int tabpage_infologs = 2131427384;
+            
+            public const int Fragment_Message = 2131427385;
+        }
+        
+        public partial class Mipmap {
+            
+            public const int new_attach_icon = 2131492864;
+            
+            public const int star_icon = 2131492865;
         }
     }
 }

@@ -38,7 +38,10 @@ namespace SELDANOR.MobileData.Enums
         Comm_ClientMsg = 51,
         Notepad_Note = 49,
         Client_Group = 52,
-        Config_Group = 32
+        Config_Group = 32,
+
+        // A message that is filed or copied into storage is the message itself
+        MessageFolderEntry = Comm_Message
        
     }
 }

@@ -14,6 +14,20 @@ namespace SELDANOR.MobileData.Enums
         Birthday,
         Vacation,
         Group,
-        GroupInvitation
+        GroupInvitation,
+        Task,
+        Delegate,
+
+        // Names the editor uses for the existing types
+        None = Personal,
+        Facilitie = Facility,
+        CalBook = Group,
+
+        // Kinds of rows the calendar editor lists under an entry (recipients, attendees, resources);
+        // they are never stored in Calendar.AppointmentType
+        Phone = 12,
+        Person,
+        Attendee = Person,
+        Resource
     }
 }

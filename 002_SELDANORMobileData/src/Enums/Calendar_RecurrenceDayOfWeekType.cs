@@ -14,6 +14,8 @@ namespace SELDANOR.MobileData.Enums
         Thursday,
         Friday,
         Saturday,
-        Workday
+        Workday,
+        // Any day of the month, counted from its first or last day
+        Day
     }
 }

@@ -8,6 +8,14 @@ namespace SELDANOR.MobileData.Enums
         None,
         Never,
         NumOccurrences,
-        EndDate
+        EndDate,
+
+        // The same ends under the names the calendar editor uses
+        Forever = Never,
+        NoEnds = Never,
+        After = NumOccurrences,
+        EndsByOcurrences = NumOccurrences,
+        By = EndDate,
+        EndsByDate = EndDate
     }
 }

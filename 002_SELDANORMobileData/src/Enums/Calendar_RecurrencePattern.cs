@@ -24,6 +24,14 @@ namespace SELDANOR.MobileData.Enums
         /// <summary>
         /// Yearly occuring appointment
         /// </summary>
-        Yearly
+        Yearly,
+        /// <summary>
+        /// Occuring every few minutes (the editor offers it; no occurrences are built for it)
+        /// </summary>
+        Minutely,
+        /// <summary>
+        /// Monthly occuring appointment, same as Monthly
+        /// </summary>
+        MonthlyRelative = Monthly
     }
 }

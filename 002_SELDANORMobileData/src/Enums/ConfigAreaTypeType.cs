@@ -27,6 +27,12 @@ namespace SELDANOR.MobileData.Enums
         /// <summary>
         /// Personal setting to manipulate the Calendar
         /// </summary>
-        CalendarConfig = 3
+        CalendarConfig = 3,
+
+
+        // The same areas under the names the config layer stores them with
+        global = GlobalConfig,
+        addressBook = AddressConfig,
+        calendar = CalendarConfig
     }
 }

@@ -18,7 +18,10 @@ namespace SELDANOR.MobileData.Enums
 
         /// <summary>Format MM/DD/YYYY</summary>
         [Description("en-US")]
-        EN_US
+        EN_US,
+
+        /// <summary>The culture the device is set to (no fixed culture name)</summary>
+        Current_Culture
     }
 
     /// <summary>
@@ -37,6 +40,11 @@ namespace SELDANOR.MobileData.Enums
         /// <summary>Short date and time pattern</summary>
         ShortDateTimePattern,
         /// <summary>Long date pattern</summary>
-        LongDatePattern
+        LongDatePattern,
+
+        /// <summary>Short date and short time (same as ShortDateTimePattern)</summary>
+        ConsolidatedDateTimePattern = ShortDateTimePattern,
+        /// <summary>Date and time as shown in message headers (same as ShortDateTimePattern)</summary>
+        Show_Date_And_Time = ShortDateTimePattern
     }
 }

@@ -23,6 +23,16 @@ namespace SELDANOR.MobileData.Enums
         /// <summary>
         /// Equals 3 - an address object loaded
         /// </summary>
-        Address = 3
+        Address = 3,
+
+        /// <summary>
+        /// Same as None - the preset before an object type is chosen
+        /// </summary>
+        Default = None,
+
+        /// <summary>
+        /// Same as AutoText
+        /// </summary>
+        Auto_Text = AutoText
     }
 }

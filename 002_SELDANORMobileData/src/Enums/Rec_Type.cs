@@ -26,6 +26,12 @@ namespace SELDANOR.MobileData.Enums
         /// <summary>
         /// 'Receive from calendar'
         /// </summary>
-        Calendar = 3
+        Calendar = 3,
+
+        // The same topics under the names the callers use (the view models queue Message and
+        // Address, TransferQueueLayer reads Message, Client and Calendar).
+        Message = Messages,
+        Address = Addresses,
+        Client = Addresses
     }
 }

@@ -27,6 +27,27 @@ namespace SELDANOR.MobileData.Enums
         /// No Connection to Server
         /// </summary>
         [Description("Failed")]
-        Failed
+        Failed,
+
+
+        /// <summary>
+        /// The record is being sent now; a record left in this state is sent again
+        /// </summary>
+        [Description("Busy")]
+        Busy,
+
+
+        /// <summary>
+        /// Put back into the waiting queue (same as Pending)
+        /// </summary>
+        [Description("Pending")]
+        Queued = Pending,
+
+
+        /// <summary>
+        /// Given up after too many attempts (same as Failed, which the pending query leaves out)
+        /// </summary>
+        [Description("Failed")]
+        Error = Failed
     }
 }

@@ -12,25 +12,15 @@ using Android.Util;
 using Java.Text;
 using Java.Util;
 using SELDANOR.MobileApps.Data.Base;
-using SELDANOR.MobileApps.Data.Models.Config;
 using SELDANOR.MobileApps.Data.ViewModel.Client;
 using SELDANOR.MobileApps.Data.ViewModel.Config;
-using SELDANOR.MobileApps.Data.ViewModel.Dynamic;
-using SELDANOR.MobileApps.Data.ViewModel.FolderController;
-using SELDANOR.MobileApps.Data.ViewModel.Ordering;
 using SELDANOR.MobileApps.UI.Controls;
 using SELDANOR.MobileData.Base;
 using SELDANOR.MobileData.DataObjects.Books;
 using SELDANOR.MobileData.DataObjects.Calendar;
-using SELDANOR.MobileData.DataObjects.Chat;
 using SELDANOR.MobileData.DataObjects.Client;
 using SELDANOR.MobileData.DataObjects.Config;
-using SELDANOR.MobileData.DataObjects.FileManager;
-using SELDANOR.MobileData.DataObjects.Ordering;
-using SELDANOR.MobileData.DataObjects.Reporting;
 using SELDANOR.MobileData.Enums;
-using SELDANOR.MobileData.ModelObjects.Dynamic;
-using SELDANOR.MobileData.ModelObjects.Reporting;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -521,7 +511,7 @@ namespace SELDANOR.MobileApps.Utils
         /// </summary>
         /// <param name="enumType"></param>
         /// <returns></returns>
-        public static string GetDescriptionFromEnum(Enum enumType)
+        public static string GetDescriptionFromEnum(this Enum enumType)
         {
             string result = string.Empty;
 
@@ -629,7 +619,7 @@ namespace SELDANOR.MobileApps.Utils
         /// </summary>
         /// <param name="imputString"></param>
         /// <returns></returns>
-        public static string RemoveWhiteSpaceFromString(string imputString)
+        public static string RemoveWhiteSpaceFromString(this string imputString)
         {
             string outputString = string.Empty;
 
@@ -1059,7 +1049,7 @@ namespace SELDANOR.MobileApps.Utils
         /// </summary>
         /// <param name="strIn"></param>
         /// <returns></returns>
-        public static bool IsValidEmail(string strIn)
+        public static bool IsValidEmail(this string strIn)
         {
             bool result = false;
 
@@ -1316,6 +1306,11 @@ namespace SELDANOR.MobileApps.Utils
             try
             {
                 string culture = GetDescriptionFromEnum(dateCultureFormat);
+                // Current_Culture names no fixed culture: the device's culture is taken.
+                if (dateCultureFormat == DateTimeCultureFormat.Current_Culture)
+                {
+                    culture = CultureInfo.CurrentCulture.Name;
+                }
                 if (!string.IsNullOrEmpty(culture))
                 {
                     // GetCultureInfo throws for a name that is not a known culture, and null is
@@ -1476,7 +1471,7 @@ namespace SELDANOR.MobileApps.Utils
         /// </summary>
         /// <param name="date"></param>
         /// <returns></returns>
-        public static DateTime ConvertJavaDateToSystemDateTime(Date date)
+        public static DateTime ConvertJavaDateToSystemDateTime(this Date date)
         {
             DateTime finalDate = DateTime.MinValue;
 
@@ -1508,7 +1503,7 @@ namespace SELDANOR.MobileApps.Utils
         /// </summary>
         /// <param name="dateTime"></param>
         /// <returns></returns>
-        public static Date ConvertSystemDateTimeToJavaDate(DateTime dateTime)
+        public static Date ConvertSystemDateTimeToJavaDate(this DateTime dateTime)
         {
             Date date = new Date();
 

@@ -20,9 +20,9 @@ namespace SELDANOR.MobileApps.Utils
                 if (activity != null && newFragment != null)
                 {
                     FragmentTransaction ft = activity.FragmentManager.BeginTransaction();
-                    // The activity layout must contain a fragment_container view; whatever
+                    // The activity layout must contain the mainFrameLayout view; whatever
                     // fragment is in it is replaced.
-                    ft.Replace(Resource.Id.fragment_container, newFragment);
+                    ft.Replace(Resource.Id.mainFrameLayout, newFragment);
                     // The transaction is not added to the back stack, so Back does not return to
                     // the previous fragment.
                     ft.Commit();
@@ -45,7 +45,7 @@ namespace SELDANOR.MobileApps.Utils
                 if (activity != null && newFragment != null)
                 {
                     FragmentTransaction ft = activity.FragmentManager.BeginTransaction();
-                    ft.Replace(Resource.Id.fragment_container, newFragment, fragmentName);
+                    ft.Replace(Resource.Id.mainFrameLayout, newFragment, fragmentName);
                     ft.Commit();
                 }
             }
@@ -88,7 +88,7 @@ namespace SELDANOR.MobileApps.Utils
                     }
 
                     FragmentTransaction ft = activity.FragmentManager.BeginTransaction();
-                    ft.Replace(Resource.Id.fragment_container, newFragment, fragmentName);
+                    ft.Replace(Resource.Id.mainFrameLayout, newFragment, fragmentName);
                     // A fade transition is used only in this overload.
                     ft.SetTransition(FragmentTransit.FragmentFade);
                     ft.Commit();

@@ -23,7 +23,7 @@ namespace SELDANOR.MobileApps.Utils
         /// <summary>
         /// This method call the current phone number.
         /// </summary>
-        public static void CallNumber(Activity activity, string telNumber)
+        public static void CallNumber(this Activity activity, string telNumber)
         {
             try
             {
@@ -60,7 +60,7 @@ namespace SELDANOR.MobileApps.Utils
         /// <summary>
         /// Opens the messaging app to send a SMS message to the given number.
         /// </summary>
-        public static void SendMessage(Activity activity, string telNumber)
+        public static void SendMessage(this Activity activity, string telNumber)
         {
             try
             {

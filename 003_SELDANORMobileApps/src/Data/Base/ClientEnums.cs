@@ -14,6 +14,14 @@ namespace SELDANOR.MobileApps.Data.Base
             Exception   = 3
         };
 
+        /// <summary>How the pending transfers are to be shown on the UI; the values are those of Notification_State.</summary>
+        public enum Notification
+        {
+            None    = (int)Notification_State.None,
+            Warning = (int)Notification_State.Warning,
+            Error   = (int)Notification_State.Exception
+        }
+
         /// <summary>
         /// This are all messages for a notification. The Description is important, because 
         /// it permits to work with the Language-concept!
@@ -85,6 +93,12 @@ namespace SELDANOR.MobileApps.Data.Base
             Exit           = 11
         }
 
+        /// <summary>Tabs that a screen opens by their Tag; the values are those of ActionBar_Tabs.</summary>
+        public enum MainMenu_TabItems
+        {
+            Editor = (int)ActionBar_Tabs.Editor
+        }
+
         public enum ColorState_Pendings
         {
             Pendings_InQueue_WithState_None            = 0,
@@ -104,7 +118,10 @@ namespace SELDANOR.MobileApps.Data.Base
             Declined = 2,
 
             [Description("Proposal")]
-            Proposal = 3
+            Proposal = 3,
+
+            [Description("Personal Busy")]
+            PersonalBusy = 4
         }
 
         /// <summary>This are all communcations with the service. The Description is important, because 
@@ -114,6 +131,33 @@ namespace SELDANOR.MobileApps.Data.Base
             None                        = 0,
             DatatransferNotActive       = 1,
             IsPreTimerDataNotLoaded     = 2
+        }
+
+        /// <summary>What a service task reports to the screens: the action of a broadcast and the
+        /// DataActionDefinition of a data layer. Per area the values are those of the *_Service_UI_Comm
+        /// enums: 1 data shown from the local storage, 2 new or changed data from the web service,
+        /// 4 nothing on the local storage, 5 nothing from the web service. The screens take 1 and 2 as
+        /// data to show (BroadcastReceiverObject.BroadcastAction, Action.DocumentChange/DocumentCreate)
+        /// and set 3 once they have drawn it. The transfer queue area answers with Service_UI_Action.</summary>
+        public enum ServiceAction
+        {
+            None                            = 0,
+            DisplayAll                      = (int)Messages_Service_UI_Comm.OldMessagesFromLocalStorage,
+            Task_LMSG_TRUE                  = (int)Messages_Service_UI_Comm.OldMessagesFromLocalStorage,
+            Task_LAD_TRUE                   = (int)Addresses_Service_UI_Comm.OldAddressesFromLocalStorage,
+            Task_LCAL_TRUE                  = (int)Calendar_Service_UI_Comm.OldCalendarEntriesFromLocalStorage,
+            Task_WCF_MSG_New_TRUE           = (int)Messages_Service_UI_Comm.NewMessagesFromWebServer,
+            Task_WCF_ReadUpdate_MSG_TRUE    = (int)Messages_Service_UI_Comm.NewMessagesFromWebServer,
+            Task_WCF_Ad_TRUE                = (int)Addresses_Service_UI_Comm.NewAddressesFromWebServer,
+            Task_WCF_Cal_TRUE               = (int)Calendar_Service_UI_Comm.NewCalendarEntriesFromWebServer,
+            SetNoTransfers                  = (int)Messages_Service_UI_Comm.NoMessages,
+            Task_LMSG_FALSE                 = (int)Messages_Service_UI_Comm.NoMessagesOnLocalStorage,
+            Task_LAD_FALSE                  = (int)Addresses_Service_UI_Comm.NoAddressesOnLocalStorage,
+            Task_LCAL_FALSE                 = (int)Calendar_Service_UI_Comm.NoCalendarEntriesOnLocalStorage,
+            Task_WCF_Ad_FALSE               = (int)Addresses_Service_UI_Comm.NoAddressesFromWebServer,
+            Task_WCF_Cal_FALSE              = (int)Calendar_Service_UI_Comm.NoCalendarEntriesFromWebServer,
+            DatatransferInactive            = (int)Service_UI_Action.DatatransferNotActive,
+            PreTimerandEvaluationDataNotLoaded = (int)Service_UI_Action.IsPreTimerDataNotLoaded
         }
 
         /// <summary>This are all communcations with the UI-Area. The Description is important, because 
@@ -128,7 +172,8 @@ namespace SELDANOR.MobileApps.Data.Base
             Addresses           = 5,
             Calendar            = 6,
             DeletedObjects      = 7,
-            TransferQueue       = 8
+            TransferQueue       = 8,
+            ShowOnUI_Area       = 9
         }
 
         /// <summary>Definition of the timer.</summary>
@@ -162,7 +207,8 @@ namespace SELDANOR.MobileApps.Data.Base
             None                              = 0,
             loaded_from_local_storage         = 1,
             loaded_from_webserver             = 2,
-            is_already_exists                 = 3
+            is_already_exists                 = 3,
+            error                             = 4
         }
 
         /// <summary>Options of the main menu.</summary>
@@ -197,6 +243,23 @@ namespace SELDANOR.MobileApps.Data.Base
 
             [Description("Go to Last")]
             Goto_Last_Address  = 2
+        }
+
+        /// <summary>Address types kept in Address.AddrType; an IDENT address is the organisation itself (AddressTypes.Company).</summary>
+        public enum AddressType
+        {
+            IDENT = (int)SELDANOR.MobileData.Enums.AddressTypes.Company
+        }
+
+        /// <summary>The services of AddressComm.Service that are numbers to call; the values are those of
+        /// Client_CommServices, an extension being dialled as a direct line.</summary>
+        public enum CommService
+        {
+            Fax         = (int)SELDANOR.MobileData.Enums.Client_CommServices.Fax,
+            Mobile      = (int)SELDANOR.MobileData.Enums.Client_CommServices.Mobile,
+            Switchboard = (int)SELDANOR.MobileData.Enums.Client_CommServices.Switchboard,
+            Phone       = (int)SELDANOR.MobileData.Enums.Client_CommServices.Phone,
+            Extension   = (int)SELDANOR.MobileData.Enums.Client_CommServices.DirectLine
         }
 
         public enum MainMenu_AddressDetails
@@ -434,7 +497,40 @@ namespace SELDANOR.MobileApps.Data.Base
 
             CanSet_State = 1,
 
-            CanEdit      = 2
+            CanEdit      = 2,
+
+            CanOnlyView  = Not_Editable
+        }
+
+        /// <summary>The recurrence pattern kept in Calendar.RP; the values are those of Calendar_RecurrencePattern.</summary>
+        public enum Calendar_RecurringPattern
+        {
+            Daily   = (int)SELDANOR.MobileData.Enums.Calendar_RecurrencePattern.Daily,
+            Weekly  = (int)SELDANOR.MobileData.Enums.Calendar_RecurrencePattern.Weekly,
+            Monthly = (int)SELDANOR.MobileData.Enums.Calendar_RecurrencePattern.Monthly,
+            Yearly  = (int)SELDANOR.MobileData.Enums.Calendar_RecurrencePattern.Yearly
+        }
+
+        /// <summary>The monthly recurrence kept in Calendar.MR: a day number, or a day of a week; the values are those of Calendar_MonthlyRecurrence.</summary>
+        public enum Calendar_MonthRecPattern
+        {
+            Day  = (int)SELDANOR.MobileData.Enums.Calendar_MonthlyRecurrence.ByDayNumber,
+            Week = (int)SELDANOR.MobileData.Enums.Calendar_MonthlyRecurrence.ByDayType
+        }
+
+        /// <summary>The yearly recurrence kept in Calendar.YR: a date, or a day of a week; the values are those of Calendar_YearlyRecurrence.</summary>
+        public enum Calendar_YearRecPattern
+        {
+            Day  = (int)SELDANOR.MobileData.Enums.Calendar_YearlyRecurrence.SpecificDate,
+            Week = (int)SELDANOR.MobileData.Enums.Calendar_YearlyRecurrence.ByDayType
+        }
+
+        /// <summary>The end of a recurrence kept in Calendar.REnd; the values are those of Calendar_RecurrenceEnd.</summary>
+        public enum Calendar_RecurringPatternEnd
+        {
+            NoEndDate     = (int)SELDANOR.MobileData.Enums.Calendar_RecurrenceEnd.Never,
+            AfterDateEnds = (int)SELDANOR.MobileData.Enums.Calendar_RecurrenceEnd.NumOccurrences,
+            ByDateEnds    = (int)SELDANOR.MobileData.Enums.Calendar_RecurrenceEnd.EndDate
         }
 
         #region Details
@@ -521,6 +617,18 @@ namespace SELDANOR.MobileApps.Data.Base
 
             [Description("Save")]
             Save = 2
+        }
+
+        /// <summary>The role of a message recipient row: the sender is kept with send mode None (Comm_SendModes).</summary>
+        public enum MsgRecipient
+        {
+            Sender = (int)SELDANOR.MobileData.Enums.Comm_SendModes.None
+        }
+
+        /// <summary>The searches of the bot; the values are business object types (BusinessObjectTypes).</summary>
+        public enum BotTypes
+        {
+            SearchBot_Vessels = (int)SELDANOR.MobileData.Enums.BusinessObjectTypes.Vessel_Vessel
         }
 
         public enum AttachmentsForComponent_Editor

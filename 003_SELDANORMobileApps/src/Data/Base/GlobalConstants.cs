@@ -3,7 +3,8 @@ using System;
 namespace SELDANOR.MobileApps.Data.Base
 {
 	/// <summary>
-	/// Every member is a mutable public static field rather than a const. Assigning any of them at
+	/// Every member but the RECURRENCE_ values (consts, as they are case labels) is a mutable public
+	/// static field rather than a const. Assigning any of them at
 	/// runtime changes the value for the whole process, and values computed from the clock are
 	/// fixed when the type is first touched.
 	/// </summary>
@@ -13,6 +14,20 @@ namespace SELDANOR.MobileApps.Data.Base
 
         // Calendar
         public static int ActualCalendarVersion = 2;
+
+        // Recurrence values kept in Calendar.DR, MR, YR and REnd (the numbers of the MobileData enums)
+        public const int RECURRENCE_DAILY_EVERY_X_DAYS = (int)SELDANOR.MobileData.Enums.Calendar_DailyRecurrence.ByDayInterval;
+        public const int RECURRENCE_DAILY_EVERY_WORKDAY = (int)SELDANOR.MobileData.Enums.Calendar_DailyRecurrence.EveryWorkday;
+        public const int RECURRENCE_MONTH_SPECIFIC_DAY_NUMBER = (int)SELDANOR.MobileData.Enums.Calendar_MonthlyRecurrence.ByDayNumber;
+        public const int RECURRENCE_MONTH_SPECIFIC_DAY_TYPE = (int)SELDANOR.MobileData.Enums.Calendar_MonthlyRecurrence.ByDayType;
+        public const int RECURRENCE_YEAR_SPECIFIC_DATE = (int)SELDANOR.MobileData.Enums.Calendar_YearlyRecurrence.SpecificDate;
+        public const int RECURRENCE_YEAR_SPECIFIC_DAY_TYPE = (int)SELDANOR.MobileData.Enums.Calendar_YearlyRecurrence.ByDayType;
+        public const int RECURRENCE_END_NEVER = (int)SELDANOR.MobileData.Enums.Calendar_RecurrenceEnd.Never;
+        public const int RECURRENCE_END_AFTER_NUMBER_OF_OCCURRENCE = (int)SELDANOR.MobileData.Enums.Calendar_RecurrenceEnd.NumOccurrences;
+        public const int RECURRENCE_END_BY_DATE = (int)SELDANOR.MobileData.Enums.Calendar_RecurrenceEnd.EndDate;
+
+        // Class name in error texts
+        public static string CalendarEditorFragment_String = "SELDANOR.MobileApps.UI.Fragments.Calendar.CalendarEditorFragment";
 
 		// NotificationIDs
 		public static int MainNotificationId = 100;

@@ -4,7 +4,7 @@ using Android.Content;
 using System;
 using System.Threading;
 using SELDANOR.MobileApps.Data.DataObjects.DeviceSystem;
-using SELDANOR.MobileApps.Data.Base.ClientEnums;
+using static SELDANOR.MobileApps.Data.Base.ClientEnums;
 
 namespace SELDANOR.MobileApps.Services.Backround
 {

@@ -1,4 +1,5 @@
 using System;
+using Environment = System.Environment;
 using System.Collections.Generic;
 using System.Timers;
 using System.Threading;
@@ -18,7 +19,6 @@ using SELDANOR.MobileApps.Data.Layer.DeviceSystem;
 using SELDANOR.MobileApps.Data.Layer.Config;
 using SELDANOR.MobileApps.AndroidWCFService;
 using SELDANOR.MobileApps.Services.Hybrid;
-using SELDANOR.MobileApps.Data.Base.ClientEnums;
 using SELDANOR.MobileApps.Data.ViewModel.Comm;
 using SELDANOR.MobileApps.Data.ViewModel.Client;
 using SELDANOR.MobileApps.Data.ViewModel.Calendar;
@@ -878,7 +878,7 @@ namespace SELDANOR.MobileApps.Services.Backround
                     // Once the stored load date is older than the configured number of weeks, a
                     // reload is forced and the date is reset at once, so only one reload happens
                     // per period.
-                    bool? checkTimePeriod = DataUtil.IsDateTimeInPeriod(date1, DateTime.Now, GlobalConstants.ReloadFromWCFForLoadConfigIntervalInWeeks, SELDANOR.MobileData.Enums.DateTimeDefinition.Weeks);
+                    bool? checkTimePeriod = DataUtil.IsDateTimeInPeriod(date1.Value, DateTime.Now, GlobalConstants.ReloadFromWCFForLoadConfigIntervalInWeeks, SELDANOR.MobileData.Enums.DateTimeDefinition.Weeks);
                     if (checkTimePeriod.HasValue && checkTimePeriod.Value == true)
                     {
                         reloadConfig = true;

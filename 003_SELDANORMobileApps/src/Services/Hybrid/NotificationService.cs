@@ -1,5 +1,4 @@
 using SELDANOR.MobileApps.Data.DataObjects.DeviceSystem;
-using SELDANOR.MobileApps.Data.DataSource.DeviceSystem;
 using System;
 
 using Android.App;

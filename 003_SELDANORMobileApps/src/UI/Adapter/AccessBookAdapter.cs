@@ -4,7 +4,6 @@ using Android.Graphics;
 using Android.Views;
 using Android.Widget;
 using SELDANOR.MobileApps.Data.Base;
-using SELDANOR.MobileApps.Resource;
 using SELDANOR.MobileData.DataObjects.Books;
 using System;
 using System.Collections.Generic;

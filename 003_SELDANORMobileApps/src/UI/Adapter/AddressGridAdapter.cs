@@ -4,8 +4,6 @@ using Android.Graphics;
 using Android.Views;
 using Android.Widget;
 using SELDANOR.MobileApps.Data.Base;
-using SELDANOR.MobileApps.Data.DataSource.Client;
-using SELDANOR.MobileApps.Resource;
 using SELDANOR.MobileApps.Utils;
 using SELDANOR.MobileData.DataObjects.Client;
 using System;

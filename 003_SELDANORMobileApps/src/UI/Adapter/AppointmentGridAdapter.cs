@@ -4,14 +4,13 @@ using Android.Graphics;
 using Android.Views;
 using Android.Widget;
 using SELDANOR.MobileApps.Data.Base;
-using SELDANOR.MobileApps.Data.Managers;
-using SELDANOR.MobileApps.Data.Properties;
 using SELDANOR.MobileApps.Utils;
 using SELDANOR.MobileData.DataObjects.Calendar;
 using SELDANOR.MobileData.Enums;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using EnumDateEntry = SELDANOR.MobileData.Enums.Calendar_Appointment_Type;
 
 namespace SELDANOR.MobileApps.UI.Adapter
 {
@@ -123,7 +122,7 @@ namespace SELDANOR.MobileApps.UI.Adapter
         {
             View view = convertView; // re-use an existing view, if one is available
             if (view == null) // otherwise create a new one
-                view = context.LayoutInflater.Inflate(SELDANOR.MobileApps.UI.Resource.Layout.custom_calendar_appointment_listview_entry, null);
+                view = context.LayoutInflater.Inflate(Resource.Layout.custom_calendar_appointment_listview_entry, null);
 
             try
             {
@@ -131,7 +130,7 @@ namespace SELDANOR.MobileApps.UI.Adapter
                 this.SetDescriptionRowToEachDateRangeInLandscapeMode(view, position);
 
                 //get textview and fill it with start and stop datetime of appointment
-                view.FindViewById<TextView>(SELDANOR.MobileApps.UI.Resource.Id.textView_daterange).Text = this.SelectDateTime(position);
+                view.FindViewById<TextView>(Resource.Id.textView_daterange).Text = this.SelectDateTime(position);
 
                 //if appointment is selected set background color gray
                 view = this.SetBackroundColorToSelectedAppointment(view, position);
@@ -161,7 +160,7 @@ namespace SELDANOR.MobileApps.UI.Adapter
 
             try
             {
-                LinearLayout linearlayout_description_calendar = view.FindViewById<LinearLayout>(SELDANOR.MobileApps.UI.Resource.Id.linearlayout_description_calendar);
+                LinearLayout linearlayout_description_calendar = view.FindViewById<LinearLayout>(Resource.Id.linearlayout_description_calendar);
                                
                 if (this.AppointmentEntries[position].NewDateGroupForDataGrid)
                 {
@@ -176,7 +175,7 @@ namespace SELDANOR.MobileApps.UI.Adapter
                     //show description
                     linearlayout_description_calendar.Visibility = ViewStates.Visible;
 
-                    view.FindViewById<TextView>(SELDANOR.MobileApps.UI.Resource.Id.txt_day).Text = day;
+                    view.FindViewById<TextView>(Resource.Id.txt_day).Text = day;
                 }
                 else
                     linearlayout_description_calendar.Visibility = ViewStates.Gone;
@@ -291,8 +290,8 @@ namespace SELDANOR.MobileApps.UI.Adapter
         {
             try
             {
-                ImageView image_icon_recurring = view.FindViewById<ImageView>(SELDANOR.MobileApps.UI.Resource.Id.image_icon_recurring);
-                TextView textBlock_row_subject = view.FindViewById<TextView>(SELDANOR.MobileApps.UI.Resource.Id.textBlock_row_subject);
+                ImageView image_icon_recurring = view.FindViewById<ImageView>(Resource.Id.image_icon_recurring);
+                TextView textBlock_row_subject = view.FindViewById<TextView>(Resource.Id.textBlock_row_subject);
                 RelativeLayout.LayoutParams layoutParams = (RelativeLayout.LayoutParams)textBlock_row_subject.LayoutParameters;
 
                 Appointment selectedAppointment_ = this.AppointmentEntries[position];

@@ -3,7 +3,6 @@ using Android.Graphics;
 using Android.Views;
 using Android.Widget;
 using SELDANOR.MobileApps.Data.Base;
-using SELDANOR.MobileApps.Data.Properties;
 using SELDANOR.MobileData.DataObjects.Client;
 using SELDANOR.MobileData.DataObjects.Config;
 using SELDANOR.MobileData.Enums;
@@ -64,7 +63,7 @@ namespace SELDANOR.MobileApps.UI.Adapter
         {
             View view = convertView; // re-use an existing view, if one is available
             if (view == null) // otherwise create a new one
-                view = context.LayoutInflater.Inflate(SELDANOR.MobileApps.UI.Resource.Layout.custom_send_grid_simple_address_listview_entry, null);
+                view = context.LayoutInflater.Inflate(Resource.Layout.custom_send_grid_simple_address_listview_entry, null);
 
             try
             {
@@ -73,12 +72,12 @@ namespace SELDANOR.MobileApps.UI.Adapter
                 String serviceName = ((Client_CommServices)this.addressCommList[position].Service).ToString();
 
                 //set bold font for Name
-                view.FindViewById<TextView>(SELDANOR.MobileApps.UI.Resource.Id.base_column_element).SetTypeface(null, TypefaceStyle.Bold);
-                view.FindViewById<TextView>(SELDANOR.MobileApps.UI.Resource.Id.base_column_element).Text = serviceName;
+                view.FindViewById<TextView>(Resource.Id.base_column_element).SetTypeface(null, TypefaceStyle.Bold);
+                view.FindViewById<TextView>(Resource.Id.base_column_element).Text = serviceName;
 
-                view.FindViewById<TextView>(SELDANOR.MobileApps.UI.Resource.Id.second_column_element).Text = this.SetService(this.addressCommList[position]);
+                view.FindViewById<TextView>(Resource.Id.second_column_element).Text = this.SetService(this.addressCommList[position]);
 
-                view.FindViewById<RelativeLayout>(SELDANOR.MobileApps.UI.Resource.Id.relativelayout_message_email_comm_instruction).Visibility = ViewStates.Gone;
+                view.FindViewById<RelativeLayout>(Resource.Id.relativelayout_message_email_comm_instruction).Visibility = ViewStates.Gone;
 
                 //set backround view
                 view = this.SetBackroundColorForEachRowInGridView(view, position);
@@ -116,16 +115,16 @@ namespace SELDANOR.MobileApps.UI.Adapter
                 }
 
                 //is phone number
-                if (actualAddressComm.Service == (Int32)Client_CommServices.PhoneHome ||
-                    actualAddressComm.Service == (Int32)Client_CommServices.PhoneCell ||
-                    actualAddressComm.Service == (Int32)Client_CommServices.PhonePrivate)
+                if (actualAddressComm.Service == (Int32)Client_CommServices.DirectLine ||
+                    actualAddressComm.Service == (Int32)Client_CommServices.Mobile ||
+                    actualAddressComm.Service == (Int32)Client_CommServices.Phone)
                 {
                     serviceNumber = countryPrefix != null ? countryPrefix.PhonePrefix : String.Empty;
                     serviceNumber = serviceNumber + " " + actualAddressComm.AreaCode;
                     serviceNumber = serviceNumber + " " + actualAddressComm.Number;
                 }
                 //is fax homeoffice
-                else if (actualAddressComm.Service == (Int32)Client_CommServices.FaxBusiness)
+                else if (actualAddressComm.Service == (Int32)Client_CommServices.Fax)
                 {
                     serviceNumber = countryPrefix != null ? countryPrefix.PhonePrefix : String.Empty;
                     serviceNumber = serviceNumber + " " + actualAddressComm.Number;

@@ -5,7 +5,6 @@ using Android.Views;
 using Android.Widget;
 using SELDANOR.MobileApps.Data.Base;
 using SELDANOR.MobileData.DataObjects.Comm;
-using SELDANOR.MobileApps.UI.Support;
 using Android.Graphics;
 using SELDANOR.MobileApps.Utils;
 
@@ -189,8 +188,8 @@ namespace SELDANOR.MobileApps.UI.Adapter
         if (SelectedDraftEntrie != null)
         {
 
-          long selectedId = SelectedDraftEntrie.ID;
-          long draftId = DraftEntries[position].ID;
+          Guid selectedId = SelectedDraftEntrie.ID;
+          Guid draftId = DraftEntries[position].ID;
 
           if (draftId == SelectedDraftEntrie.ID)
           {

@@ -5,8 +5,6 @@ using Android.Views;
 using Android.Widget;
 using SELDANOR.MobileApps.Data.Base;
 using SELDANOR.MobileData.DataObjects.Comm;
-using SELDANOR.MobileApps.UI.Support;
-using SELDANOR.MobileData.Stateless;
 using Android.Graphics;
 
 namespace SELDANOR.MobileApps.UI.Adapter
@@ -226,8 +224,8 @@ namespace SELDANOR.MobileApps.UI.Adapter
         if (SelectedEntrie != null)
         {
 
-          long selectedId = SelectedEntrie.ID;
-          long messageId = Entries[position].ID;
+          Guid selectedId = SelectedEntrie.ID;
+          Guid messageId = Entries[position].ID;
 
           // The gray overwrites the direction color set earlier in GetView.
           if (messageId == SelectedEntrie.ID) { view.FindViewById<RelativeLayout>(Resource.Id.RelativeLayoutMessage).SetBackgroundColor(Color.LightGray); }

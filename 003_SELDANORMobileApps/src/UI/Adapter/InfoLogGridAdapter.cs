@@ -59,7 +59,7 @@ namespace SELDANOR.MobileApps.UI.Adapter
         {
             View view = convertView; // re-use an existing view, if one is available
             if (view == null) // otherwise create a new one
-                view = context.LayoutInflater.Inflate(SELDANOR.MobileApps.UI.Resource.Layout.diag_infolog_entry, null);
+                view = context.LayoutInflater.Inflate(Resource.Layout.diag_infolog_entry, null);
 
             try
             {

@@ -60,12 +60,12 @@ namespace SELDANOR.MobileApps.UI.Adapter
         {
             View view = convertView; // re-use an existing view, if one is available
             if (view == null) // otherwise create a new one
-                view = context.LayoutInflater.Inflate(SELDANOR.MobileApps.UI.Resource.Layout.single_right_column_header_gridview_entry, null);
+                view = context.LayoutInflater.Inflate(Resource.Layout.single_right_column_header_gridview_entry, null);
 
             try
             {
                 view = SetBackroundColorForEachRowInGridView(view, position);
-                view.FindViewById<TextView>(SELDANOR.MobileApps.UI.Resource.Id.base_column_element).Text = objectRecords[position].Name;
+                view.FindViewById<TextView>(Resource.Id.base_column_element).Text = objectRecords[position].Name;
             }
             catch (Exception ex)
             {

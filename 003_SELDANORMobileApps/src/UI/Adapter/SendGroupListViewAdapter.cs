@@ -70,18 +70,18 @@ namespace SELDANOR.MobileApps.UI.Adapter
         {
             View view = convertView; // re-use an existing view, if one is available
             if (view == null) // otherwise create a new one
-                view = context.LayoutInflater.Inflate(SELDANOR.MobileApps.UI.Resource.Layout.custom_send_grid_simple_address_listview_entry, null);
+                view = context.LayoutInflater.Inflate(Resource.Layout.custom_send_grid_simple_address_listview_entry, null);
 
             try
             {
-                RelativeLayout relativelayout_message_email_comm_instruction = view.FindViewById<RelativeLayout>(SELDANOR.MobileApps.UI.Resource.Id.relativelayout_message_email_comm_instruction);
+                RelativeLayout relativelayout_message_email_comm_instruction = view.FindViewById<RelativeLayout>(Resource.Id.relativelayout_message_email_comm_instruction);
 
                 relativelayout_message_email_comm_instruction.Visibility = ViewStates.Gone;
 
                 //set bold font for Name
-                view.FindViewById<TextView>(SELDANOR.MobileApps.UI.Resource.Id.base_column_element).SetTypeface(null, TypefaceStyle.Bold);
-                view.FindViewById<TextView>(SELDANOR.MobileApps.UI.Resource.Id.base_column_element).Text = sendGroupList[position].Name;
-                view.FindViewById<TextView>(SELDANOR.MobileApps.UI.Resource.Id.second_column_element).Text = sendGroupList[position].Address;
+                view.FindViewById<TextView>(Resource.Id.base_column_element).SetTypeface(null, TypefaceStyle.Bold);
+                view.FindViewById<TextView>(Resource.Id.base_column_element).Text = sendGroupList[position].Name;
+                view.FindViewById<TextView>(Resource.Id.second_column_element).Text = sendGroupList[position].Address;
 
                 // Only the selected row is coloured here, so an unselected recycled view keeps the
                 // background it was last given.

@@ -3,7 +3,6 @@ using Android.App;
 using Android.Views;
 using Android.Widget;
 using SELDANOR.MobileApps.Data.Base;
-using SELDANOR.MobileApps.UI.Support;
 using SELDANOR.MobileData.DataObjects.Config;
 
 namespace SELDANOR.MobileApps.UI.Adapter

@@ -5,8 +5,6 @@ using Android.Views;
 using Android.Widget;
 using SELDANOR.MobileApps.Data.Base;
 using SELDANOR.MobileData.DataObjects.Comm;
-using SELDANOR.MobileApps.UI.Support;
-using SELDANOR.MobileData.Stateless;
 using Android.Graphics;
 
 
@@ -225,8 +223,8 @@ namespace SELDANOR.MobileApps.UI.Adapter
         if (SelectedStorageEntrie != null)
         { 
 
-          long selectedId = SelectedStorageEntrie.ID;
-          long messageId = StorageEntries[position].ID;
+          Guid selectedId = SelectedStorageEntrie.ID;
+          Guid messageId = StorageEntries[position].ID;
 
           // Must run after IsIncommingOrOutgoing, or the background set there would cover the
           // gray.

@@ -4,7 +4,6 @@ using Android.App;
 using Android.Views;
 using Android.Widget;
 using SELDANOR.MobileApps.Data.Base;
-using SELDANOR.MobileApps.UI.Support;
 using Android.Graphics;
 using SELDANOR.MobileData.DataObjects.Config;
 

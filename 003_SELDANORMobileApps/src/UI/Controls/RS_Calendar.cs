@@ -4,15 +4,12 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using SELDANOR.MobileApps.UI.Adapter;
-using SELDANOR.MobileApps.UI.Animation;
 using SELDANOR.MobileApps.Data.Base;
-using SELDANOR.MobileApps.Data.ViewModel.Base;
 using SELDANOR.MobileApps.Utils;
 using System;
 using System.Collections.Generic;
 using Android.Animation;
 using Android.App;
-using SELDANOR.MobileApps.UI.Common;
 
 namespace SELDANOR.MobileApps.UI.Controls
 {

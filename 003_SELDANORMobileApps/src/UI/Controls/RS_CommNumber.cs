@@ -1,4 +1,5 @@
 using System;
+using Environment = System.Environment;
 using System.Collections.Generic;
 using System.Linq;
 using Android.App;
@@ -275,7 +276,7 @@ namespace SELDANOR.MobileApps.UI.Controls
                     }
                     // Phone, mobile and fax show the country, area code and number rows; e-mail
                     // shows country and number; every other service shows only the number row.
-                    if ((SelectedCommNumber.Service == (int)Client_CommServices.Mobile || SelectedCommNumber.Service == (int)Client_CommServices.Phone || SelectedCommNumber.Service == (int)Client_CommServices.FAX)
+                    if ((SelectedCommNumber.Service == (int)Client_CommServices.Mobile || SelectedCommNumber.Service == (int)Client_CommServices.Phone || SelectedCommNumber.Service == (int)Client_CommServices.Fax)
                     )
                     {
                         // Sets countryCodeLinearLayout visibility of components to SELDANOR component dialog.
@@ -292,7 +293,7 @@ namespace SELDANOR.MobileApps.UI.Controls
                         // Sets data reading properties to components. 
                         numberEditText.Text = SelectedCommNumber.Number;
                     }
-                    else if (SelectedCommNumber.Service == (int)Client_CommServices.EMail)
+                    else if (SelectedCommNumber.Service == (int)Client_CommServices.Email)
                     {
                         // Sets countryCodeLinearLayout visibility of components to SELDANOR component dialog.
                         CommNumberView.FindViewById<LinearLayout>(Resource.Id.countryCodeLinearLayout_ComponentDialogCommNumber).Visibility = ViewStates.Visible;

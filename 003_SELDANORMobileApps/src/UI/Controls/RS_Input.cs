@@ -12,7 +12,6 @@ using Android.Widget;
 
 
 using SELDANOR.MobileApps.Data.Base;
-using SELDANOR.MobileApps.Data.ViewModel.Log;
 using SELDANOR.MobileApps.Utils;
 
 namespace SELDANOR.MobileApps.UI.Controls

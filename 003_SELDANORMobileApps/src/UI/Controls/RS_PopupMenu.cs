@@ -10,7 +10,6 @@ using Android.Widget;
 using SELDANOR.MobileApps.Data.Base;
 using SELDANOR.MobileApps.Data.ViewModel.Comm;
 
-using SELDANOR.MobileApps.Data.ViewModel.Log;
 using SELDANOR.MobileData.DataObjects.Books;
 using SELDANOR.MobileData.DataObjects.Comm;
 using SELDANOR.MobileData.DataObjects.Config;
@@ -24,7 +23,7 @@ namespace SELDANOR.MobileApps.UI.Controls
         /// Adds one item per enum member, with the numeric enum value as the item id so a click
         /// maps back to the member.
         /// </summary>
-        public static PopupMenu CreatePopupMenu(PopupMenu newPopupMenu, Type dataForPopupMenu, bool readFromEnumDescription)
+        public static PopupMenu CreatePopupMenu(PopupMenu newPopupMenu, Type dataForPopupMenu, bool readFromEnumDescription = true)
         {
             try
             {

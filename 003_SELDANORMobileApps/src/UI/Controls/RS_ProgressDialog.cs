@@ -64,7 +64,7 @@ namespace SELDANOR.MobileApps.UI.Controls
         /// <summary>
         /// Create the progress dialog and do an action and close it if you want
         /// </summary>
-        public static void CreateProgressDialogAndDoAction(Activity parentActivity, int timeInSeconds, Action firstAction, Action secondAction)
+        public static void CreateProgressDialogAndDoAction(Activity parentActivity, int timeInSeconds, Action firstAction, Action secondAction = null)
         {
             try
             {

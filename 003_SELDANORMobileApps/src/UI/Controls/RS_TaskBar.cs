@@ -7,8 +7,6 @@ using Android.Widget;
 
 
 using SELDANOR.MobileApps.Data.Base;
-using SELDANOR.MobileApps.Data.ViewModel.Task;
-using SELDANOR.MobileData.DataObjects.Task;
 
 using Color = Android.Graphics.Color;
 

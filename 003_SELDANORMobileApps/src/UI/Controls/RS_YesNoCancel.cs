@@ -178,7 +178,7 @@ namespace SELDANOR.MobileApps.UI.Controls
         /// <param name="text">The notification message</param>
         /// <param name="firstAction">The action executed when Yes is pressed</param>
         /// <param name="secondAction">The action executed when No is pressed</param>
-        public static void CreateOKCancelDialogAndDoAction(Activity parentActivity, System.Enum notificationState, string text, System.Action firstAction, System.Action secondAction)
+        public static void CreateOKCancelDialogAndDoAction(Activity parentActivity, System.Enum notificationState, string text, System.Action firstAction, System.Action secondAction = null)
         {
             try
             {
@@ -237,7 +237,7 @@ namespace SELDANOR.MobileApps.UI.Controls
         /// <param name="firstAction">The action executed when Yes is pressed</param>
         /// <param name="secondAction">The action executed when No is pressed</param>
         public static void CreateOKCancelDialogAndDoAction(Activity parentActivity, string okText, string noText, System.Enum notificationState, 
-            string description, string text, System.Action firstAction, System.Action secondAction)
+            string description, string text, System.Action firstAction, System.Action secondAction = null)
         {
             try
             {

@@ -7,6 +7,16 @@ namespace SELDANOR.MobileApps.Data.DataObjects.DeviceSystem
     /// </summary>
     public class BroadcastReceiverObject
     {
+        /// <summary>
+        /// Actions that bring data for the screen: the data loaded from the local storage, or new and
+        /// changed data from the web service; the values are those of ClientEnums.ServiceAction.
+        /// </summary>
+        public enum BroadcastAction
+        {
+            NewDataDelivered = (int)SELDANOR.MobileApps.Data.Base.ClientEnums.ServiceAction.Task_LAD_TRUE,
+            UpdateCurrentDataInBackground = (int)SELDANOR.MobileApps.Data.Base.ClientEnums.ServiceAction.Task_WCF_Ad_TRUE
+        }
+
         private int module;
         private int action;
         private string serializedData = string.Empty;

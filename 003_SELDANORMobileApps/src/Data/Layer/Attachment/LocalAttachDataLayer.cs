@@ -5,7 +5,6 @@ using System.Linq;
 using SELDANOR.MobileApps.Data.Base;
 using SELDANOR.MobileApps.Services.Hybrid;
 using SELDANOR.MobileData.DataObjects.Attachments;
-using SELDANOR.MobileData.DataObjects.Messages;
 using SQLite;
 using SQLiteNetExtensions;
 using SQLiteNetExtensions.Attributes;

@@ -5,6 +5,7 @@ using SELDANOR.MobileApps.Data.Base;
 using SELDANOR.MobileApps.Utils;
 using SELDANOR.MobileData.DataObjects.Calendar;
 using SELDANOR.MobileData.Enums;
+using Calendar_RecurrencePatternType = SELDANOR.MobileData.Enums.Calendar_RecurrencePattern;
 
 namespace SELDANOR.MobileApps.Data.Layer.Calendar
 {
@@ -506,7 +507,7 @@ namespace SELDANOR.MobileApps.Data.Layer.Calendar
 
         /// <summary>
         /// Maps a single Calendar_RecurrenceDayOfWeekType value to the matching java.util.Calendar
-        /// day constant. Any other value, such as Day or WeekDay, returns 0.
+        /// day constant. Any other value, such as Day or Workday, returns 0.
         /// </summary>
         public int GetJavaUtilDayOfWeek(int recurrenceDaysOfWeek)
         {
@@ -1668,7 +1669,7 @@ namespace SELDANOR.MobileApps.Data.Layer.Calendar
 
                 if (dayOfWeekType != Calendar_RecurrenceDayOfWeekType.Day)
                 {
-                    if (dayOfWeekType == Calendar_RecurrenceDayOfWeekType.WeekDay)
+                    if (dayOfWeekType == Calendar_RecurrenceDayOfWeekType.Workday)
                     {
                         // For a weekday rule other than "last", a 1st that falls on a weekend
                         // moves forward to the following Monday. For the "last" rule this step is
@@ -1721,7 +1722,7 @@ namespace SELDANOR.MobileApps.Data.Layer.Calendar
                             calendar.Add(Java.Util.CalendarField.DayOfYear, recurrenceOrder);
                         }
                     }
-                    else if (dayOfWeekType == Calendar_RecurrenceDayOfWeekType.WeekDay)
+                    else if (dayOfWeekType == Calendar_RecurrenceDayOfWeekType.Workday)
                     {
                         // The last weekday is found from the month's final day: Saturday steps
                         // back one day and Sunday steps back two, both landing on Friday.
@@ -2134,7 +2135,7 @@ namespace SELDANOR.MobileApps.Data.Layer.Calendar
 
                 if (dayOfWeekType != Calendar_RecurrenceDayOfWeekType.Day)
                 {
-                    if (dayOfWeekType == Calendar_RecurrenceDayOfWeekType.WeekDay)
+                    if (dayOfWeekType == Calendar_RecurrenceDayOfWeekType.Workday)
                     {
                         if (recurrenceOrder != 4)
                         {
@@ -2180,7 +2181,7 @@ namespace SELDANOR.MobileApps.Data.Layer.Calendar
                         }
                         tempJavaDate = calendar.Time;
                     }
-                    else if (dayOfWeekType == Calendar_RecurrenceDayOfWeekType.WeekDay)
+                    else if (dayOfWeekType == Calendar_RecurrenceDayOfWeekType.Workday)
                     {
                         if (recurrenceOrder == 4)
                         {

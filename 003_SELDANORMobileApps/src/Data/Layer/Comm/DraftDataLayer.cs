@@ -1,5 +1,4 @@
 using SELDANOR.MobileApps.Data.Base;
-using SELDANOR.MobileApps.Data.DataLayer.Drafts;
 using SELDANOR.MobileApps.Services.Hybrid;
 using SELDANOR.MobileData.DataObjects.Comm;
 using System;

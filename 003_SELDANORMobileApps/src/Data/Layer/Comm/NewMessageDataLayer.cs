@@ -1,5 +1,4 @@
 using SELDANOR.MobileApps.Data.Base;
-using SELDANOR.MobileApps.Data.DataLayer.Drafts;
 using SELDANOR.MobileApps.Services.Hybrid;
 using SELDANOR.MobileData.DataObjects.Comm;
 using SELDANOR.MobileData.DataObjects.Groups;
@@ -140,7 +139,7 @@ namespace SELDANOR.MobileApps.Data.Layer.Comm
             List<ObjectRec> objectList = new List<ObjectRec>();
             try
             {
-                WebService wcfService = WebService.WcfService;
+                SELDANOR.MobileApps.AndroidWCFService.BasicHttpBinding_IService wcfService = WebService.WcfService;
 
                 // A missing service instance is treated the same as an empty reply.
                 SELDANOR.MobileApps.AndroidWCFService.ObjectRec[] objectRecords1 = wcfService != null ? wcfService.GetObjects(deviceID, (int)objectType, name) : null;
@@ -166,7 +165,7 @@ namespace SELDANOR.MobileApps.Data.Layer.Comm
             {
                 // The service takes the id as text, in the default "D" Guid format.
                 string soprocID = objectID.ToString();
-                WebService wcfService = WebService.WcfService;
+                SELDANOR.MobileApps.AndroidWCFService.BasicHttpBinding_IService wcfService = WebService.WcfService;
                 objectDetails = wcfService != null ? wcfService.GetObjectDetails(deviceID, (int)objectType, soprocID) : null;
             }
             catch (Exception ex)
@@ -186,7 +185,7 @@ namespace SELDANOR.MobileApps.Data.Layer.Comm
             string searchBotResultJson = string.Empty;
             try
             {
-                WebService wcfService = WebService.WcfService;
+                SELDANOR.MobileApps.AndroidWCFService.BasicHttpBinding_IService wcfService = WebService.WcfService;
                 searchBotResultJson = wcfService != null ? wcfService.GetLastSearchBotResult(deviceID, (int)objectType) : null;
             }
             catch (Exception ex)
@@ -205,7 +204,7 @@ namespace SELDANOR.MobileApps.Data.Layer.Comm
             List<CommGroup> objectList = new List<CommGroup>();
             try
             {
-                WebService wcfService = WebService.WcfService;
+                SELDANOR.MobileApps.AndroidWCFService.BasicHttpBinding_IService wcfService = WebService.WcfService;
 
                 SELDANOR.MobileApps.AndroidWCFService.CommGroup[] objectRecords1 = wcfService != null ? wcfService.GetCommGroup(deviceID, name) : null;
                 if (objectRecords1 != null && objectRecords1.Length != 0)
@@ -228,7 +227,7 @@ namespace SELDANOR.MobileApps.Data.Layer.Comm
             try
             {
                 string guidString = commGroupId.ToString();
-                WebService wcfService = WebService.WcfService;
+                SELDANOR.MobileApps.AndroidWCFService.BasicHttpBinding_IService wcfService = WebService.WcfService;
 
                 SELDANOR.MobileApps.AndroidWCFService.CommGroupEntry[] objectRecords1 = wcfService != null ? wcfService.GetCommGroupDetails(deviceID, guidString) : null;
                 if (objectRecords1 != null && objectRecords1.Length != 0)

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading;
 using SELDANOR.MobileApps.Data.Base;
 using SELDANOR.MobileData.DataObjects;
-using SELDANOR.MobileData.Baggage;
 using SELDANOR.MobileData.Enums;
 using SELDANOR.MobileData.DataObjects.Config;
 using SELDANOR.MobileApps.Services.Hybrid;

@@ -13,7 +13,7 @@ namespace SELDANOR.MobileApps.Data.Layer.DeviceSystem
     public class ExceptionHandlingLayer : BaseLayer<ErrorLogs>
     {
         /// <summary>
-        /// Both CreateExceptionNotification overloads lock on this object, so replacing it while a
+        /// The CreateExceptionNotification overloads lock on this object, so replacing it while a
         /// call holds the old one lets a second writer in at once.
         /// </summary>
         public object LockEHObject
@@ -98,6 +98,14 @@ namespace SELDANOR.MobileApps.Data.Layer.DeviceSystem
             {
                 if (lockTaken) System.Threading.Monitor.Exit(LockEHObject);
             }
+        }
+
+        /// <summary>
+        /// Same as the two-argument overload with saveOnLocalStorage set.
+        /// </summary>
+        public void CreateExceptionNotification(string exceptionMessage)
+        {
+            CreateExceptionNotification(exceptionMessage, true);
         }
 
         /// <summary>

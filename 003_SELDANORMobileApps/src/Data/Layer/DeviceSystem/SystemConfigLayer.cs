@@ -1,5 +1,4 @@
 using System;
-using SELDANOR.MobileApps.Data.Utils;
 using SQLite;
 using SELDANOR.MobileApps.Data.Base;
 using SELDANOR.MobileApps.Data.DataObjects.DeviceSystem;

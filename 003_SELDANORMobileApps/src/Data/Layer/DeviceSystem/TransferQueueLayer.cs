@@ -13,7 +13,6 @@ using SELDANOR.MobileApps.Data.Layer.Client;
 using SELDANOR.MobileApps.Data.Layer.Config;
 using SELDANOR.MobileApps.Data.Layer.Calendar;
 using SELDANOR.MobileApps.Services.Hybrid;
-using SELDANOR.MobileApps.Services.Interface;
 using SELDANOR.MobileApps.Data.DataObjects.DeviceSystem;
 using SELDANOR.MobileApps.Data.Base;
 using Action = SELDANOR.MobileData.Enums.Action;

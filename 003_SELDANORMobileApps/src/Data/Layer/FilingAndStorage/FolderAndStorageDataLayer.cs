@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using SELDANOR.MobileApps.Data.Base;
-using SELDANOR.MobileApps.Data.DataAccess.FilingAndStorage;
 using SELDANOR.MobileData.DataObjects.Comm;
 using SELDANOR.MobileData.DataObjects.Filing;
 

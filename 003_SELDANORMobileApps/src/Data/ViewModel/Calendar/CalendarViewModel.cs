@@ -435,7 +435,7 @@ namespace SELDANOR.MobileApps.Data.ViewModel.Calendar
             List<MobileData.DataObjects.Calendar.Calendar> calendarEntries = new List<MobileData.DataObjects.Calendar.Calendar>();
             try
             {
-                BackroundService.DataLayer.MobileBackroundServices mobileBackroundServices = Base.BaseSystemData.System5MobileBackroundServices;
+                SELDANOR.MobileApps.Services.Backround.System5Service mobileBackroundServices = Base.BaseSystemData.System5MobileBackroundServices;
             }
             catch (Exception ex)
             {
@@ -470,7 +470,7 @@ namespace SELDANOR.MobileApps.Data.ViewModel.Calendar
             }
             return appointments;
         }
-        public static bool InsertOrReplaceCalendarEntrie(MobileData.DataObjects.Calendar.Calendar calendar, bool replaceOnStorage)
+        public static bool InsertOrReplaceCalendarEntrie(MobileData.DataObjects.Calendar.Calendar calendar, bool replaceOnStorage = false)
         {
             bool isCreated = false;
             try
@@ -492,7 +492,7 @@ namespace SELDANOR.MobileApps.Data.ViewModel.Calendar
         /// and the result reflects the appointment deletion. A failure between the two steps leaves
         /// the entry removed with its appointments still present.
         /// </summary>
-        public static bool DeleteCalendar(MobileData.DataObjects.Calendar.Calendar calendar, bool deleteRoot)
+        public static bool DeleteCalendar(MobileData.DataObjects.Calendar.Calendar calendar, bool deleteRoot = false)
         {
             bool deleted = false;
             try

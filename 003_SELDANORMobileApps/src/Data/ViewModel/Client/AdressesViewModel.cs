@@ -5,7 +5,6 @@ using SELDANOR.MobileApps.Data.ViewModel.Config;
 using SELDANOR.MobileApps.Services.Hybrid;
 using SELDANOR.MobileApps.UI.Controls;
 using SELDANOR.MobileApps.UI.Fragments.Address;
-using SELDANOR.MobileApps.UI.Fragments.Base;
 using SELDANOR.MobileApps.Utils;
 using SELDANOR.MobileData.Base;
 using SELDANOR.MobileData.DataObjects;

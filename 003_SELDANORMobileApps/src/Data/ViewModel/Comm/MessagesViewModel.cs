@@ -7,7 +7,6 @@ using Newtonsoft.Json;
 using SELDANOR.MobileApps.Data.Base;
 using SELDANOR.MobileApps.Data.DataObjects.DeviceSystem;
 using SELDANOR.MobileApps.Data.Layer.Comm;
-using SELDANOR.MobileApps.Data.Services;
 using SELDANOR.MobileApps.Data.ViewModel.Config;
 using SELDANOR.MobileApps.Services.Hybrid;
 using SELDANOR.MobileApps.UI.Fragments.Message;
@@ -561,7 +560,7 @@ namespace SELDANOR.MobileApps.Data.ViewModel.Comm
             }
             catch (Exception ex)
             {
-                string ErrorStr = "Error in " + typeof(SELDANOR.MobileApps.Data.SessionStorage.Client.EditorSessionData) + "." + ((System.Reflection.MemberInfo)System.Reflection.MethodInfo.GetCurrentMethod()).Name + ": " + ex.Message + System.Environment.NewLine + ex.StackTrace;
+                string ErrorStr = "Error in " + typeof(MessagesViewModel) + "." + ((System.Reflection.MemberInfo)System.Reflection.MethodInfo.GetCurrentMethod()).Name + ": " + ex.Message + System.Environment.NewLine + ex.StackTrace;
                 BaseSystemData.ExceptionLayer.CreateExceptionNotification(ErrorStr, true);
             }
             return retBool;

@@ -17,7 +17,6 @@ using SELDANOR.MobileData.DataObjects.Config;
 using SELDANOR.MobileData.Base;
 using SELDANOR.MobileData.DataObjects.Books;
 using System.Linq;
-using IXRALIO;
 using SELDANOR.MobileData.DataObjects.Groups;
 
 namespace SELDANOR.MobileApps.Data.ViewModel.Config

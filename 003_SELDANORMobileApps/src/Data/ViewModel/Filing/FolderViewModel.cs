@@ -311,7 +311,7 @@ namespace SELDANOR.MobileApps.Data.ViewModel.Filing
         /// currentRecordID are defined by FolderAndStorageDL.GetMessageObjects. Results are not
         /// merged into SelectedFolderEntries; use InsertOrReplaceFolderMessages for that.
         /// </summary>
-        public List<FolderAndStorageEntries> GetMessageObjects(int operation, Guid sourceID, Guid? currentRecordID)
+        public List<FolderAndStorageEntries> GetMessageObjects(int operation, Guid sourceID, Guid? currentRecordID = null)
         {
             List<FolderAndStorageEntries> entries = new List<FolderAndStorageEntries>();
 

@@ -335,9 +335,9 @@ namespace SELDANOR.MobileApps.UI.Fragments.Address
                 {
                     // Call icons appear only for the three phone service types. Other services get
                     // no call action.
-                    if ((commNumber.Service == (int)Client_CommServices.WorkPhone) ||
-                        (commNumber.Service == (int)Client_CommServices.CellularPhone) ||
-                        (commNumber.Service == (int)Client_CommServices.HomePhone))
+                    if ((commNumber.Service == (int)Client_CommServices.Phone) ||
+                        (commNumber.Service == (int)Client_CommServices.Mobile) ||
+                        (commNumber.Service == (int)Client_CommServices.DirectLine))
                     {
                         imageview_CommNumberCall_ComponentDialogDescriptionTextClear_.Id = View.GenerateViewId();
                         imageview_CommNumberCall_ComponentDialogDescriptionTextClear_.SetImageResource(Resource.Drawable.ic_dialog_call);
@@ -350,7 +350,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Address
 
                         // SMS is offered only for cellular numbers. It sits on the right, opposite
                         // the call icon on the left.
-                        if (commNumber.Service == (int)Client_CommServices.CellularPhone)
+                        if (commNumber.Service == (int)Client_CommServices.Mobile)
                         {
                             imageview_CommNumberSMS_ComponentDialogDescriptionTextClear_.Id = View.GenerateViewId();
                             imageview_CommNumberSMS_ComponentDialogDescriptionTextClear_.SetImageResource(Resource.Drawable.ic_dialog_mail);
@@ -432,6 +432,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Address
 
                 //Add the new CommNumber!
                 linearLayout_Main_Component.AddView(linearLayout_Main_ComponentDialogTextActions_);
+                (linearLayout_Main_ComponentDialogButton_.Parent as ViewGroup)?.RemoveView(linearLayout_Main_ComponentDialogButton_);
                 linearLayout_Main_Component.AddView(linearLayout_Main_ComponentDialogButton_);
                 linearLayout_Main_Component.RefreshDrawableState();
             }

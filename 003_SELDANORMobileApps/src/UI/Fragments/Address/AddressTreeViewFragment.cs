@@ -1,4 +1,5 @@
 using System;
+using Environment = System.Environment;
 using System.Collections.Generic;
 using Android.App;
 using Android.OS;
@@ -217,7 +218,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Address
                 if (newFragment != null)
                 {
                     var transaction = FragmentManager.BeginTransaction();
-                    transaction.Replace(Resource.Id.contentLayout, newFragment);
+                    transaction.Replace(Resource.Id.mainFrameLayout, newFragment);
                     transaction.SetTransition(FragmentTransit.FragmentFade);
                     transaction.Commit();
                 }

@@ -1,4 +1,6 @@
 using System;
+using Action = System.Action;
+using Environment = System.Environment;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -18,6 +20,7 @@ using SELDANOR.MobileData.DataObjects.Books;
 using SELDANOR.MobileData.DataObjects.Config;
 using SELDANOR.MobileData.Enums;
 using static SELDANOR.MobileApps.Data.Base.ClientEnums;
+using CalendarAppointmentType = SELDANOR.MobileData.DataObjects.Calendar.CalendarAppointmentType;
 
 namespace SELDANOR.MobileApps.UI.Fragments.Calendar
 {

@@ -15,8 +15,6 @@ using Android.Views;
 using Android.Widget;
 using SELDANOR.MobileApps.Data.ViewModel;
 using SELDANOR.MobileApps.UI.Fragments.Calendar;
-using SELDANOR.MobileApps.UI.Activities;
-using SELDANOR.MobileApps.UI.Services;
 using SELDANOR.MobileApps.Utils;
 using Android;
 using SELDANOR.MobileApps.UI.Controls;
@@ -43,15 +41,15 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
         {
             try
             {
-                RelativeLayout layout_StopDateTime = View.FindViewById<RelativeLayout>(UI.Resource.Id.layout_StopDateTime);
+                RelativeLayout layout_StopDateTime = View.FindViewById<RelativeLayout>(Resource.Id.layout_StopDateTime);
                 if (CalendarViewModel.SelectedTempCalendar.AppointmentType == (int)Calendar_Appointment_Type.Delegate)//Delegate
                 {
                     layout_StopDateTime.Visibility = ViewStates.Gone;
                     return;
                 }
                 layout_StopDateTime.Visibility = ViewStates.Visible;
-                TextView text_StopDateTime = View.FindViewById<TextView>(UI.Resource.Id.text_StopDateTime);
-                ImageView img_StopDateTime = View.FindViewById<ImageView>(UI.Resource.Id.img_StopDateTime);
+                TextView text_StopDateTime = View.FindViewById<TextView>(Resource.Id.text_StopDateTime);
+                ImageView img_StopDateTime = View.FindViewById<ImageView>(Resource.Id.img_StopDateTime);
                 DateTime? stopDate = null;
                 DateTime? startDate = null;
                 // Set only when the values came from the exception, so a corrected stop is written
@@ -159,8 +157,8 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
             {
 
 
-                LinearLayout layout_RecurringPattern = View.FindViewById<LinearLayout>(UI.Resource.Id.layout_showPatternText);
-                LinearLayout layout_IsRecurring = View.FindViewById<LinearLayout>(UI.Resource.Id.layout_recurring);
+                LinearLayout layout_RecurringPattern = View.FindViewById<LinearLayout>(Resource.Id.layout_showPatternText);
+                LinearLayout layout_IsRecurring = View.FindViewById<LinearLayout>(Resource.Id.layout_recurring);
                 if (CalendarViewModel.SelectedTempCalendar.AppointmentType == (int)Calendar_Appointment_Type.Delegate)//Delegate
                 {
                     layout_RecurringPattern.Visibility = ViewStates.Gone;
@@ -199,8 +197,8 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
         {
             try
             {
-                View.FindViewById<LinearLayout>(UI.Resource.Id.layout_recurring).Visibility = ViewStates.Gone;
-                LinearLayout layout_RecurringPattern = View.FindViewById<LinearLayout>(UI.Resource.Id.layout_showPatternText);
+                View.FindViewById<LinearLayout>(Resource.Id.layout_recurring).Visibility = ViewStates.Gone;
+                LinearLayout layout_RecurringPattern = View.FindViewById<LinearLayout>(Resource.Id.layout_showPatternText);
                 layout_RecurringPattern.Visibility = ViewStates.Visible;
 
                 bool isRecurring = false;
@@ -300,7 +298,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                     }
                 }
 
-                LinearLayout layout_1 = View.FindViewById<LinearLayout>(UI.Resource.Id.layout_showPatternText);
+                LinearLayout layout_1 = View.FindViewById<LinearLayout>(Resource.Id.layout_showPatternText);
                 if (isRecurring)
                 {
 
@@ -322,7 +320,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                         recurringDescription = recurringDescription + "End by " + calendar.RecStop.ToString("dd.MM.yyyy HH:mm");
                     }
                     layout_1.Visibility = ViewStates.Visible;
-                    EditText text_recString = (EditText)View.FindViewById<EditText>(UI.Resource.Id.view_showPatternText);
+                    EditText text_recString = (EditText)View.FindViewById<EditText>(Resource.Id.view_showPatternText);
                     text_recString.Text = recurringDescription;
                 }
                 else
@@ -345,9 +343,9 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
         {
             try
             {
-                View.FindViewById<LinearLayout>(UI.Resource.Id.layout_showPatternText).Visibility = ViewStates.Gone;
-                View.FindViewById<LinearLayout>(UI.Resource.Id.layout_recurring).Visibility = ViewStates.Visible;
-                Android.Widget.Switch switch_RecurringPattern = View.FindViewById<Android.Widget.Switch>(UI.Resource.Id.switch_RecurringPattern);
+                View.FindViewById<LinearLayout>(Resource.Id.layout_showPatternText).Visibility = ViewStates.Gone;
+                View.FindViewById<LinearLayout>(Resource.Id.layout_recurring).Visibility = ViewStates.Visible;
+                Android.Widget.Switch switch_RecurringPattern = View.FindViewById<Android.Widget.Switch>(Resource.Id.switch_RecurringPattern);
 
                 if (CalendarViewModel.UserRightsOnSelectedCalendar == ClientEnums.CanEdit_CalendarEditor.CanEdit)
                 {
@@ -369,7 +367,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                 {
                     switch_RecurringPattern.Enabled = false;
                 }
-                RS_Switch.ChangeStateOnSwitch(this, UI.Resource.Id.switch_RecurringPattern, UI.Resource.Id.switch_Recurring_Label, CalendarViewModel.SelectedTempCalendar.IsRecurring, GlobalConstants.SwitchText_SwitchStatusOn, GlobalConstants.SwitchText_SwitchStatusOff, switch_RecurringPattern.Enabled);
+                RS_Switch.ChangeStateOnSwitch(this, Resource.Id.switch_RecurringPattern, Resource.Id.switch_Recurring_Label, CalendarViewModel.SelectedTempCalendar.IsRecurring, GlobalConstants.SwitchText_SwitchStatusOn, GlobalConstants.SwitchText_SwitchStatusOff, switch_RecurringPattern.Enabled);
 
                 // Pattern and range components are filled only while the switch is usable, so
                 // read-only users never get those controls set up here.
@@ -396,7 +394,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
         {
             try
             {
-                RelativeLayout layout_appointmentType = View.FindViewById<RelativeLayout>(UI.Resource.Id.layout_appointmentType);
+                RelativeLayout layout_appointmentType = View.FindViewById<RelativeLayout>(Resource.Id.layout_appointmentType);
                 if (CalendarViewModel.SelectedTempCalendar.AppointmentType == (int)Calendar_Appointment_Type.Delegate)//Delegate
                 {
                     layout_appointmentType.Visibility = ViewStates.Gone;
@@ -404,8 +402,8 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                 }
                 layout_appointmentType.Visibility = ViewStates.Visible;
                 bool labelEdit = false;
-                TextView text_appointmentType = View.FindViewById<TextView>(UI.Resource.Id.text_appointmentType);
-                ImageView img_appointmentType = View.FindViewById<ImageView>(UI.Resource.Id.img_appointmentType);
+                TextView text_appointmentType = View.FindViewById<TextView>(Resource.Id.text_appointmentType);
+                ImageView img_appointmentType = View.FindViewById<ImageView>(Resource.Id.img_appointmentType);
                 Guid labelID = CalendarViewModel.SelectedTempCalendar.LabelID;
                 string labelName = String.Empty;
                 List<SELDANOR.MobileData.DataObjects.Config.SystemConfig> labelTypes = BaseSystemData.System5MobileBackroundServices.GlobalConfigDataLayer.CalConfigLabels;
@@ -466,7 +464,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
         {
             try
             {
-                RelativeLayout layout_showAs = View.FindViewById<RelativeLayout>(UI.Resource.Id.layout_showAs);
+                RelativeLayout layout_showAs = View.FindViewById<RelativeLayout>(Resource.Id.layout_showAs);
                 if (CalendarViewModel.SelectedTempCalendar.AppointmentType == (int)Calendar_Appointment_Type.Delegate)//Delegate
                 {
                     layout_showAs.Visibility = ViewStates.Gone;
@@ -474,8 +472,8 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                 }
                 layout_showAs.Visibility = ViewStates.Visible;
                 bool statusEdit = false;
-                TextView text_showAs = View.FindViewById<TextView>(UI.Resource.Id.text_showAs);
-                ImageView img_showAs = View.FindViewById<ImageView>(UI.Resource.Id.img_showAs);
+                TextView text_showAs = View.FindViewById<TextView>(Resource.Id.text_showAs);
+                ImageView img_showAs = View.FindViewById<ImageView>(Resource.Id.img_showAs);
                 Guid statusID = CalendarViewModel.SelectedTempCalendar.StatusID;
                 string statusName = String.Empty;
                 List<SELDANOR.MobileData.DataObjects.Config.SystemConfig> statuses = BaseSystemData.System5MobileBackroundServices.GlobalConfigDataLayer.CalConfigStatuses;
@@ -531,12 +529,12 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
         {
             try
             {
-                LinearLayout layout_PrivateState = View.FindViewById<LinearLayout>(UI.Resource.Id.layout_PrivateState);
+                LinearLayout layout_PrivateState = View.FindViewById<LinearLayout>(Resource.Id.layout_PrivateState);
                 bool editMode = CalendarViewModel.IsComponentEditable;
 
-                Android.Widget.Switch switch_PrivateState = View.FindViewById<Android.Widget.Switch>(UI.Resource.Id.switch_PrivateState);
+                Android.Widget.Switch switch_PrivateState = View.FindViewById<Android.Widget.Switch>(Resource.Id.switch_PrivateState);
                 switch_PrivateState.Enabled = editMode;
-                RS_Switch.ChangeStateOnSwitch(this, UI.Resource.Id.switch_PrivateState, UI.Resource.Id.switch_PrivateState_Label, CalendarViewModel.SelectedTempCalendar.IsPrivate, GlobalConstants.SwitchText_SwitchStatusOn, GlobalConstants.SwitchText_SwitchStatusOff, editMode);
+                RS_Switch.ChangeStateOnSwitch(this, Resource.Id.switch_PrivateState, Resource.Id.switch_PrivateState_Label, CalendarViewModel.SelectedTempCalendar.IsPrivate, GlobalConstants.SwitchText_SwitchStatusOn, GlobalConstants.SwitchText_SwitchStatusOff, editMode);
             }
             catch (Exception ex)
             {
@@ -553,8 +551,8 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
         {
             try
             {
-                LinearLayout layout_Remarks = View.FindViewById<LinearLayout>(UI.Resource.Id.layout_Remarks);
-                EditText edit_Remarks = View.FindViewById<EditText>(UI.Resource.Id.edit_Remarks);
+                LinearLayout layout_Remarks = View.FindViewById<LinearLayout>(Resource.Id.layout_Remarks);
+                EditText edit_Remarks = View.FindViewById<EditText>(Resource.Id.edit_Remarks);
 
                 string description = String.Empty;
                 if (CalendarViewModel.CalendarEditMode == ClientEnums.SelectedMode_CalendarEditor.New_Calendar ||
@@ -617,7 +615,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
         {
             try
             {
-                RelativeLayout layout_Invitation = View.FindViewById<RelativeLayout>(UI.Resource.Id.layout_InvitationState);
+                RelativeLayout layout_Invitation = View.FindViewById<RelativeLayout>(Resource.Id.layout_InvitationState);
 
 
                 if (CalendarViewModel.UserRightsOnSelectedCalendar == ClientEnums.CanEdit_CalendarEditor.CanSet_State
@@ -626,8 +624,8 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                     layout_Invitation.Visibility = ViewStates.Visible;
 
                     SELDANOR.MobileData.DataObjects.Calendar.Calendar calendar = CalendarViewModel.SelectedTempCalendar;
-                    TextView text_InvState = View.FindViewById<TextView>(UI.Resource.Id.text_InvState);
-                    LinearLayout layout_InvProposal = View.FindViewById<LinearLayout>(UI.Resource.Id.layout_InvProposal);
+                    TextView text_InvState = View.FindViewById<TextView>(Resource.Id.text_InvState);
+                    LinearLayout layout_InvProposal = View.FindViewById<LinearLayout>(Resource.Id.layout_InvProposal);
                     if (calendar != null)
                     {
                         // InvStat is cast to the status enum without a range check, so an unknown
@@ -645,8 +643,8 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                         else if (invState == ClientEnums.CalendarInvitationStatus.Proposal)
                         {
                             layout_InvProposal.Visibility = ViewStates.Visible;
-                            TextView text_ProposeDate = View.FindViewById<TextView>(UI.Resource.Id.text_ProposeDate);
-                            ImageView img_ProposeDate = View.FindViewById<ImageView>(UI.Resource.Id.img_ProposeDate);
+                            TextView text_ProposeDate = View.FindViewById<TextView>(Resource.Id.text_ProposeDate);
+                            ImageView img_ProposeDate = View.FindViewById<ImageView>(Resource.Id.img_ProposeDate);
                             if (calendar != null)
                             {
                                 string shortDateStart = calendar.PStartD.ToShortDateString();
@@ -657,9 +655,9 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                                 img_ProposeDate.Click -= DropDown_WithoutMenu_Click;
                                 img_ProposeDate.Click += DropDown_WithoutMenu_Click;
                             }
-                            TextView text_ProposeEndDate = View.FindViewById<TextView>(UI.Resource.Id.text_ProposeEndDate);
-                            ImageView img_ProposeEndDate = View.FindViewById<ImageView>(UI.Resource.Id.img_ProposeEndDate);
-                            Android.Widget.EditText text_ProposeComment = View.FindViewById<EditText>(UI.Resource.Id.text_ProposeComment);
+                            TextView text_ProposeEndDate = View.FindViewById<TextView>(Resource.Id.text_ProposeEndDate);
+                            ImageView img_ProposeEndDate = View.FindViewById<ImageView>(Resource.Id.img_ProposeEndDate);
+                            Android.Widget.EditText text_ProposeComment = View.FindViewById<EditText>(Resource.Id.text_ProposeComment);
 
                             if (calendar != null)
                             {
@@ -706,7 +704,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
         {
             try
             {
-                LinearLayout layout_Attendees = View.FindViewById<LinearLayout>(UI.Resource.Id.layout_Attendees);
+                LinearLayout layout_Attendees = View.FindViewById<LinearLayout>(Resource.Id.layout_Attendees);
                 if (CalendarViewModel.SelectedTempCalendar.AppointmentType == (int)Calendar_Appointment_Type.Delegate)//Delegate
                 {
                     layout_Attendees.Visibility = ViewStates.Gone;
@@ -724,7 +722,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                         List<SystemConfig> configs = BaseSystemData.System5MobileBackroundServices.GlobalConfigDataLayer.GlobalConfigPerson;
                         if (configs != null && configs.Count > 0)
                         {
-                            LinearLayout layout_ShowPerson = View.FindViewById<LinearLayout>(UI.Resource.Id.layout_ShowPerson);
+                            LinearLayout layout_ShowPerson = View.FindViewById<LinearLayout>(Resource.Id.layout_ShowPerson);
                             layout_ShowPerson.RemoveAllViews();
 
                             foreach (Guid invitation in attendees)

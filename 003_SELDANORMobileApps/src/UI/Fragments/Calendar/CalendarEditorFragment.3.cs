@@ -1,4 +1,6 @@
 using System;
+using Action = System.Action;
+using Environment = System.Environment;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
@@ -15,8 +17,6 @@ using SELDANOR.MobileData.DataObjects.Calendar;
 using SELDANOR.MobileData.DataObjects.Config;
 
 using SELDANOR.MobileApps.Utils;
-using SELDANOR.MobileApps.UI.Dialogs;
-using SELDANOR.MobileApps.UI.Activities;
 using SELDANOR.MobileApps.UI.Controls;
 using SELDANOR.MobileApps.UI.Adapter;
 using SELDANOR.MobileApps.Data.Base;
@@ -37,7 +37,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
 
                 // Tasks have no group section. For other types, the section shows only when
                 // components are editable.
-                if (CalendarViewModel.SelectedTempCalendar.AppointmentType == Calendar_Appointment_Type.Task)
+                if (CalendarViewModel.SelectedTempCalendar.AppointmentType == (int)Calendar_Appointment_Type.Task)
                     linearLayout_Main_Groups_CalendarEditorView_.Visibility = ViewStates.Gone;
                 else
                 {
@@ -89,7 +89,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
             {
                 LinearLayout linearLayout_Main_Facilities_CalendarEditorView_ = View.FindViewById<LinearLayout>(Resource.Id.linearLayout_Main_Facilities_CalendarEditorView_);
 
-                if (CalendarViewModel.SelectedTempCalendar.AppointmentType == Calendar_Appointment_Type.Task)
+                if (CalendarViewModel.SelectedTempCalendar.AppointmentType == (int)Calendar_Appointment_Type.Task)
                     linearLayout_Main_Facilities_CalendarEditorView_.Visibility = ViewStates.Gone;
                 else
                 {
@@ -137,7 +137,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
             {
                 LinearLayout linearLayout_Main_Equipment_CalendarEditorView_ = View.FindViewById<LinearLayout>(Resource.Id.linearLayout_Main_Equipment_CalendarEditorView_);
 
-                if (CalendarViewModel.SelectedTempCalendar.AppointmentType == Calendar_Appointment_Type.Task)
+                if (CalendarViewModel.SelectedTempCalendar.AppointmentType == (int)Calendar_Appointment_Type.Task)
                     linearLayout_Main_Equipment_CalendarEditorView_.Visibility = ViewStates.Gone;
                 else
                 {
@@ -316,7 +316,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                             }
 
 
-                            if (CalendarViewModel.SelectedTempCalendar.AppointmentType == Calendar_Appointment_Type.Task)
+                            if (CalendarViewModel.SelectedTempCalendar.AppointmentType == (int)Calendar_Appointment_Type.Task)
                             {
                                 CalendarViewModel.SelectedTempCalendar.IsRecurring = true;
                                 // Tasks are saved as a yearly series that repeats on the start

@@ -1,4 +1,6 @@
 using System;
+using Action = System.Action;
+using Environment = System.Environment;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -10,27 +12,17 @@ using Android.Views;
 using Android.Widget;
 
 using SELDANOR.MobileApps.Data.Base;
-using SELDANOR.MobileApps.Data.Base.ClientEnums;
+using static SELDANOR.MobileApps.Data.Base.ClientEnums;
 using SELDANOR.MobileData.Base;
-using SELDANOR.MobileApps.Data.Repository.Base;
-using SELDANOR.MobileApps.Data.ViewModel.Base;
 using SELDANOR.MobileApps.Data.ViewModel.Calendar;
 using SELDANOR.MobileApps.Data.ViewModel.Config;
-using SELDANOR.MobileApps.Data.ViewModel.System;
-using SELDANOR.MobileApps.Resources;
 using SELDANOR.MobileApps.UI.Adapter;
 using SELDANOR.MobileApps.UI.Controls;
-using SELDANOR.MobileApps.UI.Fragments.Base;
 using SELDANOR.MobileApps.UI.Fragments.Config;
 using SELDANOR.MobileApps.Utils;
-using SELDANOR.MobileData.DataObjects.Activity;
-using SELDANOR.MobileData.DataObjects.Base;
 using SELDANOR.MobileData.DataObjects.Books;
 using SELDANOR.MobileData.DataObjects.Calendar;
-using SELDANOR.MobileData.DataObjects.Contact;
 using SELDANOR.MobileData.DataObjects.Config;
-using SELDANOR.MobileData.DataObjects.Person;
-using SELDANOR.MobileData.DataObjects.User;
 using SELDANOR.MobileData.Enums;
 
 namespace SELDANOR.MobileApps.UI.Fragments.Calendar
@@ -488,7 +480,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
             catch (Exception ex)
             {
                 //BaseException
-                String exceptionMessage = "Error in " + GlobalConstants.EditorFragment_StringRepresentation + ".Button_RecurringPattern_Click: " + ex.Message + Environment.NewLine + ex.StackTrace;
+                String exceptionMessage = "Error in " + GlobalConstants.CalendarEditorFragment_String + ".Button_RecurringPattern_Click: " + ex.Message + Environment.NewLine + ex.StackTrace;
                 BaseSystemData.ExceptionLayer.CreateExceptionNotification(exceptionMessage, true);
             }
         }
@@ -526,7 +518,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
             catch (Exception ex)
             {
                 //BaseException
-                String exceptionMessage = "Error in " + GlobalConstants.EditorFragment_StringRepresentation + ".Button_RecurringEnd_Click: " + ex.Message + Environment.NewLine + ex.StackTrace;
+                String exceptionMessage = "Error in " + GlobalConstants.CalendarEditorFragment_String + ".Button_RecurringEnd_Click: " + ex.Message + Environment.NewLine + ex.StackTrace;
                 BaseSystemData.ExceptionLayer.CreateExceptionNotification(exceptionMessage, true);
             }
         }

@@ -5,31 +5,21 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Android.OS;
-using SELDANOR.MobileApps.UI.Activities;
 using Android.Content;
 using Android.Preferences;
-using SELDANOR.MobileData.DOMObjects.Calendar;
 using Android.Graphics;
 using System.Globalization;
 using SELDANOR.MobileData.DataObjects.Calendar;
 using SELDANOR.MobileApps.Data.Base;
-using SELDANOR.MobileApps.Data.Base.ClientEnums;
-using SELDANOR.System5.Api.Mobile.DataContracts.Service;
+using static SELDANOR.MobileApps.Data.Base.ClientEnums;
 using SELDANOR.MobileData.Enums;
 using SELDANOR.MobileApps.Utils;
 using SELDANOR.MobileData.DataObjects.Config;
-using Android.General.UI.CustomControls;
-using Android.General.UI.Adapters;
 using SELDANOR.MobileApps.Data.ViewModel.Calendar;
 using SELDANOR.MobileData.Base;
 using SELDANOR.MobileApps.UI.Controls;
-using SELDANOR.MobileApps.Data.Services.Calendar;
-using SELDANOR.MobileApps.UI.Adapters.Calendar;
 using AndroidTimesSquare;
-using SELDANOR.MobileApps.UI.Utils;
-using SELDANOR.MobileApps.Data.Services.Modules;
 using SELDANOR.MobileData.DataObjects;
-using SELDANOR.MobileApps.UI.Dialogs;
 
 namespace SELDANOR.MobileApps.UI.Fragments.Calendar
 {

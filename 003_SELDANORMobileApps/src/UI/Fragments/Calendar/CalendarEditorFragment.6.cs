@@ -1,4 +1,5 @@
 using System;
+using Environment = System.Environment;
 
 using Android.App;
 using Android.Content;
@@ -12,24 +13,13 @@ using Newtonsoft.Json;
 
 using SELDANOR.MobileApps.Data;
 using SELDANOR.MobileApps.Data.Base;
-using SELDANOR.MobileApps.Data.Interface.UI;
-using SELDANOR.MobileApps.Data.Service;
-using SELDANOR.MobileApps.Data.Service.Data;
-using SELDANOR.MobileApps.Data.ViewModel.Account;
 using SELDANOR.MobileApps.Data.ViewModel.Calendar;
-using SELDANOR.MobileApps.Data.ViewModel.Document;
 using SELDANOR.MobileApps.Utils;
-using SELDANOR.MobileApps.UI.AppDialogs;
 using SELDANOR.MobileApps.UI.Controls;
-using SELDANOR.MobileApps.UI.Framework;
-using SELDANOR.MobileApps.UI.Helpers;
-using SELDANOR.MobileData.DataObjects.Account;
-using SELDANOR.MobileData.DataObjects.Document;
 using SELDANOR.MobileData.DataObjects.Calendar;
-using SELDANOR.MobileData.DataObjects.Common;
 using SELDANOR.MobileData.Enums;
-using SELDANOR.MobileApps.UI.Controls.Annotator;
 using Android.Views.Animations;
+using eAppointmentType = SELDANOR.MobileData.Enums.Calendar_Appointment_Type;
 
 namespace SELDANOR.MobileApps.UI.Fragments.Calendar
 {

@@ -1,4 +1,5 @@
 using System;
+using Environment = System.Environment;
 using Android.App;
 using Android.Content;
 using Android.OS;
@@ -6,9 +7,7 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Java.Util;
-using SELDANOR.MobileApps.Data.Activities.Calendar;
 using SELDANOR.MobileApps.Data.Base;
-using SELDANOR.MobileApps.Data.Services.Request;
 using SELDANOR.MobileApps.UI.Controls;
 using SELDANOR.MobileApps.UI.Fragments.Config;
 using SELDANOR.MobileApps.Utils;
@@ -18,7 +17,6 @@ using SELDANOR.MobileData.Enums;
 using SELDANOR.MobileApps.Data.ViewModel.Calendar;
 using System.Runtime.CompilerServices;
 using SELDANOR.MobileApps.Data.ViewModel.Config;
-using SELDANOR.MobileApps.Data.ViewModel.Books;
 
 namespace SELDANOR.MobileApps.UI.Fragments.Calendar
 {

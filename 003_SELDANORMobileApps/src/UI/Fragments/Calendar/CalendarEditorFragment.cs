@@ -1,4 +1,5 @@
 using System;
+using Environment = System.Environment;
 
 using Android.Graphics;
 using Android.OS;
@@ -8,7 +9,6 @@ using Android.App;
 
 using SELDANOR.MobileApps.Data.Base;
 using SELDANOR.MobileApps.Data.ViewModel.Calendar;
-using SELDANOR.MobileApps.Data.ViewModel.Generic;
 using SELDANOR.MobileApps.UI.Controls;
 using SELDANOR.MobileData.DataObjects.Calendar;
 using SELDANOR.MobileApps.Utils;

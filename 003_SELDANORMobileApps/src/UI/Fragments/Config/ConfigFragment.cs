@@ -11,7 +11,6 @@ using Android.Widget;
 using SELDANOR.MobileApps.Data.Base;
 using SELDANOR.MobileApps.Data.DataObjects.DeviceSystem;
 using SELDANOR.MobileApps.Data.Layer.Comm;
-using SELDANOR.MobileApps.Data.Layer.Service;
 using SELDANOR.MobileApps.Data.ViewModel.Config;
 using SELDANOR.MobileApps.Services.Hybrid;
 using SELDANOR.MobileApps.Utils;
@@ -23,6 +22,25 @@ namespace SELDANOR.MobileApps.UI.Fragments.Config
 {
 	public class ConfigFragment : Fragment 
 	{
+        // Reads the licence off the UI thread; a warning or an error is shown to the user once a run.
+        public override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+            Activity activity = Activity;
+
+            ThreadPool.QueueUserWorkItem(state =>
+            {
+                SELDANOR.MobileData.Enums.LicenceInfoType licenceInfo = BaseSystemData.LicenceInfo;
+
+                if ((licenceInfo == SELDANOR.MobileData.Enums.LicenceInfoType.Warning || licenceInfo == SELDANOR.MobileData.Enums.LicenceInfoType.Error) && !BaseSystemData.WasLicenceInfoVisibleToTheUser)
+                {
+                    BaseSystemData.WasLicenceInfoVisibleToTheUser = true;
+                    activity.RunOnUiThread(() => RS_Notification.CreateAlertNotification(activity, licenceInfo == SELDANOR.MobileData.Enums.LicenceInfoType.Error ? ClientEnums.Notification_State.Exception : ClientEnums.Notification_State.Warning,
+                        licenceInfo == SELDANOR.MobileData.Enums.LicenceInfoType.Error ? GlobalConstants.Error_Licence : GlobalConstants.Warning_Licence));
+                }
+            });
+        }
+
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
             // The view is inflated without a parent, so layout params from a container are not

@@ -1,4 +1,5 @@
 using System;
+using Environment = System.Environment;
 using System.Timers;
 using Android.App;
 using Android.OS;
@@ -84,7 +85,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Config
             catch (Exception exception)
             {
                 String error = "Error in SELDANOR.MobileApps.UI.Fragments.Config.ConnInfoFragment.OnCreateView: " + exception.Message + Environment.NewLine + exception.StackTrace;
-                BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, doSendMail: true);
+                BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, true);
             }
 
             return view;
@@ -114,7 +115,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Config
             catch (Exception exception)
             {
                 String error = "Error in SELDANOR.MobileApps.UI.Fragments.Config.ConnInfoFragment.OnResume: " + exception.Message + Environment.NewLine + exception.StackTrace;
-                BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, doSendMail: true);
+                BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, true);
             }
         }
 
@@ -137,7 +138,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Config
             catch (Exception exception)
             {
                 String error = "Error in SELDANOR.MobileApps.UI.Fragments.Config.ConnInfoFragment.OnPause: " + exception.Message + Environment.NewLine + exception.StackTrace;
-                BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, doSendMail: true);
+                BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, true);
             }
         }
 
@@ -160,7 +161,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Config
             catch (Exception exception)
             {
                 String error = "Error in SELDANOR.MobileApps.UI.Fragments.Config.ConnInfoFragment.OnStop: " + exception.Message + Environment.NewLine + exception.StackTrace;
-                BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, doSendMail: true);
+                BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, true);
             }
         }
 
@@ -202,7 +203,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Config
             catch (Exception exception)
             {
                 String error = "Error in SELDANOR.MobileApps.UI.Fragments.Config.ConnInfoFragment.SetEditViewBackroundFlashAnimation: " + exception.Message + Environment.NewLine + exception.StackTrace;
-                BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, doSendMail: true);
+                BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, true);
             }
         }
 
@@ -245,7 +246,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Config
                     catch (Exception exception)
                     {
                         String error = "Error in SELDANOR.MobileApps.UI.Fragments.Config.ConnInfoFragment.SetComponentsAndUpdateView (RunOnUiThread-->IsOnline): " + exception.Message + Environment.NewLine + exception.StackTrace;
-                        BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, doSendMail: true);
+                        BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, true);
                     }
                 });
 
@@ -286,21 +287,21 @@ namespace SELDANOR.MobileApps.UI.Fragments.Config
                             catch (Exception exception)
                             {
                                 String error = "Error in SELDANOR.MobileApps.UI.Fragments.Config.ConnInfoFragment.SetComponentsAndUpdateView (RunOnUiThread-->IsConnToWebserver/HasPermissionOnWebserver_): " + exception.Message + Environment.NewLine + exception.StackTrace;
-                                BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, doSendMail: true);
+                                BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, true);
                             }
                         });
                     }
                     catch (Exception exception)
                     {
                         String error = "Error in SELDANOR.MobileApps.UI.Fragments.Config.ConnInfoFragment.SetComponentsAndUpdateView (ThreadPool-->IsConnectedToWebserver/HasPermissionOnWebserver): " + exception.Message + Environment.NewLine + exception.StackTrace;
-                        BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, doSendMail: true);
+                        BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, true);
                     }
                 });
             }
             catch (Exception exception)
             {
                 String error = "Error in SELDANOR.MobileApps.UI.Fragments.Config.ConnInfoFragment.SetComponentsAndUpdateView: " + exception.Message + Environment.NewLine + exception.StackTrace;
-                BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, doSendMail: true);
+                BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, true);
             }
             finally
             {
@@ -326,7 +327,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Config
             catch (Exception exception)
             {
                 String error = "Error in SELDANOR.MobileApps.UI.Fragments.Config.ConnInfoFragment.SetInformationArea: " + exception.Message + Environment.NewLine + exception.StackTrace;
-                BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, doSendMail: true);
+                BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, true);
             }
         }
         
@@ -375,7 +376,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Config
             catch (Exception exception)
             {
                 String error = "Error in SELDANOR.MobileApps.UI.Fragments.Config.ConnInfoFragment.SwipeRefreshLayout_NetworkInfo_ConfigConnectionInformation_Refresh: " + exception.Message + Environment.NewLine + exception.StackTrace;
-                BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, doSendMail: true);
+                BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, true);
             }
             finally
             {

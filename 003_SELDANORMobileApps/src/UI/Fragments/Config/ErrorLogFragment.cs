@@ -1,4 +1,5 @@
 using System;
+using Environment = System.Environment;
 using System.Collections.Generic;
 using System.Threading;
 using System.Reflection;
@@ -92,7 +93,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Config
             catch (Exception exception)
             {
                 String error = "Error in SELDANOR.MobileApps.UI.Fragments.Config.ErrorLogFragment.OnCreateView: " + exception.Message + Environment.NewLine + exception.StackTrace;
-                BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, doSendMail: true);
+                BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, true);
             }
 
             return view;
@@ -121,7 +122,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Config
             catch (Exception exception)
             {
                 String error = "Error in SELDANOR.MobileApps.UI.Fragments.Config.ErrorLogFragment.OnResume: " + exception.Message + Environment.NewLine + exception.StackTrace;
-                BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, doSendMail: true);
+                BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, true);
             }
         }
 
@@ -171,7 +172,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Config
                                 catch (Exception exception)
                                 {
                                     String error = "Error in SELDANOR.MobileApps.UI.Fragments.Config.ErrorLogFragment.GetLogsFromLocalStorag (RunOnUIThread): " + exception.Message + Environment.NewLine + exception.StackTrace;
-                                    BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, doSendMail: true);
+                                    BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, true);
                                 }
                             });
                         }
@@ -186,14 +187,14 @@ namespace SELDANOR.MobileApps.UI.Fragments.Config
                     catch (Exception exception)
                     {
                         String error = "Error in SELDANOR.MobileApps.UI.Fragments.Config.ErrorLogFragment.GetLogsFromLocalStorag (Thread Pool): " + exception.Message + Environment.NewLine + exception.StackTrace;
-                        BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, doSendMail: true);
+                        BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, true);
                     }
                 });
             }
             catch (Exception exception)
             {
                 String error = "Error in SELDANOR.MobileApps.UI.Fragments.Config.ErrorLogFragment.GetLogsFromLocalStorage: " + exception.Message + Environment.NewLine + exception.StackTrace;
-                BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, doSendMail: true);
+                BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, true);
             }
         }
 
@@ -211,7 +212,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Config
             catch (Exception exception)
             {
                 String error = "Error in SELDANOR.MobileApps.UI.Fragments.Config.ErrorLogFragment.SetGridView: " + exception.Message + Environment.NewLine + exception.StackTrace;
-                BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, doSendMail: true);
+                BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, true);
             }
         }
 
@@ -233,7 +234,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Config
             catch (Exception exception)
             {
                 String error = "Error in SELDANOR.MobileApps.UI.Fragments.Config.ErrorLogFragment.SetInformationArea: " + exception.Message + Environment.NewLine + exception.StackTrace;
-                BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, doSendMail: true);
+                BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, true);
             }
         }
         
@@ -267,7 +268,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Config
             catch (Exception exception)
             {
                 String error = "Error in SELDANOR.MobileApps.UI.Fragments.Config.ErrorLogFragment.GridView_ShowLogs_ConfigLogView_ItemClick: " + exception.Message + Environment.NewLine + exception.StackTrace;
-                BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, doSendMail: true);
+                BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, true);
             }
         }
 
@@ -309,7 +310,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Config
             catch (Exception exception)
             {
                 String error = "Error in SELDANOR.MobileApps.UI.Fragments.Config.ErrorLogFragment.Button_Clear_ErrorLogView_Click: " + exception.Message + Environment.NewLine + exception.StackTrace;
-                BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, doSendMail: true);
+                BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, true);
             }
         }
 
@@ -378,7 +379,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Config
             catch (Exception exception)
             {
                 String error = "Error in SELDANOR.MobileApps.UI.Fragments.Config.ErrorLogFragment.Button_Export_ErrorLogView_Click: " + exception.Message + Environment.NewLine + exception.StackTrace;
-                BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, doSendMail: true);
+                BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, true);
             }
         }
 
@@ -423,7 +424,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Config
             catch (Exception exception)
             {
                 String error = "Error in SELDANOR.MobileApps.UI.Fragments.Config.ErrorLogFragment.SwipeRefreshLayout_ShowLogs_ConfigLogView_Refresh: " + exception.Message + Environment.NewLine + exception.StackTrace;
-                BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, doSendMail: true);
+                BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, true);
             }
             finally
             {
@@ -469,7 +470,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Config
             catch (Exception exception)
             {
                 String error = "Error in SELDANOR.MobileApps.UI.Fragments.Config.ErrorLogFragment.SetInfoLogAsAttachmentInMail: " + exception.Message + Environment.NewLine + exception.StackTrace;
-                BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, doSendMail: true);
+                BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, true);
             }
         }
 

@@ -7,11 +7,9 @@ using Android.Webkit;
 using Android.Widget;
 
 using SELDANOR.MobileApps.Data.Base;
-using SELDANOR.MobileApps.Data.Base.ClientEnums;
+using static SELDANOR.MobileApps.Data.Base.ClientEnums;
 using SELDANOR.MobileData.DataObjects.Comm;
-using SELDANOR.MobileApps.Data.ViewModel.Base;
 using SELDANOR.MobileApps.Data.ViewModel.Draft;
-using SELDANOR.MobileData.DataObjects.Setting;
 using SELDANOR.MobileApps.Data.ViewModel.Attributes;
 using SELDANOR.MobileData.DataObjects.Attachments;
 using SELDANOR.MobileApps.Data.ViewModel.Editor;
@@ -399,6 +397,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Draft
                 LinearLayout layout_AttachmentContainer_DraftMessageDetail = View.FindViewById<LinearLayout>(Resource.Id.layout_AttachmentContainer_DraftMessageDetail);
                 // Only the inner container is added. The row's outer root from
                 // CreateAttachmentView is not attached.
+                (layout_AttachmentContainer.Parent as ViewGroup)?.RemoveView(layout_AttachmentContainer);
                 layout_AttachmentContainer_DraftMessageDetail.AddView(layout_AttachmentContainer);
                 layout_AttachmentContainer_DraftMessageDetail.RefreshDrawableState();
             }

@@ -1,4 +1,5 @@
 using System;
+using Action = System.Action;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -13,7 +14,6 @@ using Android.Views;
 using Android.Widget;
 using SELDANOR.MobileApps.Data.Base;
 using SELDANOR.MobileApps.Data.DataObjects.DeviceSystem;
-using SELDANOR.MobileApps.Data.StaticObjects;
 using SELDANOR.MobileApps.Data.ViewModel.Attributes;
 using SELDANOR.MobileApps.Data.ViewModel.Client;
 using SELDANOR.MobileApps.Data.ViewModel.Config;
@@ -30,9 +30,12 @@ using SELDANOR.MobileData.DataObjects.Groups;
 using SELDANOR.MobileData.Enums;
 using SystemException = System.Exception;
 using Environment = System.Environment;
+using Comm_Service = SELDANOR.MobileData.Enums.Client_CommServices;
 
 namespace SELDANOR.MobileApps.UI.Fragments.Draft
 {
+    using Address = SELDANOR.MobileData.DataObjects.Client.Address;
+
     public class DraftEditorFragment : Fragment
     {
         private List<Address> filteredAddressesForDialog; //allows override search dialog results
@@ -345,6 +348,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Draft
                 var linearLayout_DropDown_ComponentDialogDescriptionTextSelector = View.FindViewById<LinearLayout>(Resource.Id.linLayout_DropDown_DraftEditorView);
 
                 linearLayout_DropDown_ComponentDialogDescriptionTextSelector.RemoveAllViews();
+                (relativeLayout.Parent as ViewGroup)?.RemoveView(relativeLayout);
                 linearLayout_DropDown_ComponentDialogDescriptionTextSelector.AddView(relativeLayout);
             }
             catch (SystemException e)
@@ -377,6 +381,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Draft
 
                 var linearLayout_RcptContainer = View.FindViewById<LinearLayout>(Resource.Id.linLayout_Rcpt_DraftEditorView);
                 linearLayout_RcptContainer.RemoveAllViews();
+                (linearLayout.Parent as ViewGroup)?.RemoveView(linearLayout);
                 linearLayout_RcptContainer.AddView(linearLayout);
             }
             catch (SystemException e)
@@ -477,7 +482,9 @@ namespace SELDANOR.MobileApps.UI.Fragments.Draft
                 {
                     linearLayout_RecipientsDescrition.RemoveView(linearLayout_AlreadyContainedDeleteButton);
                 }
+                (relativeLayout_ContainerRcptComponent.Parent as ViewGroup)?.RemoveView(relativeLayout_ContainerRcptComponent);
                 linearLayout_RecipientsDescrition.AddView(relativeLayout_ContainerRcptComponent);
+                (linearLayout_RemoveComponent_ComponentDialogDeleteButton.Parent as ViewGroup)?.RemoveView(linearLayout_RemoveComponent_ComponentDialogDeleteButton);
                 linearLayout_RecipientsDescrition.AddView(linearLayout_RemoveComponent_ComponentDialogDeleteButton);
                 linearLayout_RecipientsDescrition.RefreshDrawableState();
 
@@ -574,6 +581,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Draft
 
                 var linearLayout_AttachmenstDescrition = View.FindViewById<LinearLayout>(Resource.Id.linLayout_Attach_DraftEditorView);
 
+                (linearLayout_Container_Attachment.Parent as ViewGroup)?.RemoveView(linearLayout_Container_Attachment);
                 linearLayout_AttachmenstDescrition.AddView(linearLayout_Container_Attachment);
                 linearLayout_AttachmenstDescrition.RefreshDrawableState();
             }
@@ -938,9 +946,9 @@ namespace SELDANOR.MobileApps.UI.Fragments.Draft
         {
             try
             {
-                // Standard is preselected, so OK without opening the menu adds a Standard
+                // To is preselected, so OK without opening the menu adds a To
                 // recipient.
-                Comm_SendModes selectedSendMode_ = Comm_SendModes.Standard; //standard is preset
+                Comm_SendModes selectedSendMode_ = Comm_SendModes.To; //To is preset
                 TextView modeText_ = null; //thats the TextView which shows the text from list item
                 EditText mailText_ = null;
                 Dialog recordSelectorDialog_ = null; //dialog which for displaying the record data
@@ -1592,7 +1600,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Draft
         {
             try
             {
-                int rcptMode = (int)Comm_SendModes.Standard;
+                int rcptMode = (int)Comm_SendModes.To;
 
                 ValidateAddressWithCommNumberAndServiceEmail(rcptMode);
             }
@@ -1612,7 +1620,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Draft
         {
             try
             {
-                int rcptMode = (int)Comm_SendModes.CC;
+                int rcptMode = (int)Comm_SendModes.Cc;
 
                 ValidateAddressWithCommNumberAndServiceEmail(rcptMode);
             }
@@ -1632,7 +1640,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Draft
         {
             try
             {
-                int rcptMode = (int)Comm_SendModes.BCC;
+                int rcptMode = (int)Comm_SendModes.Bcc;
 
                 ValidateAddressWithCommNumberAndServiceEmail(rcptMode);
             }
@@ -1941,13 +1949,13 @@ namespace SELDANOR.MobileApps.UI.Fragments.Draft
 
                     if (isInsertable)
                     {
-                        // An internal recipient is stored with service Internal and mode Standard.
+                        // An internal recipient is stored with service Internal and mode To.
                         // Its name is shown in the component instead of an address.
-                        var newDraftMessageRcpt = DraftViewModel.CreateNewBaseRcpt(selectedSystemConfig.ID, Guid.Empty, string.Empty, string.Empty, selectedSystemConfig.Name, (int)Comm_Service.Internal, (int)Comm_SendModes.Standard);
+                        var newDraftMessageRcpt = DraftViewModel.CreateNewBaseRcpt(selectedSystemConfig.ID, Guid.Empty, string.Empty, string.Empty, selectedSystemConfig.Name, (int)Comm_Service.Internal, (int)Comm_SendModes.To);
 
                         if (DraftViewModel.InsertRcptToMessage(newDraftMessageRcpt))
                         {
-                            Add_Rcpt_Component_ToView((int)Comm_SendModes.Standard, newDraftMessageRcpt.Name, newDraftMessageRcpt.ID.ToString());
+                            Add_Rcpt_Component_ToView((int)Comm_SendModes.To, newDraftMessageRcpt.Name, newDraftMessageRcpt.ID.ToString());
                         }
                     }
                 }

@@ -4,14 +4,13 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using System;
+using Environment = System.Environment;
 using System.Collections.Generic;
 using System.Threading;
 
 using SELDANOR.MobileData.DataObjects.Comm;
 using SELDANOR.MobileApps.Data.ViewModel;
-using SELDANOR.MobileApps.Data.Repositories;
 using SELDANOR.MobileApps.Data.ViewModel.Draft;
-using SELDANOR.MobileData.DataObjects.View;
 using SELDANOR.MobileApps.UI.Adapter;
 using Android.Content;
 using SELDANOR.MobileApps.Data.Base;

@@ -10,6 +10,7 @@ using Android.Provider;
 using Android.Database;
 
 using System;
+using Action = System.Action;
 using System.IO;
 using System.Collections.Generic;
 using System.Linq;
@@ -42,6 +43,8 @@ using SELDANOR.MobileData.Enums;
 
 namespace SELDANOR.MobileApps.UI.Fragments.Editor
 {
+    using Address = SELDANOR.MobileData.DataObjects.Client.Address;
+
     public class EditorFragment : Fragment
     {
         public static readonly int PickImageId = 1000;
@@ -384,6 +387,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Editor
                 //Component layout
                 LinearLayout linearLayout_SenderComponent = View.FindViewById<LinearLayout>(Resource.Id.linearLayout_component_EditorView);
                 linearLayout_SenderComponent.RemoveAllViews();
+                (relativeLayout.Parent as ViewGroup)?.RemoveView(relativeLayout);
                 linearLayout_SenderComponent.AddView(relativeLayout);
             }
             catch (System.Exception ex)
@@ -415,6 +419,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Editor
                 //Component layout
                 LinearLayout linearLayout_RcptComponent = View.FindViewById<LinearLayout>(Resource.Id.linearLayout_individual_EditorView);
                 linearLayout_RcptComponent.RemoveAllViews();
+                (linearLayout.Parent as ViewGroup)?.RemoveView(linearLayout);
                 linearLayout_RcptComponent.AddView(linearLayout);
             }
             catch (System.Exception ex)
@@ -526,7 +531,9 @@ namespace SELDANOR.MobileApps.UI.Fragments.Editor
                     linearLayout_RcptComponent.RemoveView(linearLayout_hostLayout_ComponentDialogButton_old);
                 }
 
+                (relativeLayout.Parent as ViewGroup)?.RemoveView(relativeLayout);
                 linearLayout_RcptComponent.AddView(relativeLayout);
+                (linearLayout_hostLayout_ComponentDialogButton.Parent as ViewGroup)?.RemoveView(linearLayout_hostLayout_ComponentDialogButton);
                 linearLayout_RcptComponent.AddView(linearLayout_hostLayout_ComponentDialogButton);
                 linearLayout_RcptComponent.RefreshDrawableState();
 
@@ -631,6 +638,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Editor
 
                 //Set Action
                 LinearLayout linearLayout_AttachementsComponent = View.FindViewById<LinearLayout>(Resource.Id.linearLayout_attachments_EditorView);
+                (linearLayout_hostLayout_ComponentAttachment.Parent as ViewGroup)?.RemoveView(linearLayout_hostLayout_ComponentAttachment);
                 linearLayout_AttachementsComponent.AddView(linearLayout_hostLayout_ComponentAttachment);
                 linearLayout_AttachementsComponent.RefreshDrawableState();
             }
@@ -1125,9 +1133,9 @@ namespace SELDANOR.MobileApps.UI.Fragments.Editor
 
                         PopupMenu dropDownPopupMenu = RS_PopupMenu.CreatePopupMenu(new PopupMenu(Activity, dropDownImageView), enumType_, false);
                         // The menu item is found by position. This relies on the menu listing
-                        // Comm_SendModes in enum value order, so the Directory item index equals
+                        // Comm_SendModes in enum value order, so the None item index equals
                         // its enum value.
-                        dropDownPopupMenu.Menu.GetItem((int)Comm_SendModes.Directory).SetVisible(false);
+                        dropDownPopupMenu.Menu.GetItem((int)Comm_SendModes.None).SetVisible(false);
                         dropDownPopupMenu.MenuItemClick += (menuItemSender, menuItemEventArgs) =>
                         {
                             try
@@ -2494,7 +2502,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Editor
         {
             try
             {
-                int rcptMode = (int)Comm_SendModes.CC;
+                int rcptMode = (int)Comm_SendModes.Cc;
 
                 ValidateAddressWithCommNumberAndServiceEmail(rcptMode);
             }
@@ -2509,7 +2517,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Editor
         {
             try
             {
-                int rcptMode = (int)Comm_SendModes.BCC;
+                int rcptMode = (int)Comm_SendModes.Bcc;
 
                 ValidateAddressWithCommNumberAndServiceEmail(rcptMode);
             }

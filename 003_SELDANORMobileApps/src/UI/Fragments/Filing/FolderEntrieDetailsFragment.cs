@@ -1,4 +1,6 @@
 using System;
+using Action = System.Action;
+using Environment = System.Environment;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
@@ -21,14 +23,16 @@ using SELDANOR.MobileData.DataObjects.Comm;
 using SELDANOR.MobileData.DataObjects.Config;
 using SELDANOR.MobileData.DataObjects.Workflow;
 using SELDANOR.MobileData.Enums;
-using Message = SELDANOR.MobileData.DataObjects.Comm.Message;
 using MainMenu_MessageDetails = SELDANOR.MobileApps.Data.Base.ClientEnums.MainMenu_MessageDetails;
 using Notification_State = SELDANOR.MobileApps.Data.Base.ClientEnums.Notification_State;
 using Notification_Message = SELDANOR.MobileApps.Data.Base.ClientEnums.Notification_Message;
 using AttachmentsForComponent_MessageDetails = SELDANOR.MobileApps.Data.Base.ClientEnums.AttachmentsForComponent_MessageDetails;
+using SelectTabToOpen = SELDANOR.MobileApps.Data.Base.ClientEnums.ActionBar_Tabs;
 
 namespace SELDANOR.MobileApps.UI.Fragments.Filing
 {
+    using Message = SELDANOR.MobileData.DataObjects.Comm.Message;
+
     public class FolderEntrieDetailsFragment : Fragment
     {
         #region Var
@@ -163,6 +167,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Filing
                 LinearLayout linearLayout_MessageDetailsSenderInfo = View.FindViewById<LinearLayout>(Resource.Id.linearLayout_MessageDetailsSenderInfo);
                 // Clearing first keeps each resume from stacking another sender row.
                 linearLayout_MessageDetailsSenderInfo.RemoveAllViews();
+                (viewLayout.Parent as ViewGroup)?.RemoveView(viewLayout);
                 linearLayout_MessageDetailsSenderInfo.AddView(viewLayout);
             }
             catch (Exception ex)
@@ -198,6 +203,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Filing
                 // Cleared for the same reason, so repeated resumes do not duplicate the subject
                 // row.
                 linearLayout_MessageDetailsSubjectInfo.RemoveAllViews();
+                (viewLayout.Parent as ViewGroup)?.RemoveView(viewLayout);
                 linearLayout_MessageDetailsSubjectInfo.AddView(viewLayout);
             }
             catch (Exception ex)
@@ -242,6 +248,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Filing
                 LinearLayout linearLayout_MessageDetailsRcptInfo = View.FindViewById<LinearLayout>(Resource.Id.linearLayout_MessageDetailsRcptInfo);
                 // The container is not cleared here, so each call appends a row. Clearing is left
                 // to ExpandRcpt and to the single-mode row added before it.
+                (viewLayout.Parent as ViewGroup)?.RemoveView(viewLayout);
                 linearLayout_MessageDetailsRcptInfo.AddView(viewLayout);
 
                 linearLayout_MessageDetailsRcptInfo.RefreshDrawableState();
@@ -304,6 +311,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Filing
                 // and then appends multi-mode rows after it.
                 linearLayout_MessageDetailsRcptInfo.RemoveAllViews();
 
+                (viewLayout.Parent as ViewGroup)?.RemoveView(viewLayout);
                 linearLayout_MessageDetailsRcptInfo.AddView(viewLayout);
 
                 linearLayout_MessageDetailsRcptInfo.RefreshDrawableState();
@@ -345,6 +353,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Filing
                 LinearLayout linearLayout_MessageDetailsSendTimeInfo = View.FindViewById<LinearLayout>(Resource.Id.linearLayout_MessageDetailsSendTimeInfo);
                 // Cleared for the same reason, so repeated resumes do not duplicate the date row.
                 linearLayout_MessageDetailsSendTimeInfo.RemoveAllViews();
+                (viewLayout.Parent as ViewGroup)?.RemoveView(viewLayout);
                 linearLayout_MessageDetailsSendTimeInfo.AddView(viewLayout);
             }
             catch (Exception ex)
@@ -414,6 +423,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Filing
                 imageView_componentMenu_ComponentDialogAttachments.LayoutParameters = imageViewComponentMessageAttachment_Icon_Menu_Params;
 
                 LinearLayout linearLayout_MessageDetailsAttachments = View.FindViewById<LinearLayout>(Resource.Id.linearLayout_MessageDetailsAttachments);
+                (linearLayoutComponent_MessageAttachment.Parent as ViewGroup)?.RemoveView(linearLayoutComponent_MessageAttachment);
                 linearLayout_MessageDetailsAttachments.AddView(linearLayoutComponent_MessageAttachment);
             }
             catch (Exception ex)

@@ -1,4 +1,5 @@
 using System;
+using Environment = System.Environment;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -18,10 +19,8 @@ using Java.Lang;
 using System.Threading;
 using SELDANOR.MobileApps.Data.ViewModel.Filing;
 using SELDANOR.MobileApps.UI.Adapter;
-using SELDANOR.MobileApps.Data.Messages.Comm;
 using SELDANOR.MobileData.DataObjects.Comm;
 using SELDANOR.MobileApps.Utils;
-using SELDANOR.MobileApps.Data.Messages.Enums;
 
 
 namespace SELDANOR.MobileApps.UI.Fragments.Filing

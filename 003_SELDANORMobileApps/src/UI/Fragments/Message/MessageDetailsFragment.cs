@@ -1,4 +1,6 @@
 using System;
+using Action = System.Action;
+using Environment = System.Environment;
 using System.Collections.Generic;
 using System.Threading;
 using Android.App;
@@ -14,20 +16,14 @@ using SELDANOR.MobileApps.Utils;
 using System.Linq;
 using Android.Graphics;
 using SELDANOR.MobileData.DataObjects.Comm;
-using SELDANOR.MobileApps.Data.Base.Localization;
 using System.ComponentModel;
 using SELDANOR.MobileApps.Data.ViewModel.Comm;
 using SELDANOR.MobileData.Enums;
 using SELDANOR.MobileApps.Data.ViewModel.Config;
 using SELDANOR.MobileApps.Data.ViewModel.Attributes;
 using Android.Webkit;
-using SELDANOR.MobileApps.UI.Adapters.Comm;
-using SELDANOR.MobileApps.UI.Adapters;
-using SELDANOR.MobileApps.Utils.DataUtils;
 using Android.Text;
 using SELDANOR.MobileApps.Data.ViewModel.Filing;
-using SELDANOR.MobileData.Enums.BusinessObject;
-using SELDANOR.MobileApps.Utils.DocumentAppUtil;
 using SELDANOR.MobileApps.Data.ViewModel.Storage;
 using SELDANOR.MobileData.DataObjects.Workflow;
 
@@ -238,6 +234,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Message
                 linearLayout_MsgDetails_Senders.RemoveAllViews();
 
                 // Add new Component to LinearLayout.
+                (linearLayout_Item_ComponentDialogDescriptionText.Parent as ViewGroup)?.RemoveView(linearLayout_Item_ComponentDialogDescriptionText);
                 linearLayout_MsgDetails_Senders.AddView(linearLayout_Item_ComponentDialogDescriptionText);
 
             }
@@ -278,6 +275,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Message
                 linearLayout_MsgDetails_Subject.RemoveAllViews();
 
                 // Add new Component to LinearLayout.
+                (linearLayout_Item_ComponentDialogDescriptionText.Parent as ViewGroup)?.RemoveView(linearLayout_Item_ComponentDialogDescriptionText);
                 linearLayout_MsgDetails_Subject.AddView(linearLayout_Item_ComponentDialogDescriptionText);
 
             }
@@ -325,6 +323,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Message
 
                 // Get LinearLayout of the recipients
                 LinearLayout linearLayout_MsgDetails_Recipients = View.FindViewById<LinearLayout>(Resource.Id.linearLayout_MsgDetails_Recipients);
+                (linearLayout_Item_ComponentDialogDescriptionText.Parent as ViewGroup)?.RemoveView(linearLayout_Item_ComponentDialogDescriptionText);
                 linearLayout_MsgDetails_Recipients.AddView(linearLayout_Item_ComponentDialogDescriptionText);
                 linearLayout_MsgDetails_Recipients.RefreshDrawableState();
 
@@ -391,6 +390,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Message
                 // rows added earlier would be lost.
                 linearLayout_MsgDetails_Recipients.RemoveAllViews();
                 // Add new Component to LinearLayout.
+                (linearLayout_Item_ComponentDialogDescriptionTextWithExpander.Parent as ViewGroup)?.RemoveView(linearLayout_Item_ComponentDialogDescriptionTextWithExpander);
                 linearLayout_MsgDetails_Recipients.AddView(linearLayout_Item_ComponentDialogDescriptionTextWithExpander);
                 linearLayout_MsgDetails_Recipients.RefreshDrawableState();
 
@@ -435,6 +435,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Message
                 linearLayout_MsgDetails_Date.RemoveAllViews();
 
                 // Add new Component to LinearLayout.
+                (linearLayout_Item_ComponentDialogDescriptionText.Parent as ViewGroup)?.RemoveView(linearLayout_Item_ComponentDialogDescriptionText);
                 linearLayout_MsgDetails_Date.AddView(linearLayout_Item_ComponentDialogDescriptionText);
 
             }
@@ -507,6 +508,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Message
 
                 // Get LinearLayout of the attachments
                 LinearLayout linearLayout_MsgDetails_Attachments = View.FindViewById<LinearLayout>(Resource.Id.linearLayout_MsgDetails_Attachments);
+                (linearLayout_Item_ComponentDialogAttachments.Parent as ViewGroup)?.RemoveView(linearLayout_Item_ComponentDialogAttachments);
                 linearLayout_MsgDetails_Attachments.AddView(linearLayout_Item_ComponentDialogAttachments);
             }
             catch (Exception e)
@@ -932,19 +934,20 @@ namespace SELDANOR.MobileApps.UI.Fragments.Message
                             //Add Sender (as rcpt).
                             int rcptMode = 0;
                             string name = string.Empty;
-                            // Branch reads as internal sender: Extern mode with no name. Otherwise
-                            // it is Originator mode with the Sender address as name.
+                            // Branch reads as internal sender: service Internal with no name. Otherwise
+                            // it is service Email with the Sender address as name. The value goes into
+                            // the recipient's Service, the send mode is To.
                             if (checkHasExternalUsers_)
                             {
-                                rcptMode = (int)Comm_SendModes.Extern;
+                                rcptMode = (int)Client_CommServices.Internal;
                             }
                             else
                             {
-                                rcptMode = (int)Comm_SendModes.Originator;
+                                rcptMode = (int)Client_CommServices.Email;
                                 name = MessagesViewModel.SelectedMessage.Sender;
                             }
 
-                            NewMessageRcpt newRcpt_1_ = EditorViewModel.CreateNewBaseRcpt(Guid.Empty, senderPersonId_, name, MessagesViewModel.SelectedMessage.SenderKey, MessagesViewModel.SelectedMessage.SenderName, rcptMode, (int)NumberModes.AverageOneChacterToOneLetter);
+                            NewMessageRcpt newRcpt_1_ = EditorViewModel.CreateNewBaseRcpt(Guid.Empty, senderPersonId_, name, MessagesViewModel.SelectedMessage.SenderKey, MessagesViewModel.SelectedMessage.SenderName, rcptMode, (int)Comm_SendModes.To);
                             EditorViewModel.InsertRcptToMessage(newRcpt_1_, false);
 
                             if (selectedAction == ClientEnums.MainMenu_MessageDetails.Reply_All_Message)

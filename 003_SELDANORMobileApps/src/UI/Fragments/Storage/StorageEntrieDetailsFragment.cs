@@ -10,11 +10,12 @@ using Android.Graphics;
 using Android.Webkit;
 using SELDANOR.MobileApps.UI.Controls;
 using SELDANOR.MobileData.DataObjects.Comm;
-using Message = SELDANOR.MobileData.DataObjects.Comm.Message;
 
 
 namespace SELDANOR.MobileApps.UI.Fragments.Storage
 {
+    using Message = SELDANOR.MobileData.DataObjects.Comm.Message;
+
     /// <summary>
     /// Detail screen for the message selected in StorageViewModel. Views are built in OnResume and
     /// filled from StorageViewModel.SelectedMessage. The popup menu starts reply, forward, edit,
@@ -190,6 +191,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Storage
                 linearLayout_dialogMain.RemoveAllViews();
                 // Only the inner row layout is moved into the screen. The rest of the inflated
                 // template is left unused.
+                (linearLayout_descriptionTextMode.Parent as ViewGroup)?.RemoveView(linearLayout_descriptionTextMode);
                 linearLayout_dialogMain.AddView(linearLayout_descriptionTextMode);
                 //--Add to main view
             }
@@ -237,6 +239,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Storage
 
                 LinearLayout linearLayout_dialogMain = View.FindViewById<LinearLayout>(Resource.Id.linearLayout_Dialog_SubjectEntrieDetails);
                 linearLayout_dialogMain.RemoveAllViews();
+                (linearLayout_descriptionTextMode.Parent as ViewGroup)?.RemoveView(linearLayout_descriptionTextMode);
                 linearLayout_dialogMain.AddView(linearLayout_descriptionTextMode);
                 //--Add to main view
             }
@@ -296,6 +299,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Storage
 
                 // Recipient rows go into the same value container that ExpandRcpt clears.
                 LinearLayout linear_main = View.FindViewById<LinearLayout>(Resource.Id.linearLayout_Dialog_RcptEntrieDetails_Value);
+                (linearLayout_descriptionTextMode.Parent as ViewGroup)?.RemoveView(linearLayout_descriptionTextMode);
                 linear_main.AddView(linearLayout_descriptionTextMode);
                 linear_main.RefreshDrawableState();
                 //--Add to main view
@@ -373,6 +377,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Storage
                 // Clears all earlier recipient rows. Any multi-mode rows must therefore be added
                 // after this call, never before it.
                 linear_main.RemoveAllViews();
+                (linearLayout_descriptionTextMode.Parent as ViewGroup)?.RemoveView(linearLayout_descriptionTextMode);
                 linear_main.AddView(linearLayout_descriptionTextMode);
                 linear_main.RefreshDrawableState();
                 //--Add to main view
@@ -428,6 +433,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Storage
 
                 LinearLayout linearLayout_dialogMain = View.FindViewById<LinearLayout>(Resource.Id.linearLayout_Dialog_DateEntrieDetails);
                 linearLayout_dialogMain.RemoveAllViews();
+                (linearLayout_descriptionTextMode.Parent as ViewGroup)?.RemoveView(linearLayout_descriptionTextMode);
                 linearLayout_dialogMain.AddView(linearLayout_descriptionTextMode);
                 //--Add to main view
             }
@@ -523,6 +529,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Storage
 
                 //--Add to main view
                 LinearLayout linearLayout_main_Attach = View.FindViewById<LinearLayout>(Resource.Id.linearLayout_Dialog_AttachEntrieDetails_ValueComponent);
+                (linearLayout_attachmentMain_ComponentDialogAttachments.Parent as ViewGroup)?.RemoveView(linearLayout_attachmentMain_ComponentDialogAttachments);
                 linearLayout_main_Attach.AddView(linearLayout_attachmentMain_ComponentDialogAttachments);
                 //--Add to main view
             }
@@ -878,16 +885,16 @@ namespace SELDANOR.MobileApps.UI.Fragments.Storage
                                 bool isInternalSender = IsInternalUser(internaluser);
                                 if (IsInternalUser(internaluser))
                                 {
-                                    rcptRcptMode = (int)MobileData.Enums.Comm_SendModes.frInternalUser;
+                                    rcptRcptMode = (int)MobileData.Enums.Client_CommServices.Internal;
                                 }
                                 else
                                 {
-                                    rcptRcptMode = (int)MobileData.Enums.Comm_SendModes.frEmail;
+                                    rcptRcptMode = (int)MobileData.Enums.Client_CommServices.Email;
                                     address = Data.ViewModel.Storage.StorageViewModel.getInstance().SelectedMessage.Sender;
                                 }
                                 // An internal sender gets an empty address, so it is identified by
                                 // internaluser, not by e-mail.
-                                MobileData.DataObjects.Comm.NewMessageRcpt baseRcpt_Sender = Data.ViewModel.Editor.EditorViewModel.CreateNewBaseRcpt(internaluser, Guid.Empty, address, Data.ViewModel.Storage.StorageViewModel.getInstance().SelectedMessage.SenderKey, Data.ViewModel.Storage.StorageViewModel.getInstance().SelectedMessage.SenderName, rcptRcptMode, (int)MobileData.Enums.Comm_ReceiveModes.recTo);
+                                MobileData.DataObjects.Comm.NewMessageRcpt baseRcpt_Sender = Data.ViewModel.Editor.EditorViewModel.CreateNewBaseRcpt(internaluser, Guid.Empty, address, Data.ViewModel.Storage.StorageViewModel.getInstance().SelectedMessage.SenderKey, Data.ViewModel.Storage.StorageViewModel.getInstance().SelectedMessage.SenderName, rcptRcptMode, (int)MobileData.Enums.Comm_SendModes.To);
                                 Data.ViewModel.Editor.EditorViewModel.InsertRcptToMessage(baseRcpt_Sender, false);
 
                                 //--Check for all receivers if it is not the same like the sender

@@ -1,6 +1,7 @@
 namespace SELDANOR.MobileApps.UI.Fragments.Storage
 {
     using System;
+    using Environment = System.Environment;
     using System.Collections.Generic;
     using System.Reflection;
     using System.Threading;
