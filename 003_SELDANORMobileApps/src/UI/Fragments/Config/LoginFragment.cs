@@ -168,7 +168,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Config
                                         // blocks the UI thread. The error default is replaced by
                                         // the call's result, and only loaded_from_webserver counts
                                         // as success.
-                                        transferState_ = SELDANOR.MobileApps.Data.ViewModel.Config.UserConfigViewModel.GetUserConfigDataAndSetTabs(true, true);
+                                        transferState_ = SELDANOR.MobileApps.Data.ViewModel.Config.UserConfigViewModel.GetUserConfigDataAndSetTabs(true, false);
 
                                         // The fragment may have been detached while the request
                                         // ran, so Activity can be null here. In that case no UI
