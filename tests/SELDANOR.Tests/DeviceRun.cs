@@ -178,5 +178,17 @@ namespace SELDANOR.Tests
                 }
             }
         }
+
+        /// <summary>Starts the server stand-in on another seed file (e.g. a changed copy of seed.json).</summary>
+        public DeviceRun StartServer(string data)
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            Start(Program("Server"), "--port " + Port + " --data \"" + data + "\"", null);
+            WaitFor("listening", 60);
+            return this;
+        }
     }
 }
