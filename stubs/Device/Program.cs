@@ -731,7 +731,6 @@ namespace SELDANOR.Stubs.Device
             CalendarPickerView calendar = view as CalendarPickerView;
             if (calendar != null && calendar.SelectedDate != null)
                 sb.Append(" selected=").Append(DateTimeOffset.FromUnixTimeMilliseconds(calendar.SelectedDate.Time).ToLocalTime().ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
-            Android.Webkit.WebView web = view as Android.Webkit.WebView;
             if (web != null && web.Url != null)
                 sb.Append(" url=").Append(web.Url).Append(web.Settings.JavaScriptEnabled ? " js" : string.Empty);
             if (!view.Enabled)
