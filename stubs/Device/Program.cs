@@ -538,7 +538,7 @@ namespace SELDANOR.Stubs.Device
                 return false;
             int value;
             if (idValues.TryGetValue(name, out value))
-                return view.Id == value;
+                return view.Id == value || (IdName(view.Id) == null && view.LayoutId == value);
             return IdName(view.Id) == name;
         }
 
@@ -662,7 +662,7 @@ namespace SELDANOR.Stubs.Device
         {
             if (view == null || view.Visibility != ViewStates.Visible)
                 return;
-            sb.Append(' ', depth * 2).Append(IdName(view.Id) ?? "-").Append(' ').Append(view.GetType().Name);
+            sb.Append(' ', depth * 2).Append(IdName(view.Id) ?? IdName(view.LayoutId) ?? "-").Append(' ').Append(view.GetType().Name);
             CompoundButton box = view as CompoundButton;
             if (box != null)
                 sb.Append(box.Checked ? " [x]" : " [ ]");

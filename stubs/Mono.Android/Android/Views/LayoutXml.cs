@@ -199,7 +199,7 @@ namespace Android.Views
         {
             string value = AndroidAttribute(element, "id");
             if (value != null)
-                view.Id = ParseId(value);
+                view.Id = view.LayoutId = ParseId(value);
 
             value = AndroidAttribute(element, "visibility");
             if (value != null)

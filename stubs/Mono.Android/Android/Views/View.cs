@@ -24,6 +24,9 @@ namespace Android.Views
 
         public virtual int Id { get; set; } = NoId;
 
+        // The id the layout XML gave the view. Code may give it another (GenerateViewId); the device still names it by this one.
+        public int LayoutId { get; internal set; } = NoId;
+
         public virtual ViewStates Visibility
         {
             get { return visibility; }

@@ -593,9 +593,9 @@ namespace SELDANOR.MobileApps.UI.Fragments.Draft
                     {
                         ActionBar.Tab tabInfoContainer = Activity.ActionBar.GetTabAt(iTab);
 
-                        // Tabs are identified by their Tag holding a UI_Area value as an int. A
+                        // Tabs are identified by their Tag holding an ActionBar_Tabs value as an int. A
                         // tab whose Tag is not an int would throw here.
-                        if ((int)tabInfoContainer.Tag == (int)UI_Area.EditorFragment)
+                        if ((int)tabInfoContainer.Tag == (int)ActionBar_Tabs.Editor)
                         {
                             tab_Editor = tabInfoContainer;
 
