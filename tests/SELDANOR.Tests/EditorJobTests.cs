@@ -1,0 +1,318 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using Xunit;
+
+namespace SELDANOR.Tests
+{
+    /// <summary>Writing, replying to and sending messages in the Editor tab, and the Drafts tab (J17, J25-J32).</summary>
+    public class EditorJobTests
+    {
+        private const string AnnaId = "10000000-0000-0000-0000-000000000001";
+
+        // The row number of the first list item whose line holds the text.
+        private static int Row(string screen, string text)
+        {
+            string line = screen.Split('\n').First(l => l.Contains(text) && l.Contains(": "));
+            return int.Parse(line.Trim().TrimStart('*').Split(':')[0]);
+        }
+
+        // The server's messages whose subject is the one given, once the queue has sent them.
+        private static JsonElement[] SentMessages(DeviceRun run, string subject, int count = 1)
+        {
+            JsonElement[] found = new JsonElement[0];
+            for (int i = 0; i < 60 && found.Length < count; i++)
+            {
+                System.Threading.Thread.Sleep(250);
+                found = run.Store().GetProperty("Messages").EnumerateArray().Where(m => m.GetProperty("Subject").GetString() == subject).ToArray();
+            }
+            Assert.Equal(count, found.Length);
+            return found;
+        }
+
+        private static string[] Names(JsonElement message, string list, string property)
+        {
+            return message.GetProperty(list).EnumerateArray().Select(r => r.GetProperty(property).GetString()).ToArray();
+        }
+
+        private static void OpenConfigAndAcknowledgeTheLicence(DeviceRun run)
+        {
+            run.Do("tab Config");
+            run.ScreenUntil("Your licence could not be verified!");
+            run.Do("button OK");
+        }
+
+        [Fact]
+        public void ANewMessageWaitsInPendingsAndReachesTheInternalRecipient()
+        {
+            using (DeviceRun run = new DeviceRun().StartServer().StartDevice().LogIn())
+            {
+                string photo = Path.Combine(run.Home, "harbour.jpg");
+                byte[] jpeg = new byte[600000];
+                new Random(7).NextBytes(jpeg);
+                jpeg[0] = 0xFF;
+                jpeg[1] = 0xD8;
+                File.WriteAllBytes(photo, jpeg);
+
+                // With the transfer off the message stays in the queue.
+                OpenConfigAndAcknowledgeTheLicence(run);
+                run.Do("check Switch_Toggle_ComponentDialogSwitch_ActiveDatatransfer off");
+
+                run.Do("tab Editor");
+                run.Do("tap imageView_DropDown_ComponentDialogDescriptionTextSelector");
+                run.Do("pick gridView_records_RecordSelector 1");
+                run.Do("tap button_SelectReceiver_EditorView");
+                run.Do("pick gridView_records_RecordSelector " + Row(run.Screen(), "Nordic Shipping Ltd"));
+                run.Do("pick gridView_records_RecordSelector 0");
+                run.Do("tap button_SelectExtra_EditorView");
+                run.Do("button Internal");
+                run.Do("pick gridView_records_RecordSelector " + Row(run.Screen(), "Bernd Klein"));
+                run.Do("tap button_SelectExtra_EditorView");
+                run.Do("button Manual");
+                run.Do("tap imageView_DropDown_ComponentDialogDescriptionTextSelector");
+                run.Do("menu Cc");
+                run.Do("type editText_mail_Recordinsert ext.partner@example.org");
+                run.Do("tap button_ok_Recordinsert");
+                run.Do("tap button_SelectBCCReceiver_EditorView");
+                run.Do("pick gridView_records_RecordSelector " + Row(run.Screen(), "Lars Holm"));
+                run.Do("pick gridView_records_RecordSelector 0");
+                string screen = run.Screen();
+                Assert.Contains("textView_DescriptionText_ComponentDialogDescriptionSelector TextView \"ops@office.example\"", screen);
+                Assert.Contains("lars.holm@nordic-shipping.example", screen);
+
+                // The fourth row (Bcc) is deleted again; one message for all recipients.
+                run.Do("tap imageView_componentDelete_ComponentDialogDescriptionTextClear#4");
+                run.Do("check switch_Toggle_ComponentDialogSwitch off");
+                run.Do("tap button_SelectMenu_EditorView");
+                run.Do("menu Add Attachment");
+                run.Do("file " + photo);
+                run.Do("type editText_message_EditorView Photos of berth 4.");
+                screen = run.Screen();
+                Assert.DoesNotContain("lars.holm@nordic-shipping.example", screen);
+                Assert.Contains("\"harbour.jpg\"", screen);
+                Assert.Contains("\"Not Individual\"", screen);
+
+                run.Do("tap button_SelectAction_EditorView");
+                Assert.Contains("\"Send Message\"", run.Screen());
+                run.Do("button Yes");
+                Assert.Contains("without a subject?", run.Screen());
+                run.Do("button Yes");
+
+                run.Do("tab Pendings");
+                run.ScreenUntil("New Message to");
+                Assert.DoesNotContain("Photos of berth 4.", run.Store().GetRawText());
+
+                run.Do("tab Config");
+                run.Do("check Switch_Toggle_ComponentDialogSwitch_ActiveDatatransfer on");
+                JsonElement sent = SentMessages(run, "")[0];
+                Assert.Equal("Photos of berth 4.", sent.GetProperty("Text").GetString());
+                Assert.Equal("ops@office.example", sent.GetProperty("Sender").GetString());
+                Assert.Equal(new[] { "Nordic Shipping Ltd", "Bernd Klein", "" }, Names(sent, "Rcpt", "Name"));
+                Assert.Equal(new[] { 1, 1, 2 }, sent.GetProperty("Rcpt").EnumerateArray().Select(r => r.GetProperty("RcptMode").GetInt32()).ToArray());
+                Assert.Equal(new[] { "harbour.jpg" }, Names(sent, "AttachNames", "Name"));
+                Assert.Contains(sent.GetProperty("ID").GetString(), run.Store().GetProperty("Devices").GetProperty(DeviceRun.DeviceIdTwo).GetProperty("Messages").EnumerateArray().Select(m => m.GetString()));
+
+                run.Do("tab Pendings");
+                run.Do("refresh UI_SwipeRefreshLayout_ShowMessagesPendingView");
+                run.ScreenUntil("\"0 pending(s)\"");
+                Assert.DoesNotContain("E/System5", run.Output);
+            }
+        }
+
+        [Fact]
+        public void ReplyForwardAndEditArrivePrefilled_AnOpenEditorIsOnlyOverwrittenAfterAsking()
+        {
+            using (DeviceRun run = new DeviceRun().StartServer().StartDevice().LogIn())
+            {
+                run.Do("tab Messages");
+                run.Do("pick gridView_showMessages_MessageMainView " + Row(run.ScreenUntil("Crew change in Rotterdam"), "Crew change in Rotterdam"));
+                run.Do("tap button_menu_MsgDetailsView");
+                run.Do("menu Reply");
+                run.ScreenUntil("include the original attachments?");
+                run.Do("button Yes");
+                string screen = run.ScreenUntil("\"Re: Crew change in Rotterdam\"");
+                Assert.Contains("textView_RcptText_ComponentDialogDescriptionTextClear TextView \"Bernd Klein\"", screen);
+                Assert.Contains("\"crew-list.txt\"", screen);
+                Assert.Contains("The crew list is attached.", screen);
+
+                run.Do("type editText_message_EditorView Thursday is fine.");
+                run.Do("tap button_SelectAction_EditorView");
+                run.Do("button Yes");
+                JsonElement reply = SentMessages(run, "Re: Crew change in Rotterdam")[0];
+                Assert.Equal(new[] { "Bernd Klein" }, Names(reply, "Rcpt", "Name"));
+                Assert.Equal(new[] { "crew-list.txt" }, Names(reply, "AttachNames", "Name"));
+                JsonElement original = run.Store().GetProperty("Messages").EnumerateArray().First(m => m.GetProperty("Subject").GetString() == "Crew change in Rotterdam");
+                Assert.Contains(AnnaId, original.GetProperty("RepliedBy").EnumerateArray().Select(m => m.GetString()));
+
+                // Forward without the attachments.
+                run.Do("tap button_menu_MsgDetailsView");
+                run.Do("menu Forward");
+                run.Do("button No");
+                screen = run.ScreenUntil("fragments: EditorFragment");
+                Assert.Contains("editText_subject_EditorView EditText \"Crew change in Rotterdam\"", screen);
+                Assert.DoesNotContain("crew-list.txt", screen);
+
+                // Edit of an own (outbound) message while the forward is still open.
+                run.Do("tab Messages");
+                run.Do("back");
+                run.Do("tap button_selectBook_MessageMainView");
+                run.Do("menu Operations");
+                run.Do("pick gridView_showMessages_MessageMainView " + Row(run.ScreenUntil("Charter renewal MV Polaris"), "Charter renewal MV Polaris"));
+                run.Do("tap button_menu_MsgDetailsView");
+                run.Do("menu Edit");
+                Assert.Contains("An editor is already open. Do you wish to discard the old message?", run.Screen());
+                run.Do("button No");
+                Assert.Contains("fragments: MessageDetailsFragment", run.Screen());
+                run.Do("tap button_menu_MsgDetailsView");
+                run.Do("menu Edit");
+                run.Do("button Yes");
+                run.ScreenUntil("editText_subject_EditorView EditText \"Charter renewal MV Polaris\"");
+                run.Do("tap button_SelectMenu_EditorView");
+                run.Do("menu Load original Recipients");
+                screen = run.Screen();
+                Assert.Contains("TextView \"lars.holm@nordic-shipping.example\"", screen);
+                Assert.Contains("textView_RcptText_ComponentDialogDescriptionTextClear TextView \"Bernd Klein\"", screen);
+                Assert.DoesNotContain("E/System5", run.Output);
+            }
+        }
+
+        [Fact]
+        public void EditorMenuAddsGroupObjectsAndBotResult_SaveKeepsADraft_ClearDropsTheMessage()
+        {
+            using (DeviceRun run = new DeviceRun().StartServer().StartDevice().LogIn())
+            {
+                // The Config tab asks the server for its version (the bot result needs 2 or higher).
+                OpenConfigAndAcknowledgeTheLicence(run);
+                run.Do("tab Editor");
+                run.Do("tap button_SelectMenu_EditorView");
+                run.Do("menu Send Groups");
+                run.Do("type editText_search_RecordSelector Agents");
+                run.Do("tap button_ok_RecordSelector");
+                run.Do("pick gridView_records_RecordSelector " + Row(run.ScreenUntil("Agents North Sea"), "Agents North Sea"));
+                string screen = run.ScreenUntil("\"agency@port.example\"");
+                Assert.Contains("\"info@nordic-shipping.example\"", screen);
+
+                run.Do("tap button_SelectMenu_EditorView");
+                run.Do("menu Add Vessel");
+                run.Do("type editText_search_RecordSelector Nordw");
+                run.Do("tap button_ok_RecordSelector");
+                run.Do("pick gridView_records_RecordSelector " + Row(run.ScreenUntil("MV Nordwind"), "MV Nordwind"));
+                run.ScreenUntil("IMO 9234567, flag Malta");
+                run.Do("tap button_SelectMenu_EditorView");
+                run.Do("menu Add AutoText");
+                run.Do("type editText_search_RecordSelector Signature");
+                run.Do("tap button_ok_RecordSelector");
+                run.Do("pick gridView_records_RecordSelector " + Row(run.ScreenUntil(": Signature"), ": Signature"));
+                run.ScreenUntil("Operations department");
+                run.Do("tap button_SelectMenu_EditorView");
+                run.Do("menu Insert Vessel Search Result");
+                screen = run.ScreenUntil("ETA Rotterdam");
+                Assert.Contains("IMO 9234567, flag Malta", screen);
+
+                run.Do("type editText_subject_EditorView Agents briefing");
+                run.Do("tap button_SelectSave_EditorView");
+                Assert.Contains("Save Message as Draft?", run.Screen());
+                run.Do("button Yes");
+                screen = run.Screen();
+                Assert.Contains("editText_subject_EditorView EditText \"\"", screen);
+                Assert.DoesNotContain("agency@port.example", screen);
+
+                run.Do("type editText_subject_EditorView Scratch");
+                run.Do("tap button_SelectMenu_EditorView");
+                run.Do("menu Clear Editor");
+                run.Do("button Clear Message");
+                Assert.Contains("editText_subject_EditorView EditText \"\"", run.Screen());
+
+                run.Do("tab Drafts");
+                screen = run.ScreenUntil("Agents briefing");
+                Assert.Contains("\"1 drafts\"", screen);
+                Assert.DoesNotContain("Scratch", screen);
+                Assert.DoesNotContain("E/System5", run.Output);
+            }
+        }
+
+        [Fact]
+        public void DraftsAreWrittenEditedDiscardedDeletedAndSent()
+        {
+            using (DeviceRun run = new DeviceRun().StartServer().StartDevice().LogIn())
+            {
+                string notes = Path.Combine(run.Home, "plan.txt");
+                File.WriteAllText(notes, "Port call plan\n");
+
+                run.Do("tab Drafts");
+                run.Do("tap Button_NewDraft_DraftEntriesView");
+                run.Do("tap imageView_DropDown_DropDown");
+                run.Do("pick gridView_RecordPicker 1");
+                run.Do("tap button_Address_Rcpt_DraftEditorView");
+                run.Do("pick gridView_RecordPicker " + Row(run.Screen(), "Nordic Shipping Ltd"));
+                run.Do("pick gridView_RecordPicker 0");
+                // A manual address that is no e-mail address is refused; the dialog stays open.
+                run.Do("tap button_ExtraRcpt_DraftEditorView");
+                run.Do("button Manual");
+                run.Do("type editText_Text_EditText partner at example");
+                run.Do("tap button_OK_ComponentDialogTextInsert");
+                Assert.Contains("Please set the valid mail address!", run.Screen());
+                run.Do("button OK");
+                run.Do("type editText_Text_EditText partner@example.org");
+                run.Do("tap button_OK_ComponentDialogTextInsert");
+                run.Do("type editText_Subject_DraftEditorView Port call Hamburg");
+                run.Do("type editText_MessageText_DraftEditorView Draft of the port call plan.");
+                run.Do("tap button_Menu_DraftEditorView");
+                run.Do("menu Add Attachment");
+                run.Do("file " + notes);
+                string screen = run.Screen();
+                Assert.Contains("textView_Text_DropDown TextView \"ops@office.example\"", screen);
+                Assert.Contains("\"partner@example.org\"", screen);
+                Assert.Contains("\"plan.txt\"", screen);
+                run.Do("tap button_Save_DraftEditorView");
+                run.Do("button Save");
+
+                run.Do("tap Button_NewDraft_DraftEntriesView");
+                run.Do("type editText_Subject_DraftEditorView Second draft");
+                run.Do("tap button_Save_DraftEditorView");
+                run.Do("button Save");
+                Assert.Contains("\"2 drafts\"", run.ScreenUntil("Second draft"));
+
+                // Edit and save, then edit and discard.
+                run.Do("pick GridView_DraftEntriesView " + Row(run.Screen(), "Port call Hamburg"));
+                run.Do("tap buttonMenu_DraftEditorView");
+                run.Do("menu Edit");
+                run.Do("type editText_Subject_DraftEditorView Port call Hamburg v2");
+                run.Do("tap button_Save_DraftEditorView");
+                run.Do("button Save");
+                run.ScreenUntil("editText_DraftMessage_detail_MessageSubject EditText \"Port call Hamburg v2\"");
+                run.Do("tap buttonMenu_DraftEditorView");
+                run.Do("menu Edit");
+                run.Do("type editText_Subject_DraftEditorView Throw away");
+                run.Do("tap button_Save_DraftEditorView");
+                run.Do("button Discard");
+                Assert.Contains("editText_DraftMessage_detail_MessageSubject EditText \"Port call Hamburg v2\"", run.Screen());
+
+                run.Do("back");
+                run.Do("pick GridView_DraftEntriesView " + Row(run.Screen(), "Second draft"));
+                run.Do("tap buttonMenu_DraftEditorView");
+                run.Do("menu Delete");
+                run.Do("button Yes");
+                screen = run.ScreenUntil("\"1 drafts\"");
+                Assert.DoesNotContain("Second draft", screen);
+                Assert.DoesNotContain("Throw away", screen);
+
+                // Send continues in the Editor tab.
+                run.Do("pick GridView_DraftEntriesView 0");
+                run.Do("tap buttonSend_DraftDetailsView");
+                screen = run.ScreenUntil("tabs: Messages | Addresses | Calendar | *Editor");
+                Assert.Contains("editText_subject_EditorView EditText \"Port call Hamburg v2\"", screen);
+                Assert.Contains("\"plan.txt\"", screen);
+                run.Do("tap button_SelectAction_EditorView");
+                run.Do("button Yes");
+                // Individual messages (the device's setting): one message a recipient.
+                JsonElement[] sent = SentMessages(run, "Port call Hamburg v2", 2);
+                Assert.Equal(new[] { "info@nordic-shipping.example", "partner@example.org" }, sent.SelectMany(m => Names(m, "Rcpt", "Address")).OrderBy(a => a).ToArray());
+                Assert.All(sent, m => Assert.Equal(new[] { "plan.txt" }, Names(m, "AttachNames", "Name")));
+                Assert.All(sent, m => Assert.Equal("ops@office.example", m.GetProperty("Sender").GetString()));
+                Assert.DoesNotContain("E/System5", run.Output);
+            }
+        }
+    }
+}
