@@ -21,9 +21,9 @@ namespace SELDANOR.Tests
             using (DeviceRun run = new DeviceRun().StartServer().StartDevice().LogIn())
             {
                 run.Do("tab Filing");
-                run.ScreenUntil("- TextView \"Accounts\"");
+                run.ScreenUntil("TextView \"Accounts\"");
                 run.Do("tap <\"Projects\"");
-                Assert.Contains("- TextView \"Chartering\"", run.ScreenUntil("- TextView \"Vessels\""));
+                Assert.Contains("TextView \"Chartering\"", run.ScreenUntil("TextView \"Vessels\""));
 
                 // A folder with no name keeps the dialog open and flashes the field.
                 run.Do("tap \"Vessels\"");
@@ -36,7 +36,7 @@ namespace SELDANOR.Tests
                 run.Do("type inputField_InputView Tankers");
                 run.Do("tap button_ok_InputView");
                 run.Do("tap <\"Vessels\"");
-                Assert.DoesNotContain("dialog:", run.ScreenUntil("- TextView \"Tankers\""));
+                Assert.DoesNotContain("dialog:", run.ScreenUntil("TextView \"Tankers\""));
                 Assert.Contains(run.Store().GetProperty("Folders").EnumerateArray(),
                     f => f.GetProperty("Name").GetString() == "Tankers" && f.GetProperty("Parent").GetString() == Vessels);
 
@@ -59,7 +59,7 @@ namespace SELDANOR.Tests
                 run.ScreenUntil("Crew change in Rotterdam | 1001");
                 run.Do("pick FolderView_GridView 0");
                 screen = run.ScreenUntil("textView_MessageDetails_MessageContent TextView \"Hello Anna,");
-                Assert.Contains("- TextView \"crew-list.txt\"", screen);
+                Assert.Contains("TextView \"crew-list.txt\"", screen);
                 Assert.Contains("Document-No. 1001", screen);
                 run.Do("tap button_Menu_FolderEntrieDetailsView");
                 run.Do("menu Load HTML");
@@ -103,8 +103,8 @@ namespace SELDANOR.Tests
 
                 run.Do("pick grid_view_storageEntries 0");
                 screen = run.ScreenUntil("fragments: StorageEntrieDetailsFragment");
-                Assert.Contains("- EditText \"Berth confirmation MV Nordwind\"", screen);
-                Assert.Contains("- EditText \"ops@office.example\"", screen);
+                Assert.Contains("EditText \"Berth confirmation MV Nordwind\"", screen);
+                Assert.Contains("EditText \"ops@office.example\"", screen);
                 Assert.Contains("textView_plainText_main TextView \"Dear Sirs,\\nwe confirm berth 4", screen);
                 Assert.Contains("Document-No. 1002", screen);
                 Assert.DoesNotContain("[crash]", run.Output);
@@ -119,7 +119,7 @@ namespace SELDANOR.Tests
                 run.Do("tab Storage");
                 run.ScreenUntil("1: Bernd Klein | ");
                 run.Do("pick grid_view_storageEntries 1");
-                string screen = run.ScreenUntil("- TextView \"crew-list.txt\"");
+                string screen = run.ScreenUntil("TextView \"crew-list.txt\"");
                 Assert.Equal(1, screen.Split("crew-list.txt").Length - 1);
 
                 run.Do("tap button_menu_FolderMessageDetailsView");
@@ -151,7 +151,7 @@ namespace SELDANOR.Tests
 
                 // Reply on another stored message goes to the Editor.
                 run.Do("pick grid_view_storageEntries 0");
-                run.ScreenUntil("- EditText \"Berth confirmation MV Nordwind\"");
+                run.ScreenUntil("EditText \"Berth confirmation MV Nordwind\"");
                 run.Do("tap button_menu_FolderMessageDetailsView");
                 run.Do("menu Reply");
                 screen = run.ScreenUntil("tabs: Messages | Addresses | Calendar | *Editor");
