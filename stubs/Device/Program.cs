@@ -37,6 +37,8 @@ namespace SELDANOR.Stubs.Device
         // The app's Resource.Id table: the first name of each value, and every name's value.
         static readonly Dictionary<int, string> idNames = new Dictionary<int, string>();
         static readonly Dictionary<string, int> idValues = new Dictionary<string, int>(StringComparer.Ordinal);
+        // Drawable names: an image view without an id name is shown and found as @drawable (e.g. @ic_dialog_call).
+        static readonly Dictionary<int, string> drawableNames = new Dictionary<int, string>();
 
         public static int Main(string[] args)
         {
@@ -534,6 +536,8 @@ namespace SELDANOR.Stubs.Device
 
         static bool HasName(View view, string name)
         {
+            if (name.StartsWith("@"))
+                return IdName(view.Id) == null && ImageName(view) == name;
             if (view.Id == View.NoId)
                 return false;
             int value;
@@ -548,6 +552,13 @@ namespace SELDANOR.Stubs.Device
                 return null;
             string name;
             return idNames.TryGetValue(id, out name) ? name : LayoutXml.IdName(id);
+        }
+
+        static string ImageName(View view)
+        {
+            ImageView image = view as ImageView;
+            string name;
+            return image != null && drawableNames.TryGetValue(image.ImageResource, out name) ? "@" + name : null;
         }
 
         static void LoadIds(Assembly app)
@@ -575,6 +586,11 @@ namespace SELDANOR.Stubs.Device
                     if (!idNames.ContainsKey(value))
                         idNames[value] = field.Name;
                 }
+                Type drawables = type.GetNestedType("Drawable");
+                if (drawables != null)
+                    foreach (FieldInfo field in drawables.GetFields(BindingFlags.Public | BindingFlags.Static))
+                        if (field.FieldType == typeof(int))
+                            drawableNames[(int)field.GetValue(null)] = field.Name;
                 return;
             }
         }
@@ -662,7 +678,7 @@ namespace SELDANOR.Stubs.Device
         {
             if (view == null || view.Visibility != ViewStates.Visible)
                 return;
-            sb.Append(' ', depth * 2).Append(IdName(view.Id) ?? "-").Append(' ').Append(view.GetType().Name);
+            sb.Append(' ', depth * 2).Append(IdName(view.Id) ?? ImageName(view) ?? "-").Append(' ').Append(view.GetType().Name);
             CompoundButton box = view as CompoundButton;
             if (box != null)
                 sb.Append(box.Checked ? " [x]" : " [ ]");

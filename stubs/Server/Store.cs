@@ -278,6 +278,10 @@ namespace SELDANOR.Stubs.Server
             UniqueIds(address.Comms);
             foreach (AddressComm comm in address.Comms)
                 comm.AddressId = address.ID;
+            // The server keeps unset texts as "" (as the app's own data objects do), never null.
+            foreach (object row in address.Comms.Prepend<object>(address))
+                foreach (PropertyInfo property in row.GetType().GetProperties().Where(p => p.PropertyType == typeof(string) && p.CanWrite))
+                    property.SetValue(row, property.GetValue(row) ?? "");
         }
 
         public void Normalize(Calendar calendar)
