@@ -37,7 +37,7 @@ namespace SELDANOR.Stubs.Device
         // The app's Resource.Id table: the first name of each value, and every name's value.
         static readonly Dictionary<int, string> idNames = new Dictionary<int, string>();
         static readonly Dictionary<string, int> idValues = new Dictionary<string, int>(StringComparer.Ordinal);
-        // Drawable names: an image view without an id name is shown and found as @drawable (e.g. @ic_dialog_call).
+        // Drawable names: an image view without an id name is shown and found as @drawable (e.g. tap @ic_dialog_call#2).
         static readonly Dictionary<int, string> drawableNames = new Dictionary<int, string>();
 
         public static int Main(string[] args)
@@ -538,6 +538,9 @@ namespace SELDANOR.Stubs.Device
         {
             if (name.StartsWith("@"))
                 return IdName(view.Id) == null && ImageName(view) == name;
+            // A text view without an id name is found by the start of its text: =TEXT (e.g. tap =Mobile:).
+            if (name.StartsWith("="))
+                return IdName(view.Id) == null && view is TextView && (((TextView)view).Text ?? string.Empty).StartsWith(name.Substring(1), StringComparison.Ordinal);
             if (view.Id == View.NoId)
                 return false;
             int value;

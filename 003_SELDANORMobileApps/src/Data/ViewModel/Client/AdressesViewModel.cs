@@ -491,9 +491,10 @@ namespace SELDANOR.MobileApps.Data.ViewModel.Client
                     // exception is reported, and false is returned without anything being queued.
                     if (BaseSystemData.System5MobileBackroundServices.TransqDataLayer.SetTransferQueue(action, SELDANOR.MobileData.Enums.Rec_Type.Address, modifiedAddress.ID, modifiedAddress.RootID, SelectedAccessBook.ID(), description))
                     {
-                        // A deleted address is only queued. Local storage is written only for New
-                        // and Update, so for Delete the method returns false even when the queue
-                        // write succeeded.
+                        // A deleted address is only queued, and that is its success, so the caller
+                        // removes it from the device at once. Local storage is written only for
+                        // New and Update.
+                        success = action == SELDANOR.MobileData.Enums.Action.Delete;
                         if (action != SELDANOR.MobileData.Enums.Action.Delete)
                         {
                             success = BaseSystemData.System5MobileBackroundServices.NewAddrDataLayer.SetNewAddressToLocalStorage(modifiedAddress);
