@@ -178,5 +178,38 @@ namespace SELDANOR.Tests
                 }
             }
         }
+
+        /// <summary>Stops the server stand-in (its store is lost); RestartServer starts it again on the same port.</summary>
+        public DeviceRun StopServer()
+        {
+            foreach (Process process in processes.Where(p => p.StartInfo.Arguments.Contains("Server.dll") && !p.HasExited))
+            {
+                process.Kill(true);
+                process.WaitForExit();
+            }
+            return this;
+        }
+
+        public DeviceRun RestartServer()
+        {
+            int start = Output.Length;
+            Start(Program("Server"), "--port " + Port, null);
+            WaitFor("listening", 60, start);
+            return this;
+        }
+
+        /// <summary>Quits the device and starts it again on the same HOME (a restart of the phone).</summary>
+        public DeviceRun RestartDevice(string deviceId = DeviceIdOne, bool offline = false)
+        {
+            if (!device.HasExited)
+            {
+                device.StandardInput.WriteLine("quit");
+                device.WaitForExit(30000);
+            }
+            int start = Output.Length;
+            StartDevice(deviceId, offline);
+            WaitFor("[ready]", 60, start);
+            return this;
+        }
     }
 }
