@@ -95,10 +95,17 @@ namespace SELDANOR.Tests
                 Assert.Contains("config_switch_is_connected_to_prim_webserver Switch [x]", screen);
                 Assert.Contains("config_switch_is_connected_to_sec_webserver Switch [ ]", screen);
                 run.Do("back");
+                run.Do("tap ImageView_UrlEdit");
+                run.Do("type Rs_checkText http://127.0.0.1:2/");
+                run.Do("button OK");
+                run.Do("tap Button_Action_ConnectionInfo");
+                run.ScreenUntil("config_switch_has_permission_on_webserver Switch [ ]");
+                Assert.Contains("config_switch_is_connected_to_prim_webserver Switch [ ]", run.Screen());
+                run.Do("back");
 
-                // The error log holds the failed probe of the alternative URL.
+                // The error log holds the failed probes.
                 run.Do("tap Button_Action_ErrorLog");
-                run.ScreenUntil("IsConnectedWithAlternativeURL: Connection refused");
+                run.ScreenUntil("IsConnectedWithPrimaryURL: Connection refused");
                 run.Do("pick config_gridView_logs 0");
                 Assert.Contains("messageDescription_TextView TextView \"Error in", run.Screen());
                 run.Do("button OK");
