@@ -77,7 +77,16 @@ namespace SELDANOR.Tests
             using (DeviceRun run = new DeviceRun().StartServer().StartDevice().LogIn())
             {
                 string photo = Path.Combine(run.Home, "harbour.jpg");
-                File.WriteAllBytes(photo, new byte[] { 0xFF, 0xD8 }.Concat(new byte[600000]).ToArray());
+                // A photo over 500 kB: the editor recompresses it.
+                using (SkiaSharp.SKBitmap noise = new SkiaSharp.SKBitmap(700, 700))
+                {
+                    System.Random random = new System.Random(1);
+                    for (int x = 0; x < 700; x++)
+                        for (int y = 0; y < 700; y++)
+                            noise.SetPixel(x, y, new SkiaSharp.SKColor((uint)random.Next() | 0xFF000000));
+                    File.WriteAllBytes(photo, SkiaSharp.SKImage.FromBitmap(noise).Encode(SkiaSharp.SKEncodedImageFormat.Jpeg, 100).ToArray());
+                }
+                Assert.True(new FileInfo(photo).Length > 500000);
 
                 // With the transfer off the message stays in the queue.
                 OpenConfigAndAcknowledgeTheLicence(run);
@@ -128,6 +137,7 @@ namespace SELDANOR.Tests
                 Assert.Equal("ops@office.example", sent.GetProperty("Sender").GetString());
                 Assert.Equal(new[] { "info@nordic-shipping.example:1", ":1", "ext.partner@example.org:2" }, sent.GetProperty("Rcpt").EnumerateArray().Select(r => r.GetProperty("Address").GetString() + ":" + r.GetProperty("RcptMode")).ToArray());
                 Assert.Equal(new[] { "harbour.jpg" }, Names(sent, "AttachNames", "Name"));
+                Assert.InRange(sent.GetProperty("AttachNames")[0].GetProperty("Size").GetInt32(), 1, new FileInfo(photo).Length / 2);
                 Assert.Contains(sent.GetProperty("ID").GetString(), run.Store().GetProperty("Devices").GetProperty(DeviceRun.DeviceIdTwo).GetProperty("Messages").EnumerateArray().Select(m => m.GetString()));
 
                 run.Do("tab Pendings");

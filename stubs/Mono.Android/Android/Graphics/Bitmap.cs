@@ -1,21 +1,26 @@
-// Stands in for Xamarin.Android's Mono.Android (namespace Android.Graphics): Bitmap and BitmapFactory. There is no
-// image codec here: a bitmap keeps the encoded bytes it was decoded from, and Compress writes those bytes back.
+// Stands in for Xamarin.Android's Mono.Android (namespace Android.Graphics): Bitmap and BitmapFactory, decoding and
+// re-encoding images with SkiaSharp.
 using System.IO;
+using SkiaSharp;
 
 namespace Android.Graphics
 {
     public sealed class Bitmap : Java.Lang.Object
     {
-        readonly byte[] encoded;
+        readonly SKBitmap pixels;
 
-        internal Bitmap(byte[] encoded)
+        internal Bitmap(SKBitmap pixels)
         {
-            this.encoded = encoded;
+            this.pixels = pixels;
         }
 
         public bool Compress(CompressFormat format, int quality, Stream stream)
         {
-            stream.Write(encoded, 0, encoded.Length);
+            using (SKImage image = SKImage.FromBitmap(pixels))
+            using (SKData data = image.Encode(SKEncodedImageFormat.Jpeg, quality))
+            {
+                data.SaveTo(stream);
+            }
             return true;
         }
 
@@ -36,20 +41,13 @@ namespace Android.Graphics
 
     public class BitmapFactory : Java.Lang.Object
     {
-        // Returns null, as Android does, when the bytes are not a JPEG, PNG, GIF or BMP image.
+        // Returns null, as Android does, when the bytes are no image it can decode.
         public static Bitmap DecodeByteArray(byte[] data, int offset, int length)
         {
-            if (data == null || length < 4 || offset < 0 || offset + length > data.Length)
+            if (data == null || offset < 0 || length <= 0 || offset + length > data.Length)
                 return null;
-            bool jpeg = data[offset] == 0xFF && data[offset + 1] == 0xD8;
-            bool png = data[offset] == 0x89 && data[offset + 1] == (byte)'P' && data[offset + 2] == (byte)'N' && data[offset + 3] == (byte)'G';
-            bool gif = data[offset] == (byte)'G' && data[offset + 1] == (byte)'I' && data[offset + 2] == (byte)'F';
-            bool bmp = data[offset] == (byte)'B' && data[offset + 1] == (byte)'M';
-            if (!jpeg && !png && !gif && !bmp)
-                return null;
-            byte[] copy = new byte[length];
-            System.Array.Copy(data, offset, copy, 0, length);
-            return new Bitmap(copy);
+            SKBitmap pixels = SKBitmap.Decode(new System.ReadOnlySpan<byte>(data, offset, length));
+            return pixels == null ? null : new Bitmap(pixels);
         }
     }
 }
