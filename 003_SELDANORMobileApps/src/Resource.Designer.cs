@@ -2853,15 +2853,11 @@ namespace SELDANOR.MobileApps {
             
             public const int calendarEditorView_AddGroupsLayout = 2131232140;
             
-            public const int calendarEditorView_CalendarKind_ImageView = 2131232141;
             
             public const int calendarEditorView_CalendarKind_TextView = 2131232142;
             
-            public const int calendarEditorView_CalendarStatusAnswer_ImageView = 2131232143;
             
-            public const int calendarEditorView_CalendarStatus_ImageView = 2131232144;
             
-            public const int calendarEditorView_CalendarType_ImageView = 2131232145;
             
             public const int calendarEditorView_CalendarType_TextView = 2131232146;
             
@@ -2921,7 +2917,6 @@ namespace SELDANOR.MobileApps {
             
             public const int day_edit = 2131232174;
             
-            public const int descriptionText_CalendarEditorView_ = 2131232175;
             
             public const int editText_DeclineText_CalendarEditorView_ = 2131232176;
             
@@ -2929,7 +2924,6 @@ namespace SELDANOR.MobileApps {
             
             public const int editText_DescriptionText_WithExpander_Data = 2131232178;
             
-            public const int editText_Description_CalendarEditorView_ = 2131232179;
             
             public const int editText_DraftMessage_detail_MessageSubject = 2131232180;
             
@@ -3401,7 +3395,6 @@ namespace SELDANOR.MobileApps {
             
             public const int linloyout_AttachmentInfoContainer_Attachment = 2131232414;
             
-            public const int locationText_CalendarEditorView_ = 2131232415;
             
             public const int menuDialogCANCEL = 2131232416;
             
@@ -3511,7 +3504,6 @@ namespace SELDANOR.MobileApps {
             
             public const int spinner_Title_AddrDetailsView_ = 2131232469;
             
-            public const int subjectText_CalendarEditorView_ = 2131232470;
             
             public const int sun_Switch = 2131232471;
             

@@ -679,6 +679,14 @@ namespace SELDANOR.Stubs.Device
             CalendarPickerView calendar = view as CalendarPickerView;
             if (calendar != null && calendar.SelectedDate != null)
                 sb.Append(" selected=").Append(DateTimeOffset.FromUnixTimeMilliseconds(calendar.SelectedDate.Time).ToLocalTime().ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
+            if (calendar != null && calendar.HighlightedDates.Count > 0)
+            {
+                List<string> days = new List<string>();
+                foreach (Java.Util.Date day in calendar.HighlightedDates)
+                    days.Add(DateTimeOffset.FromUnixTimeMilliseconds(day.Time).ToLocalTime().ToString("dd", CultureInfo.InvariantCulture));
+                days.Sort(StringComparer.Ordinal);
+                sb.Append(" marked=").Append(string.Join(",", days));
+            }
             if (!view.Enabled)
                 sb.Append(" disabled");
             if (view.BackgroundColor.HasValue && view.BackgroundColor.Value.A != 0)

@@ -378,6 +378,11 @@ namespace SELDANOR.Stubs.Server
                 List<User> before = this.Store.Readers(calendar);
                 this.Store.Calendars.Remove(calendar);
                 this.Store.Publish(Store.CalendarType, calendar.ID, before, new List<User>());
+                if (calendar.RootID == Guid.Empty)
+                {
+                    calendar.Invitations = new Guid[0];
+                    this.Invite(calendar);
+                }
                 return true;
             }
             return false;
@@ -465,7 +470,47 @@ namespace SELDANOR.Stubs.Server
             else
                 this.Store.Calendars.Add(calendar);
             this.Store.Publish(Store.CalendarType, calendar.ID, before, this.Store.Readers(calendar));
+            if (calendar.RootID == Guid.Empty)
+                this.Invite(calendar);
             return true;
+        }
+
+        /// <summary>
+        /// An entry inviting users (Invitations naming a user's personal calendar book) gets a copy in each invited
+        /// user's book (RootID = the entry) that keeps the invited user's answer (InvStat, InvCom, PStartD, PStopD);
+        /// copies of users no longer invited are removed.
+        /// </summary>
+        void Invite(Calendar root)
+        {
+            List<Guid> invited = (root.Invitations ?? new Guid[0]).Where(id => id != root.OwnerID && this.Store.UserById(id) != null).ToList();
+            foreach (Calendar copy in this.Store.Calendars.Where(c => c.RootID == root.ID && !invited.Contains(c.OwnerID)).ToList())
+            {
+                List<User> before = this.Store.Readers(copy);
+                this.Store.Calendars.Remove(copy);
+                this.Store.Publish(Store.CalendarType, copy.ID, before, new List<User>());
+            }
+            foreach (Guid id in invited)
+            {
+                Calendar old = this.Store.Calendars.FirstOrDefault(c => c.RootID == root.ID && c.OwnerID == id);
+                Calendar copy = this.Render(root);
+                copy.ID = old != null ? old.ID : Guid.NewGuid();
+                copy.RootID = root.ID;
+                copy.OwnerID = id;
+                copy.Owner = this.Store.UserById(id).UserName;
+                copy.SYS_SYNC = Guid.NewGuid();
+                foreach (CalendarException exception in copy.Exceptions)
+                    exception.ID = Guid.NewGuid();
+                copy.InvStat = old != null ? old.InvStat : 0;
+                copy.InvCom = old != null ? old.InvCom : "";
+                copy.PStartD = old != null ? old.PStartD : root.StartDate;
+                copy.PStopD = old != null ? old.PStopD : root.StopDate;
+                this.Store.Normalize(copy);
+                if (old != null)
+                    this.Store.Calendars[this.Store.Calendars.IndexOf(old)] = copy;
+                else
+                    this.Store.Calendars.Add(copy);
+                this.Store.Publish(Store.CalendarType, copy.ID, new List<User>(), this.Store.Readers(copy));
+            }
         }
 
         /// <summary>The book, held by the user with AllowDelete, that the object leaves: accessBookId if the object is in it, else the first such book the object is in.</summary>

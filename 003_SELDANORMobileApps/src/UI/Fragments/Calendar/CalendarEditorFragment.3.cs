@@ -272,7 +272,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
         {
             try
             {
-                EditText editText_SubjectText_CalendarEditorView_ = View.FindViewById<EditText>(Resource.Id.subjectText_CalendarEditorView_);
+                EditText editText_SubjectText_CalendarEditorView_ = View.FindViewById<EditText>(Resource.Id.editText_SubjectText_CalendarEditorView_);
                 // An empty subject never reaches the confirmation dialog. The field flashes red on
                 // the UI thread instead, and nothing is saved.
                 if (string.IsNullOrEmpty(editText_SubjectText_CalendarEditorView_.Text))               
@@ -294,9 +294,9 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
 
                         if (CalendarViewModel.UserRightsOnSelectedCalendar == CanEdit_CalendarEditor.CanEdit)
                         {
-                            string subject = View.FindViewById<EditText>(Resource.Id.subjectText_CalendarEditorView_).Text;
-                            string location = View.FindViewById<EditText>(Resource.Id.locationText_CalendarEditorView_).Text;
-                            string description = View.FindViewById<EditText>(Resource.Id.descriptionText_CalendarEditorView_).Text;
+                            string subject = View.FindViewById<EditText>(Resource.Id.editText_SubjectText_CalendarEditorView_).Text;
+                            string location = View.FindViewById<EditText>(Resource.Id.editText_LocationText_CalendarEditorView_).Text;
+                            string description = View.FindViewById<EditText>(Resource.Id.edit_Remarks).Text;
 
                             // Only new, series and appointment edits write into the appointment
                             // itself. An occurrence edit writes into the exception object so the

@@ -542,14 +542,14 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                     // leaves both null, and the method returns without showing anything.
                     EventHandler<PopupMenu.MenuItemClickEventArgs> clickAction = null;
                     PopupMenu dropDownMenu_ = null;
-                    if (dropDownSender_.Id == Resource.Id.calendarEditorView_CalendarKind_ImageView)
+                    if (dropDownSender_.Id == Resource.Id.imageView_DropDownWithMenu_CalendarEditorView_)
                     {
                         clickAction = DropDownAction_Kind;
                         // The kind menu is built from the New_CalendarEditor enum. Its item IDs
                         // are turned back into that enum in DropDownAction_Kind.
                         dropDownMenu_ = RS_PopupMenu.CreatePopupMenu(new PopupMenu(this.Activity, dropDownSender_), typeof(New_CalendarEditor), true);
                     }
-                    else if (dropDownSender_.Id == Resource.Id.calendarEditorView_CalendarType_ImageView)
+                    else if (dropDownSender_.Id == Resource.Id.img_appointmentType)
                     {
                         // The label and status menus are built from the global config lists. When
                         // a list is null or empty, no menu is created and the click is ignored.
@@ -560,7 +560,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                             dropDownMenu_ = RS_PopupMenu.CreateSystemConfigPopupMenu(new PopupMenu(this.Activity, dropDownSender_), calConfigLabels_);
                         }
                     }
-                    else if (dropDownSender_.Id == Resource.Id.calendarEditorView_CalendarStatus_ImageView)
+                    else if (dropDownSender_.Id == Resource.Id.img_showAs)
                     {
                         List<SystemConfig> calConfigStatuses_ = BaseSystemData.System5MobileBackroundServices.GlobalConfigDataLayer.CalConfigStatuses;
                         if (calConfigStatuses_ != null && calConfigStatuses_.Count > 0)
@@ -569,7 +569,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                             dropDownMenu_ = RS_PopupMenu.CreateSystemConfigPopupMenu(new PopupMenu(this.Activity, dropDownSender_), calConfigStatuses_);
                         }
                     }
-                    else if (dropDownSender_.Id == Resource.Id.calendarEditorView_CalendarStatusAnswer_ImageView)
+                    else if (dropDownSender_.Id == Resource.Id.imageView_DropDownWithMenu_Status_CalendarEditorView_)
                     {
                         clickAction = DropDownAction_InvitationState;
                         dropDownMenu_ = RS_PopupMenu.CreatePopupMenu(new PopupMenu(this.Activity, dropDownSender_), typeof(CalendarInvitationStatus), true);

@@ -127,7 +127,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                     //Update the current appointment if we have set anything different.
                     String subject_ = View.FindViewById<EditText>(Resource.Id.editText_SubjectText_CalendarEditorView_).Text;
                     String location_ = View.FindViewById<EditText>(Resource.Id.editText_LocationText_CalendarEditorView_).Text;
-                    String description_ = View.FindViewById<EditText>(Resource.Id.editText_Description_CalendarEditorView_).Text;
+                    String description_ = View.FindViewById<EditText>(Resource.Id.edit_Remarks).Text;
 
                     // Subject, location and description go to the appointment itself for new,
                     // series and single edits, but to the exception object when one occurrence is
