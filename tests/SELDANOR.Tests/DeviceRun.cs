@@ -178,5 +178,12 @@ namespace SELDANOR.Tests
                 }
             }
         }
+
+        /// <summary>Lets this run's device use the server of another run (a second device on the same server).</summary>
+        public DeviceRun UseServerOf(DeviceRun other)
+        {
+            Port = other.Port;
+            return this;
+        }
     }
 }
