@@ -223,5 +223,12 @@ namespace SELDANOR.Tests
             WaitFor("[ready]", 60, start);
             return this;
         }
+
+        /// <summary>Lets this run's device use the server of another run (a second device on the same server).</summary>
+        public DeviceRun UseServerOf(DeviceRun other)
+        {
+            Port = other.Port;
+            return this;
+        }
     }
 }
