@@ -119,6 +119,7 @@ namespace SELDANOR.MobileApps
             {
                 try
                 {
+                    BaseSystemData.ValidateWebserviceVersion();
                     BaseSystemData.System5MobileBackroundServices.StartCustomProzeduresOnAndroidService(false, true, BaseSystemData.IsDevelopmentMode);
                     BaseSystemData.System5MobileBackroundServices.StartSingleTaskForMessages();
                 }

@@ -286,6 +286,8 @@ namespace SELDANOR.Stubs.Device
 
         static string Tap(string spec)
         {
+            if (spec.StartsWith("\"") || spec.StartsWith("<\"") || spec.StartsWith(">\""))
+                return TapText(spec);
             string error;
             View view = FindView(spec, out error);
             if (view == null)
@@ -294,6 +296,53 @@ namespace SELDANOR.Stubs.Device
                 return spec + " is disabled";
             view.PerformClick();
             return null;
+        }
+
+        // Views built in code have no id: tap "TEXT"[#n] taps the n-th visible view showing TEXT, the touch going to
+        // it or its nearest ancestor with a click handler (as Android passes it up); tap <"TEXT"[#n] (>"TEXT"[#n]) taps
+        // the nearest clickable view before (after) it that is not its ancestor (an icon left (right) of a row's title).
+        static string TapText(string spec)
+        {
+            int step = spec.StartsWith("<") ? -1 : spec.StartsWith(">") ? 1 : 0;
+            string quoted = step != 0 ? spec.Substring(1) : spec;
+            int n = 1;
+            int end = quoted.LastIndexOf('"');
+            if (end <= 0 || (end + 1 < quoted.Length && (quoted[end + 1] != '#' || !int.TryParse(quoted.Substring(end + 2), NumberStyles.Integer, CultureInfo.InvariantCulture, out n) || n < 1)))
+                return "usage: tap [<|>]\"TEXT\"[#n]";
+            string text = quoted.Substring(1, end - 1);
+            Dialog dialog = StandIn.CurrentDialog as Dialog;
+            Activity activity = StandIn.CurrentActivity;
+            List<View> views = VisibleViews(dialog != null ? dialog.ContentView : activity == null ? null : activity.ContentView);
+            int index = views.FindIndex(v => v is TextView && OneLine(((TextView)v).Text).Trim() == text && --n == 0);
+            if (index < 0)
+                return "no visible view showing \"" + text + "\"";
+            View target = null;
+            if (step != 0)
+            {
+                for (int i = index + step; i >= 0 && i < views.Count && target == null; i += step)
+                    if (views[i].HasClickHandler && !IsAncestor(views[i], views[index]))
+                        target = views[i];
+            }
+            else
+            {
+                for (View view = views[index]; view != null && target == null; view = view.Parent as View)
+                    if (view.HasClickHandler)
+                        target = view;
+            }
+            if (target == null)
+                return "nothing to tap at \"" + text + "\"";
+            if (!target.Enabled)
+                return "\"" + text + "\" is disabled";
+            target.PerformClick();
+            return null;
+        }
+
+        static bool IsAncestor(View ancestor, View view)
+        {
+            for (View parent = view.Parent as View; parent != null; parent = parent.Parent as View)
+                if (parent == ancestor)
+                    return true;
+            return false;
         }
 
         static string TypeText(string rest)
@@ -673,12 +722,17 @@ namespace SELDANOR.Stubs.Device
                 if (!string.IsNullOrEmpty(text.Hint))
                     sb.Append(" hint=\"").Append(OneLine(text.Hint)).Append('"');
             }
+            Android.Webkit.WebView web = view as Android.Webkit.WebView;
+            if (web != null && web.Data != null)
+                sb.Append(" html=\"").Append(OneLine(web.Data)).Append('"');
             SwipeRefreshLayout swipe = view as SwipeRefreshLayout;
             if (swipe != null && swipe.Refreshing)
                 sb.Append(" refreshing");
             CalendarPickerView calendar = view as CalendarPickerView;
             if (calendar != null && calendar.SelectedDate != null)
                 sb.Append(" selected=").Append(DateTimeOffset.FromUnixTimeMilliseconds(calendar.SelectedDate.Time).ToLocalTime().ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
+            if (web != null && web.Url != null)
+                sb.Append(" url=").Append(web.Url).Append(web.Settings.JavaScriptEnabled ? " js" : string.Empty);
             if (!view.Enabled)
                 sb.Append(" disabled");
             if (view.BackgroundColor.HasValue && view.BackgroundColor.Value.A != 0)

@@ -1296,7 +1296,16 @@ namespace SELDANOR.MobileApps.UI.Fragments.Message
                 else if (selectedAction_ == ClientEnums.MainMenu_MessageDetails.Delete)
                 {
                     //Security Question - "Delete" or "Delete only on this device"
-                    Action securityAction = null;
+                    Action securityAction = new Action(() =>
+                    {
+                        // Queues the deletion for the server (WS DeleteObject), then deletes it from the device too.
+                        bool isDeleted_ = MessagesViewModel.SetMessageToTransferQueue(MessagesViewModel.SelectedMessage, SELDANOR.MobileData.Enums.Action.DocumentDelete) && MessageDataLayer.getInstance().DeleteMessage(MessagesViewModel.SelectedMessage);
+                        Toast.MakeText(Context, isDeleted_ ? GlobalConstants.Info_MessageIsDeleted : GlobalConstants.Info_MessageIsNotDeleted, ToastLength.Long).Show();
+                        if (isDeleted_)
+                        {
+                            MessagesViewModel.NavigateToNextFragment();
+                        }
+                    });
                     string securityQuestion = "Delete Message (" + MessagesViewModel.SelectedMessage.ReferencenNo.ToString() + ") ?";
 
                     SELDANOR.MobileApps.UI.Controls.RS_Menu.CreateMenuDialogAndDoAction(Activity, ClientEnums.Notification_State.Warning, securityQuestion, GlobalConstants.ButtonText_Delete, securityAction, GlobalConstants.ButtonText_DeleteOnlyOnDevice, new Action(() =>
