@@ -534,6 +534,11 @@ namespace SELDANOR.MobileApps.UI.Fragments.Message
                     MessagesViewModel.SearchMode = ClientEnums.SearchMode_MessageJornal.SearchMode;
                     MessagesViewModel.FilteredMessages = messages;
                 }
+                else
+                {
+                    // Next/Previous of the details walk the list shown: only the unread ones while those are shown.
+                    MessagesViewModel.FilteredMessages = MessagesViewModel.IsUnreadJournal ? messages : new List<Message>();
+                }
                 SetGridView(messages, gridViewPosition);
             }
             catch (Exception exception)
