@@ -1,0 +1,71 @@
+using System;
+using System.IO;
+using System.Threading;
+using SELDANOR.MobileApps.AndroidWCFService;
+using Xunit;
+
+namespace SELDANOR.Tests
+{
+    /// <summary>The service's own jobs: upload and trimming (J50), deletions from the server (J51), the weekly config reload (J52).</summary>
+    public class HousekeepingJobTests
+    {
+        // J51: a message, an address and a calendar entry the other user deletes on the server leave this device's lists.
+        [Fact]
+        public void J51_WhatTheOtherUserDeletesOnTheServerVanishesFromTheLists()
+        {
+            using (DeviceRun run = new DeviceRun())
+            {
+                // Bernd may delete in the Operations book here, so a message there can leave it.
+                string seed = Path.Combine(run.Home, "seed.json");
+                File.WriteAllText(seed, File.ReadAllText(Path.Combine(DeviceRun.Root, "stubs", "Server", "seed.json"))
+                    .Replace("\"Name\": \"Operations\", \"AllowEdit\": true, \"AllowInsert\": true, \"AllowDelete\": false", "\"Name\": \"Operations\", \"AllowEdit\": true, \"AllowInsert\": true, \"AllowDelete\": true"));
+                run.StartServer(seed).StartDevice().LogIn();
+                run.Do("tap button_selectBook_MessageMainView");
+                run.Do("menu Operations");
+                run.ScreenUntil("Berth confirmation MV Nordwind");
+                run.Do("tab Addresses");
+                run.ScreenUntil("Lars Holm");
+                run.Do("tab Calendar");
+                run.Do("tap Button_SelectBook_CalendarMainView");
+                run.Do("menu Team calendar");
+                DateTime monday = DateTime.Today.AddDays(-(((int)DateTime.Today.DayOfWeek + 6) % 7));
+                run.Do("pick CalendarLayoutView " + monday.ToString("yyyy-MM-dd"));
+                run.ScreenUntil("09:00 - 09:30 | Weekly operations meeting");
+
+                BasicHttpBinding_IService bernd = new BasicHttpBinding_IService { Url = run.Url };
+                Assert.True(bernd.DeleteObject(DeviceRun.DeviceIdTwo, new Guid("60000000-0000-0000-0000-000000000002"), new Guid("20000000-0000-0000-0000-000000000003"), 1));
+                Assert.True(bernd.DeleteObject(DeviceRun.DeviceIdTwo, new Guid("70000000-0000-0000-0000-000000000002"), new Guid("21000000-0000-0000-0000-000000000001"), 2));
+                Assert.True(bernd.DeleteObject(DeviceRun.DeviceIdTwo, new Guid("80000000-0000-0000-0000-000000000002"), new Guid("22000000-0000-0000-0000-000000000001"), 33));
+
+                // "Synchronize now" starts the deleted-objects timer at once.
+                run.Do("tab Config");
+                run.Do("button OK");
+                int start = run.Output.Length;
+                run.Do("tap Button_Action_SynchronizeNow");
+                run.WaitFor("[server] GetDeletedObjects(\"" + DeviceRun.DeviceIdOne + "\", 20, True) -> [3]", 30, start);
+                // The calendar entry comes last; the lists are drawn anew when their tab is selected.
+                run.Do("tab Calendar");
+                string screen = run.Screen();
+                for (int i = 0; i < 20 && screen.Contains("Weekly operations meeting"); i++, Thread.Sleep(250))
+                {
+                    run.Do("tab Config");
+                    run.Do("tab Calendar");
+                    screen = run.Screen();
+                }
+                Assert.Contains("selected=" + monday.ToString("yyyy-MM-dd"), screen);
+                Assert.Contains("Button_SelectBook_CalendarMainView Button \"Team calendar\"", screen);
+                Assert.DoesNotContain("Weekly operations meeting", screen);
+                run.Do("tab Addresses");
+                screen = run.Screen();
+                Assert.Contains("0: Nordic Shipping Ltd | NORDIC", screen);
+                Assert.DoesNotContain("Lars Holm", screen);
+                run.Do("tab Messages");
+                screen = run.Screen();
+                Assert.Contains("Button \"Operations\"", screen);
+                Assert.Contains("Charter renewal MV Polaris", screen);
+                Assert.DoesNotContain("Berth confirmation MV Nordwind", screen);
+                Assert.DoesNotContain("E/System5", run.Output);
+            }
+        }
+    }
+}
