@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Threading;
 using SELDANOR.MobileApps.AndroidWCFService;
+using SQLite;
 using Xunit;
 
 namespace SELDANOR.Tests
@@ -64,6 +65,47 @@ namespace SELDANOR.Tests
                 Assert.Contains("Button \"Operations\"", screen);
                 Assert.Contains("Charter renewal MV Polaris", screen);
                 Assert.DoesNotContain("Berth confirmation MV Nordwind", screen);
+                Assert.DoesNotContain("E/System5", run.Output);
+            }
+        }
+
+        private static void Exit(DeviceRun run)
+        {
+            run.Do("tab Exit");
+            int start = run.Output.Length;
+            run.Do("button Yes");
+            run.WaitFor("[exit]", 30, start);
+        }
+
+        // J52: a restart within the week keeps the stored config; once the stored load date is over a week old it is reloaded.
+        [Fact]
+        public void J52_TheConfigIsReloadedFromTheServerOnceItsLoadDateIsAWeekOld()
+        {
+            using (DeviceRun run = new DeviceRun().StartServer().StartDevice().LogIn())
+            {
+                string database = Path.Combine(run.Home, "Documents", "System5App.db3");
+                run.WaitFor("[server] GetCountries", 30);
+                Exit(run);
+                int start = run.Output.Length;
+                run.RestartDevice();
+                run.WaitFor("[server] AddressUpdate", 30, start);
+                Assert.DoesNotContain("[server] GetGlobalConfig", run.Output.Substring(start));
+                Exit(run);
+
+                using (SQLiteConnection db = new SQLiteConnection(database))
+                {
+                    Assert.Equal(DateTime.Today, db.ExecuteScalar<DateTime>("SELECT LastSavedLoadConfigDate FROM SystemMembersOnDB").Date);
+                    Assert.Equal(1, db.Execute("UPDATE SystemMembersOnDB SET LastSavedLoadConfigDate = ?", DateTime.Now.AddDays(-8)));
+                }
+                start = run.Output.Length;
+                run.RestartDevice();
+                run.WaitFor("[server] GetGlobalConfig(\"" + DeviceRun.DeviceIdOne + "\")", 30, start);
+                run.WaitFor("[server] GetCountries", 30, start);
+                run.ScreenUntil("tabs: *Messages");
+                using (SQLiteConnection db = new SQLiteConnection(database))
+                {
+                    Assert.Equal(DateTime.Today, db.ExecuteScalar<DateTime>("SELECT LastSavedLoadConfigDate FROM SystemMembersOnDB").Date);
+                }
                 Assert.DoesNotContain("E/System5", run.Output);
             }
         }
