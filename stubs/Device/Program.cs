@@ -756,6 +756,8 @@ namespace SELDANOR.Stubs.Device
                 sb.Append(" disabled");
             if (view.BackgroundColor.HasValue && view.BackgroundColor.Value.A != 0)
                 sb.Append(" bg=#").Append(view.BackgroundColor.Value.R.ToString("X2")).Append(view.BackgroundColor.Value.G.ToString("X2")).Append(view.BackgroundColor.Value.B.ToString("X2"));
+            if (text != null && text.TextColor.HasValue && text.TextColor.Value.A != 0)
+                sb.Append(" fg=#").Append(text.TextColor.Value.R.ToString("X2")).Append(text.TextColor.Value.G.ToString("X2")).Append(text.TextColor.Value.B.ToString("X2"));
 
             AdapterView list = view as AdapterView;
             if (list != null)

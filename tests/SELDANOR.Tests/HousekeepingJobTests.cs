@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Threading;
 using SELDANOR.MobileApps.AndroidWCFService;
@@ -107,6 +108,64 @@ namespace SELDANOR.Tests
                     Assert.Equal(DateTime.Today, db.ExecuteScalar<DateTime>("SELECT LastSavedLoadConfigDate FROM SystemMembersOnDB").Date);
                 }
                 Assert.DoesNotContain("E/System5", run.Output);
+            }
+        }
+
+        private static void SendMessage(DeviceRun run, string subject)
+        {
+            run.Do("tab Editor");
+            run.Do("tap button_SelectExtra_EditorView");
+            run.Do("button Manual");
+            run.Do("type editText_mail_Recordinsert someone@example.org");
+            run.Do("tap button_ok_Recordinsert");
+            run.Do("type editText_subject_EditorView " + subject);
+            run.Do("type editText_message_EditorView Hello");
+            run.Do("tap button_SelectAction_EditorView");
+            run.Do("button Yes");
+            run.ScreenUntil("tabs: *Messages");
+        }
+
+        // Each "Synchronize now" runs the transfer queue timer once; until the screen of the tab shows the text.
+        private static string SynchronizeUntil(DeviceRun run, string tab, string text)
+        {
+            string screen = string.Empty;
+            for (int i = 0; i < 14 && !screen.Contains(text); i++)
+            {
+                run.Do("tab Config");
+                int start = run.Output.Length;
+                run.Do("tap Button_Action_SynchronizeNow");
+                run.WaitFor("[toast] Synchronisation started!", 30, start);
+                run.Do("tab " + tab);
+                screen = run.Screen();
+            }
+            Assert.Contains(text, screen);
+            return screen;
+        }
+
+        // J50: a pending entry colours the task bar's state orange, green again once it has failed; a queue row older than a day is trimmed.
+        [Fact]
+        public void J50_PendingsColourTheTaskBar_QueueRowsOlderThanADayAreTrimmed()
+        {
+            using (DeviceRun run = new DeviceRun().StartServer().StartDevice().LogIn())
+            {
+                run.StopServer();
+                SendMessage(run, "Older than a day");
+                SynchronizeUntil(run, "Pendings", "textView_state_MainTaskBar TextView \"\" fg=#FFA500");
+                Assert.Contains("textView_iconDescription_MainTaskBar TextView \"Pendings\"", run.Screen());
+                SynchronizeUntil(run, "Pendings", "| Failed");
+                SynchronizeUntil(run, "Pendings", "textView_state_MainTaskBar TextView \"\" fg=#00FF00");
+
+                // A failed row is no longer read or written by the queue timer, so its date can be aged under the running app.
+                using (SQLiteConnection db = new SQLiteConnection(Path.Combine(run.Home, "Documents", "System5App.db3")))
+                {
+                    Assert.Equal(1, db.Execute("UPDATE SystemTransferQueue SET Date = ?", DateTime.Now.AddDays(-2)));
+                }
+                SendMessage(run, "Sent today");
+                run.Do("tab Pendings");
+                run.ScreenUntil("2 pending(s)");
+                string screen = SynchronizeUntil(run, "Pendings", "UI_GridView_ShowPending_PendingView GridView (1 item)");
+                Assert.Contains("0: " + DateTime.Today.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture) + " | ", screen);
+                Assert.Contains("1 pending(s)", screen);
             }
         }
     }
