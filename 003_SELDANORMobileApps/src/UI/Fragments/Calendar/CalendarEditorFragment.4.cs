@@ -458,19 +458,23 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                     {
                         CalendarViewModel.TempRecurrencePattern = Calendar_RecurrencePattern.Minutely;
                     }
-                    else if (pressedButton_.Id == Resource.Id.calendarEditorView_DailyReccuringButton)
+                    else if (pressedButton_.Id == Resource.Id.Calendar_Editor_DailyButton)
                     {
                         CalendarViewModel.TempRecurrencePattern = Calendar_RecurrencePattern.Daily;
                     }
-                    else if (pressedButton_.Id == Resource.Id.calendarEditorView_WeeklyReccuringButton)
+                    else if (pressedButton_.Id == Resource.Id.Calendar_Editor_WeeklyButton)
                     {
                         CalendarViewModel.TempRecurrencePattern = Calendar_RecurrencePattern.Weekly;
                     }
-                    else if (pressedButton_.Id == Resource.Id.calendarEditorView_MonthlyReccuringButton)
+                    else if (pressedButton_.Id == Resource.Id.Calendar_Editor_MonthlyButton)
                     {
                         // The monthly button selects the relative monthly pattern, not an absolute
                         // day-of-month pattern.
                         CalendarViewModel.TempRecurrencePattern = Calendar_RecurrencePattern.MonthlyRelative;
+                    }
+                    else if (pressedButton_.Id == Resource.Id.Calendar_Editor_YearlyButton)
+                    {
+                        CalendarViewModel.TempRecurrencePattern = Calendar_RecurrencePattern.Yearly;
                     }
                     // The view is refreshed after the view model changes so that it reflects the
                     // new pattern.
@@ -499,15 +503,15 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                 {
                     // "By" ends the series at a date, "Forever" never ends it, and "After" ends it
                     // after a number of occurrences. An unknown sender keeps the current end type.
-                    if (pressedButton_.Id == Resource.Id.calendarEditorView_RecurringDateButton)
+                    if (pressedButton_.Id == Resource.Id.Calendar_Editor_RecurringEndDateButton)
                     {
                         CalendarViewModel.TempRecurrenceEnd = Calendar_RecurrenceEnd.By;
                     }
-                    else if (pressedButton_.Id == Resource.Id.calendarEditorView_RecurringNeverButton)
+                    else if (pressedButton_.Id == Resource.Id.Calendar_Editor_RecurringNoEndButton)
                     {
                         CalendarViewModel.TempRecurrenceEnd = Calendar_RecurrenceEnd.Forever;
                     }
-                    else if (pressedButton_.Id == Resource.Id.calendarEditorView_RecurringOccurencyButton)
+                    else if (pressedButton_.Id == Resource.Id.Calendar_Editor_RecurringOccurrencesButton)
                     {
                         CalendarViewModel.TempRecurrenceEnd = Calendar_RecurrenceEnd.After;
                     }

@@ -360,15 +360,15 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                 ImageView item = (ImageView)sender;
                 if (item != null)
                 {
-                    if (item.Id == Resource.Id.idEditAppointmentModifyStartDateTextView || item.Id == Resource.Id.idEditAppointmentModifyStartTimeTextView)
+                    if (item.Id == Resource.Id.imageView_DropDown_StartDate_CalendarEditorView_ || item.Id == Resource.Id.img_ProposeDate)
                     {
                         StartDatePicker(item.Id);
                     }
-                    else if (item.Id == Resource.Id.idEditAppointmentModifyStopDateTextView || item.Id == Resource.Id.idEditAppointmentModifyStopTimeTextView)
+                    else if (item.Id == Resource.Id.img_StopDateTime || item.Id == Resource.Id.img_ProposeEndDate)
                     {
                         StopDatePicker(item.Id);
                     }
-                    else if (item.Id == Resource.Id.idEditRecurrenceModifyRecurrenceChangeEndTextView)
+                    else if (item.Id == Resource.Id.endByDate_DropdownArrow)
                     {
                         // Opens the picker for the recurrence end date.
                         DefaultDatePicker(item.Id, false);
@@ -398,7 +398,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                 Switch item = (Switch)sender;
                 if (item != null)
                 {
-                    if (item.Id == Resource.Id.idEditCalendarModifyAllDaySwitch)
+                    if (item.Id == Resource.Id.switch_AllDay_CalendarEditorView_)
                     {
                         // The model is compared with the switch first. If they already agree,
                         // control falls through to the other id checks, none of which match.
@@ -407,7 +407,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                             // ChangeStateOnSwitch decides whether the change is accepted, using
                             // IsComponentEditable among its inputs. The model is updated only when
                             // it returns true.
-                            var status = RS_Switch.ChangeStateOnSwitch(this, Resource.Id.idEditCalendarModifyAllDaySwitch, Resource.Id.idEditCalendarModifyAllDaySwitchLabelTextView, item.Checked, GlobalConstants.SwitchText_SwitchStatusOn, GlobalConstants.SwitchText_SwitchStatusOff, CalendarViewModel.IsComponentEditable);
+                            var status = RS_Switch.ChangeStateOnSwitch(this, Resource.Id.switch_AllDay_CalendarEditorView_, Resource.Id.textView_AllDayText_CalendarEditorView_, item.Checked, GlobalConstants.SwitchText_SwitchStatusOn, GlobalConstants.SwitchText_SwitchStatusOff, CalendarViewModel.IsComponentEditable);
                             if (status)
                             {
                                 CalendarViewModel.SelectedTempCalendar.AllDay = item.Checked;
@@ -444,15 +444,13 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
 
                     }
 
-                    if (item.Id == Resource.Id.idEditCalendarModifyRecurrenceSwitch)
+                    if (item.Id == Resource.Id.switch_RecurringPattern)
                     {
 
                         if (CalendarViewModel.SelectedTempCalendar.IsRecurring != item.Checked)
                         {
 
-                            // The recurrence switch's label is given as the toggle-button id, not
-                            // a label text view.
-                            var status = RS_Switch.ChangeStateOnSwitch(this, Resource.Id.idEditCalendarModifyRecurrenceSwitch, Resource.Id.idEditCalendarModifyRecurrenceToggleButton, item.Checked, GlobalConstants.SwitchText_SwitchStatusOn, GlobalConstants.SwitchText_SwitchStatusOff, CalendarViewModel.IsComponentEditable);
+                            var status = RS_Switch.ChangeStateOnSwitch(this, Resource.Id.switch_RecurringPattern, Resource.Id.switch_Recurring_Label, item.Checked, GlobalConstants.SwitchText_SwitchStatusOn, GlobalConstants.SwitchText_SwitchStatusOff, CalendarViewModel.IsComponentEditable);
                             if (status)
                             {
                                 CalendarViewModel.SelectedTempCalendar.IsRecurring = item.Checked;
@@ -501,60 +499,60 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
 
                     // Weekday switches and the "All" switch are handled together. The final state
                     // of all eight is worked out here and stored as one RDOW value.
-                    if (item.Id == Resource.Id.idEditRecurrenceModifyRecurrenceWeeklySunday ||
-                        item.Id == Resource.Id.idEditRecurrenceModifyRecurrenceWeeklySaturday ||
-                        item.Id == Resource.Id.idEditRecurrenceModifyRecurrenceWeeklyFriday ||
-                        item.Id == Resource.Id.idEditRecurrenceModifyRecurrenceWeeklyThursday ||
-                        item.Id == Resource.Id.idEditRecurrenceModifyRecurrenceWeeklyWednesday ||
-                        item.Id == Resource.Id.idEditRecurrenceModifyRecurrenceWeeklyTuesday ||
-                        item.Id == Resource.Id.idEditRecurrenceModifyRecurrenceWeeklyMonday ||
-                        item.Id == Resource.Id.idEditRecurrenceModifyRecurrenceWeeklyAll)
+                    if (item.Id == Resource.Id.sun_Switch ||
+                        item.Id == Resource.Id.sat_Switch ||
+                        item.Id == Resource.Id.fri_Switch ||
+                        item.Id == Resource.Id.thu_Switch ||
+                        item.Id == Resource.Id.wed_Switch ||
+                        item.Id == Resource.Id.tue_Switch ||
+                        item.Id == Resource.Id.mon_Switch ||
+                        item.Id == Resource.Id.everyday_Switch)
                     {
                         // Current states are read from the views. The switch that fired is then
                         // overwritten with the sender's Checked value, so the new value is used
                         // whichever switch was tapped.
-                        var switchValueSunday = View.FindViewById<Switch>(Resource.Id.idEditRecurrenceModifyRecurrenceWeeklySunday).Checked;
-                        var switchValueSaturday = View.FindViewById<Switch>(Resource.Id.idEditRecurrenceModifyRecurrenceWeeklySaturday).Checked;
-                        var switchValueFriday = View.FindViewById<Switch>(Resource.Id.idEditRecurrenceModifyRecurrenceWeeklyFriday).Checked;
-                        var switchValueThursday = View.FindViewById<Switch>(Resource.Id.idEditRecurrenceModifyRecurrenceWeeklyThursday).Checked;
-                        var switchValueWednesday = View.FindViewById<Switch>(Resource.Id.idEditRecurrenceModifyRecurrenceWeeklyWednesday).Checked;
-                        var switchValueTuesday = View.FindViewById<Switch>(Resource.Id.idEditRecurrenceModifyRecurrenceWeeklyTuesday).Checked;
-                        var switchValueMonday = View.FindViewById<Switch>(Resource.Id.idEditRecurrenceModifyRecurrenceWeeklyMonday).Checked;
-                        var switchValueAll = View.FindViewById<Switch>(Resource.Id.idEditRecurrenceModifyRecurrenceWeeklyAll).Checked;
+                        var switchValueSunday = View.FindViewById<Switch>(Resource.Id.sun_Switch).Checked;
+                        var switchValueSaturday = View.FindViewById<Switch>(Resource.Id.sat_Switch).Checked;
+                        var switchValueFriday = View.FindViewById<Switch>(Resource.Id.fri_Switch).Checked;
+                        var switchValueThursday = View.FindViewById<Switch>(Resource.Id.thu_Switch).Checked;
+                        var switchValueWednesday = View.FindViewById<Switch>(Resource.Id.wed_Switch).Checked;
+                        var switchValueTuesday = View.FindViewById<Switch>(Resource.Id.tue_Switch).Checked;
+                        var switchValueMonday = View.FindViewById<Switch>(Resource.Id.mon_Switch).Checked;
+                        var switchValueAll = View.FindViewById<Switch>(Resource.Id.everyday_Switch).Checked;
 
                         // Records whether "All" itself was tapped. Only then does turning it on
                         // switch every day on.
                         var isAllChanged = false;
-                        if (item.Id == Resource.Id.idEditRecurrenceModifyRecurrenceWeeklyAll)
+                        if (item.Id == Resource.Id.everyday_Switch)
                         {
                             switchValueAll = item.Checked;
                             isAllChanged = true;
                         }
-                        else if (item.Id == Resource.Id.idEditRecurrenceModifyRecurrenceWeeklySunday)
+                        else if (item.Id == Resource.Id.sun_Switch)
                         {
                             switchValueSunday = item.Checked;
                         }
-                        else if (item.Id == Resource.Id.idEditRecurrenceModifyRecurrenceWeeklySaturday)
+                        else if (item.Id == Resource.Id.sat_Switch)
                         {
                             switchValueSaturday = item.Checked;
                         }
-                        else if (item.Id == Resource.Id.idEditRecurrenceModifyRecurrenceWeeklyFriday)
+                        else if (item.Id == Resource.Id.fri_Switch)
                         {
                             switchValueFriday = item.Checked;
                         }
-                        else if (item.Id == Resource.Id.idEditRecurrenceModifyRecurrenceWeeklyThursday)
+                        else if (item.Id == Resource.Id.thu_Switch)
                         {
                             switchValueThursday = item.Checked;
                         }
-                        else if (item.Id == Resource.Id.idEditRecurrenceModifyRecurrenceWeeklyWednesday)
+                        else if (item.Id == Resource.Id.wed_Switch)
                         {
                             switchValueWednesday = item.Checked;
                         }
-                        else if (item.Id == Resource.Id.idEditRecurrenceModifyRecurrenceWeeklyTuesday)
+                        else if (item.Id == Resource.Id.tue_Switch)
                         {
                             switchValueTuesday = item.Checked;
                         }
-                        else if (item.Id == Resource.Id.idEditRecurrenceModifyRecurrenceWeeklyMonday)
+                        else if (item.Id == Resource.Id.mon_Switch)
                         {
                             switchValueMonday = item.Checked;
                         }
@@ -589,7 +587,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
 
                         // The eight flags are combined into one days-of-week value by the view
                         // model, in this argument order. The order here must match its parameters.
-                        var dayOfWeek = CalendarViewModel.SetRecurrenceDaysOfWeek(switchValueSunday, switchValueSaturday, switchValueFriday, switchValueThursday, switchValueWednesday, switchValueTuesday, switchValueMonday, switchValueAll);
+                        var dayOfWeek = CalendarViewModel.SetRecurrenceDaysOfWeek(switchValueMonday, switchValueTuesday, switchValueWednesday, switchValueThursday, switchValueFriday, switchValueSaturday, switchValueSunday, switchValueAll);
 
                         CalendarViewModel.SelectedTempCalendar.RDOW = dayOfWeek;
 
@@ -676,7 +674,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                 if (item != null)
                 {
 
-                    if (item.Id == Resource.Id.idEditRecurrenceModifyRecurrenceDailyModifyEditTextView)
+                    if (item.Id == Resource.Id.Calendar_Editor_Daily_Day_EditText)
                     {
                         if (!string.IsNullOrEmpty(item.Text))
                         {
@@ -701,7 +699,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                         }
                     }
 
-                    if (item.Id == Resource.Id.idEditRecurrenceModifyRecurrenceWeeklyModifyEditTextView)
+                    if (item.Id == Resource.Id.week_Edit)
                     {
 
                         if (!string.IsNullOrEmpty(item.Text))
@@ -724,7 +722,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
 
                     }
 
-                    if (item.Id == Resource.Id.idEditRecurrenceModifyRecurrenceMonthlyRepeatingEveryMonthModifyEditTextView)
+                    if (item.Id == Resource.Id.day_edit)
                     {
 
                         if (!string.IsNullOrEmpty(item.Text))
@@ -748,7 +746,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
 
                     }
 
-                    if (item.Id == Resource.Id.idEditRecurrenceModifyRecurrenceMonthlyModifyEditTextView)
+                    if (item.Id == Resource.Id.month_edit)
                     {
 
                         if (!string.IsNullOrEmpty(item.Text))
@@ -771,7 +769,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
 
                     }
 
-                    if (item.Id == Resource.Id.idEditRecurrenceModifyRecurrenceYearlyRepeatingEveryYearModifyEditTextView)
+                    if (item.Id == Resource.Id.year_day_edit)
                     {
 
                         if (!string.IsNullOrEmpty(item.Text))
@@ -794,7 +792,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
 
                     }
 
-                    if (item.Id == Resource.Id.idEditRecurrenceModifyRecurrenceEndAfterModifyEditTextView)
+                    if (item.Id == Resource.Id.occ_Edit)
                     {
 
                         if (!string.IsNullOrEmpty(item.Text))

@@ -40,13 +40,13 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                 TextView startTextView = null;
                 // Only the start date and start time fields are handled. Any other view id leaves
                 // startTextView null and returns without showing a picker.
-                if (viewId == Resource.Id.sEditor_StartDateText)
+                if (viewId == Resource.Id.imageView_DropDown_StartDate_CalendarEditorView_)
                 {
-                    startTextView = View.FindViewById<TextView>(Resource.Id.Calendar_Editor_StartDate);
+                    startTextView = View.FindViewById<TextView>(Resource.Id.textView_StartDate_CalendarEditorView_);
                 }
-                else if (viewId == Resource.Id.sEditor_StartTimeText)
+                else if (viewId == Resource.Id.img_ProposeDate)
                 {
-                    startTextView = View.FindViewById<TextView>(Resource.Id.Calendar_Editor_StartTime);
+                    startTextView = View.FindViewById<TextView>(Resource.Id.text_ProposeDate);
                 }
 
                 if (startTextView == null)
@@ -74,7 +74,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                     // and the picked date is stored as returned.
                     if(theCalendar.AllDay || CalendarViewModel.SelectedTempCalendar.AppointmentType == (int)eAppointmentType.Task)
                     {
-                        if(viewId == Resource.Id.sEditor_StartDateText)
+                        if(viewId == Resource.Id.imageView_DropDown_StartDate_CalendarEditorView_)
                         {
                             // New calendars, series and single appointments store the start on the
                             // calendar itself. A single occurrence stores it on the exception, so
@@ -93,7 +93,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                             // written.
                             SetStartDate();
                         }
-                        else if(viewId == Resource.Id.sEditor_StartTimeText)
+                        else if(viewId == Resource.Id.img_ProposeDate)
                         {
                             // The start time field writes PStartD in every edit mode, with no
                             // split between the calendar and the exception.
@@ -111,7 +111,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                             // midnight plus a time span of 14:30 gives that same day at 14:30.
                             DateTime dt = dateFromDatePicker.Add(timeFromTimePicker);
 
-                            if (viewId == Resource.Id.sEditor_StartDateText)
+                            if (viewId == Resource.Id.imageView_DropDown_StartDate_CalendarEditorView_)
                             {
                                 if(CalendarViewModel.CalendarEditMode == ClientEnums.SelectedMode_CalendarEditor.New_Calendar
                                     || CalendarViewModel.CalendarEditMode == ClientEnums.SelectedMode_CalendarEditor.Edit_Series
@@ -126,7 +126,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                                 }
                                 SetStartDate();
                             }
-                            else if (viewId == Resource.Id.sEditor_StartTimeText)
+                            else if (viewId == Resource.Id.img_ProposeDate)
                             {
                                 CalendarViewModel.SelectedTempCalendar.PStartD = dt;
                                 SetInvState();
@@ -157,13 +157,13 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                 TextView stopTextView = null;
                 // Only the end date and end time fields are handled. Any other id returns without
                 // a picker.
-                if (viewId == Resource.Id.sEditor_StopDateText)
+                if (viewId == Resource.Id.img_StopDateTime)
                 {
-                    stopTextView = View.FindViewById<TextView>(Resource.Id.Calendar_Editor_EndDate);
+                    stopTextView = View.FindViewById<TextView>(Resource.Id.text_StopDateTime);
                 }
-                else if (viewId == Resource.Id.sEditor_StopTimeText)
+                else if (viewId == Resource.Id.img_ProposeEndDate)
                 {
-                    stopTextView = View.FindViewById<TextView>(Resource.Id.Calendar_Editor_EndTime);
+                    stopTextView = View.FindViewById<TextView>(Resource.Id.text_ProposeEndDate);
                 }
                 if (stopTextView == null)
                 {
@@ -191,7 +191,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                         // The all-day correction is applied before the field is chosen, so both
                         // StopDate or End and PStopD receive the corrected value.
                         dateFromDatePicker = DataUtil.AllDateCorrection_ToNextDay_MinusOneSecond(dateFromDatePicker);
-                        if (viewId == Resource.Id.sEditor_StopDateText)
+                        if (viewId == Resource.Id.img_StopDateTime)
                         {
 
                             // The same edit-mode split as for the start applies: an occurrence
@@ -209,7 +209,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
 
                             SetStopDate();
                         }
-                        else if (viewId == Resource.Id.sEditor_StopTimeText)
+                        else if (viewId == Resource.Id.img_ProposeEndDate)
                         {
                             // The end time field writes PStopD in every edit mode.
                             CalendarViewModel.SelectedTempCalendar.PStopD = dateFromDatePicker;
@@ -224,7 +224,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                             // 09:15 on that day.
                             DateTime dt = dateFromDatePicker.Add(timeFromTimePicker);
 
-                            if (viewId == Resource.Id.sEditor_StopDateText)
+                            if (viewId == Resource.Id.img_StopDateTime)
                             {
                                 if (CalendarViewModel.CalendarEditMode == ClientEnums.SelectedMode_CalendarEditor.New_Calendar
                                     || CalendarViewModel.CalendarEditMode == ClientEnums.SelectedMode_CalendarEditor.Edit_Series
@@ -240,7 +240,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
 
                                 SetStopDate();
                             }
-                            else if (viewId == Resource.Id.sEditor_StopTimeText)
+                            else if (viewId == Resource.Id.img_ProposeEndDate)
                             {
                                 CalendarViewModel.SelectedTempCalendar.PStopD = dt;
                                 SetInvState();
@@ -268,9 +268,9 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                 TextView dateTextView = null;
                 // Only the recurrence end-date field is supported. Every other id returns before
                 // any picker is shown.
-                if (viewId == Resource.Id.sEditor_RecurringEndDate)
+                if (viewId == Resource.Id.endByDate_DropdownArrow)
                 {
-                    dateTextView = View.FindViewById<TextView>(Resource.Id.Calendar_Editor_Recurrence_EndDate);
+                    dateTextView = View.FindViewById<TextView>(Resource.Id.endByDate_DateField);
                 }
                 else
                 {
@@ -294,7 +294,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                     // date with no time picker in between.
                     if (!withTimeSelector)
                     {
-                        if (viewId == Resource.Id.sEditor_RecurringEndDate)
+                        if (viewId == Resource.Id.endByDate_DropdownArrow)
                         {
                             CalendarViewModel.SelectedTempCalendar.RecStop = dateFromDatePicker;
                             SetEndByDate();
@@ -308,7 +308,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                             // being stored in RecStop.
                             DateTime dt = dateFromDatePicker.Add(timeFromTimePicker);
 
-                            if (viewId == Resource.Id.sEditor_RecurringEndDate)
+                            if (viewId == Resource.Id.endByDate_DropdownArrow)
                             {
                                 CalendarViewModel.SelectedTempCalendar.RecStop = dt;
                                 SetEndByDate();
@@ -394,28 +394,28 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
 
                         // Each weekday switch and the weekly repeat switch share one handler,
                         // which is reattached with the same remove-then-add rule.
-                        Switch sunSwitch = View.FindViewById<Switch>(Resource.Id.Calendar_Editor_Weekly_Sun_Switch);
+                        Switch sunSwitch = View.FindViewById<Switch>(Resource.Id.sun_Switch);
                         sunSwitch.CheckedChange -= SwitchToggle_CheckedChange;
                         sunSwitch.CheckedChange += SwitchToggle_CheckedChange;
-                        Switch monSwitch = View.FindViewById<Switch>(Resource.Id.Calendar_Editor_Weekly_Mon_Switch);
+                        Switch monSwitch = View.FindViewById<Switch>(Resource.Id.mon_Switch);
                         monSwitch.CheckedChange -= SwitchToggle_CheckedChange;
                         monSwitch.CheckedChange += SwitchToggle_CheckedChange;
-                        Switch tueSwitch = View.FindViewById<Switch>(Resource.Id.Calendar_Editor_Weekly_Tue_Switch);
+                        Switch tueSwitch = View.FindViewById<Switch>(Resource.Id.tue_Switch);
                         tueSwitch.CheckedChange -= SwitchToggle_CheckedChange;
                         tueSwitch.CheckedChange += SwitchToggle_CheckedChange;
-                        Switch wedSwitch = View.FindViewById<Switch>(Resource.Id.Calendar_Editor_Weekly_Wed_Switch);
+                        Switch wedSwitch = View.FindViewById<Switch>(Resource.Id.wed_Switch);
                         wedSwitch.CheckedChange -= SwitchToggle_CheckedChange;
                         wedSwitch.CheckedChange += SwitchToggle_CheckedChange;
-                        Switch thuSwitch = View.FindViewById<Switch>(Resource.Id.Calendar_Editor_Weekly_Thu_Switch);
+                        Switch thuSwitch = View.FindViewById<Switch>(Resource.Id.thu_Switch);
                         thuSwitch.CheckedChange -= SwitchToggle_CheckedChange;
                         thuSwitch.CheckedChange += SwitchToggle_CheckedChange;
-                        Switch friSwitch = View.FindViewById<Switch>(Resource.Id.Calendar_Editor_Weekly_Fri_Switch);
+                        Switch friSwitch = View.FindViewById<Switch>(Resource.Id.fri_Switch);
                         friSwitch.CheckedChange -= SwitchToggle_CheckedChange;
                         friSwitch.CheckedChange += SwitchToggle_CheckedChange;
-                        Switch satSwitch = View.FindViewById<Switch>(Resource.Id.Calendar_Editor_Weekly_Sat_Switch);
+                        Switch satSwitch = View.FindViewById<Switch>(Resource.Id.sat_Switch);
                         satSwitch.CheckedChange -= SwitchToggle_CheckedChange;
                         satSwitch.CheckedChange += SwitchToggle_CheckedChange;
-                        Switch weeklySwitch = View.FindViewById<Switch>(Resource.Id.Calendar_Editor_Weekly_Repeat_Switch);
+                        Switch weeklySwitch = View.FindViewById<Switch>(Resource.Id.everyday_Switch);
                         weeklySwitch.CheckedChange -= SwitchToggle_CheckedChange;
                         weeklySwitch.CheckedChange += SwitchToggle_CheckedChange;
                         // RP is set before SetWeeklyRecurring, so that method sees the weekly

@@ -43,14 +43,14 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                 fragmentView_.FindViewById<ImageView>(Resource.Id.imageView_DropDownWithMenu_CalendarEditorView_).Click += DropDown_WithMenu_Click;
 
                 //Recurring Switch
-                fragmentView_.FindViewById<Switch>(Resource.Id.switch_Recurring_CalendarEditorView_).CheckedChange += SwitchToggle_CheckedChange;
-                fragmentView_.FindViewById<Button>(Resource.Id.button_Sunday_CalendarEditorView_).Click += Button_RecurringPattern_Click;
-                fragmentView_.FindViewById<Button>(Resource.Id.button_Monday_CalendarEditorView_).Click += Button_RecurringPattern_Click;
-                fragmentView_.FindViewById<Button>(Resource.Id.button_Tuesday_CalendarEditorView_).Click += Button_RecurringPattern_Click;
-                fragmentView_.FindViewById<Button>(Resource.Id.button_Wednesday_CalendarEditorView_).Click += Button_RecurringPattern_Click;
-                fragmentView_.FindViewById<Button>(Resource.Id.button_Never_CalendarEditorView_).Click += Button_RecurringEnd_Click;
-                fragmentView_.FindViewById<Button>(Resource.Id.button_After_CalendarEditorView_).Click += Button_RecurringEnd_Click;
-                fragmentView_.FindViewById<Button>(Resource.Id.button_EndByDate_CalendarEditorView_).Click += Button_RecurringEnd_Click;
+                fragmentView_.FindViewById<Switch>(Resource.Id.switch_RecurringPattern).CheckedChange += SwitchToggle_CheckedChange;
+                fragmentView_.FindViewById<Button>(Resource.Id.Calendar_Editor_DailyButton).Click += Button_RecurringPattern_Click;
+                fragmentView_.FindViewById<Button>(Resource.Id.Calendar_Editor_WeeklyButton).Click += Button_RecurringPattern_Click;
+                fragmentView_.FindViewById<Button>(Resource.Id.Calendar_Editor_MonthlyButton).Click += Button_RecurringPattern_Click;
+                fragmentView_.FindViewById<Button>(Resource.Id.Calendar_Editor_YearlyButton).Click += Button_RecurringPattern_Click;
+                fragmentView_.FindViewById<Button>(Resource.Id.Calendar_Editor_RecurringNoEndButton).Click += Button_RecurringEnd_Click;
+                fragmentView_.FindViewById<Button>(Resource.Id.Calendar_Editor_RecurringOccurrencesButton).Click += Button_RecurringEnd_Click;
+                fragmentView_.FindViewById<Button>(Resource.Id.Calendar_Editor_RecurringEndDateButton).Click += Button_RecurringEnd_Click;
 
                 //Information Section
                 fragmentView_.FindViewById<Switch>(Resource.Id.switch_InformationStatus_CalendarEditorView_).CheckedChange += SwitchToggle_CheckedChange;
