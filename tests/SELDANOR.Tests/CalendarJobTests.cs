@@ -258,5 +258,44 @@ namespace SELDANOR.Tests
                 Calendar(run, "Meeting with Nordic Shipping");
             }
         }
+
+        [Fact]
+        public void AnAllDayWeeklySeriesEndingAfterThreeIsCreatedWithItsDatesPicked()
+        {
+            using (DeviceRun run = new DeviceRun().StartServer().StartDevice().LogIn())
+            {
+                DateTime start = Monday.AddDays(7);
+                run.Do("tab Calendar");
+                run.ScreenUntil("Meeting with Nordic Shipping");
+                Menu(run, "New Appointment");
+                run.Do("type editText_SubjectText_CalendarEditorView_ Dock inspection");
+                run.Do("check switch_AllDay_CalendarEditorView_ on");
+                run.Do("tap imageView_DropDown_StartDate_CalendarEditorView_");
+                run.Do("date " + Day(start));
+                run.Do("tap img_StopDateTime");
+                run.Do("date " + Day(start));
+                run.Do("check switch_RecurringPattern on");
+                run.Do("tap Calendar_Editor_WeeklyButton");
+                run.Do("check mon_Switch on");
+                run.Do("tap Calendar_Editor_RecurringOccurrencesButton");
+                run.Do("type occ_Edit 3");
+                string screen = run.Screen();
+                Assert.Contains("textView_StartDate_CalendarEditorView_ TextView \"" + start.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture) + "\"", screen);
+                int mark = run.Output.Length;
+                run.Do("tap button_Save_CalendarEditorView_");
+                run.Do("tap alertNotificationFunction1");
+                run.ScreenUntil("fragments: CalendarFragment");
+
+                GoTo(run, start.AddDays(14));
+                run.ScreenUntil("| Dock inspection");
+                GoTo(run, start.AddDays(21));
+                Assert.DoesNotContain("Dock inspection", run.Screen());
+                run.WaitFor("InsertCalendar(\"" + DeviceRun.DeviceIdOne + "\"", 30, mark);
+                JsonElement saved = Calendar(run, "Dock inspection");
+                Assert.True(saved.GetProperty("AllDay").GetBoolean());
+                Assert.Equal(start, saved.GetProperty("StartDate").GetDateTime());
+                Assert.Equal(new[] { 2, 2, 1, 2, 3 }, new[] { "RP", "RDOW", "RW", "REnd", "NumOcc" }.Select(f => saved.GetProperty(f).GetInt32()));
+            }
+        }
     }
 }
