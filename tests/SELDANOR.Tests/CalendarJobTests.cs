@@ -166,6 +166,12 @@ namespace SELDANOR.Tests
                 bernd.ScreenUntil("fragments: CalendarEditorFragment");
                 bernd.Do("tap imageView_DropDownWithMenu_Status_CalendarEditorView_");
                 bernd.Do("menu Proposal");
+                bernd.Do("tap img_ProposeDate");
+                bernd.Do("date " + Day(DateTime.Today.AddDays(1)));
+                bernd.Do("time 12:00");
+                bernd.Do("tap img_ProposeEndDate");
+                bernd.Do("date " + Day(DateTime.Today.AddDays(1)));
+                bernd.Do("time 13:00");
                 bernd.Do("type commentText_CalendarEditorView_ Can we meet at noon?");
                 bernd.Do("tap button_Save_CalendarEditorView_");
                 bernd.Do("tap alertNotificationFunction1");
@@ -173,6 +179,8 @@ namespace SELDANOR.Tests
                 JsonElement answer = Calendar(anna, "Harbour visit", false);
                 Assert.Equal(3, answer.GetProperty("InvStat").GetInt32());
                 Assert.Equal("Can we meet at noon?", answer.GetProperty("InvCom").GetString());
+                Assert.Equal(DateTime.Today.AddDays(1).AddHours(12), answer.GetProperty("PStartD").GetDateTime());
+                Assert.Equal(DateTime.Today.AddDays(1).AddHours(13), answer.GetProperty("PStopD").GetDateTime());
                 Assert.Equal(saved.GetProperty("ID").GetString(), answer.GetProperty("RootID").GetString());
             }
         }
