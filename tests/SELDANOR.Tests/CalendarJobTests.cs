@@ -166,6 +166,12 @@ namespace SELDANOR.Tests
                 bernd.ScreenUntil("fragments: CalendarEditorFragment");
                 bernd.Do("tap imageView_DropDownWithMenu_Status_CalendarEditorView_");
                 bernd.Do("menu Proposal");
+                bernd.Do("tap img_ProposeDate");
+                bernd.Do("date " + Day(DateTime.Today.AddDays(1)));
+                bernd.Do("time 12:00");
+                bernd.Do("tap img_ProposeEndDate");
+                bernd.Do("date " + Day(DateTime.Today.AddDays(1)));
+                bernd.Do("time 13:00");
                 bernd.Do("type commentText_CalendarEditorView_ Can we meet at noon?");
                 bernd.Do("tap button_Save_CalendarEditorView_");
                 bernd.Do("tap alertNotificationFunction1");
@@ -173,6 +179,8 @@ namespace SELDANOR.Tests
                 JsonElement answer = Calendar(anna, "Harbour visit", false);
                 Assert.Equal(3, answer.GetProperty("InvStat").GetInt32());
                 Assert.Equal("Can we meet at noon?", answer.GetProperty("InvCom").GetString());
+                Assert.Equal(DateTime.Today.AddDays(1).AddHours(12), answer.GetProperty("PStartD").GetDateTime());
+                Assert.Equal(DateTime.Today.AddDays(1).AddHours(13), answer.GetProperty("PStopD").GetDateTime());
                 Assert.Equal(saved.GetProperty("ID").GetString(), answer.GetProperty("RootID").GetString());
             }
         }
@@ -256,6 +264,45 @@ namespace SELDANOR.Tests
                 run.Do("back");
                 Assert.DoesNotContain("Meeting with Nordic Shipping", run.ScreenUntil("CalendarGridView GridView (0 items)"));
                 Calendar(run, "Meeting with Nordic Shipping");
+            }
+        }
+
+        [Fact]
+        public void AnAllDayWeeklySeriesEndingAfterThreeIsCreatedWithItsDatesPicked()
+        {
+            using (DeviceRun run = new DeviceRun().StartServer().StartDevice().LogIn())
+            {
+                DateTime start = Monday.AddDays(7);
+                run.Do("tab Calendar");
+                run.ScreenUntil("Meeting with Nordic Shipping");
+                Menu(run, "New Appointment");
+                run.Do("type editText_SubjectText_CalendarEditorView_ Dock inspection");
+                run.Do("check switch_AllDay_CalendarEditorView_ on");
+                run.Do("tap imageView_DropDown_StartDate_CalendarEditorView_");
+                run.Do("date " + Day(start));
+                run.Do("tap img_StopDateTime");
+                run.Do("date " + Day(start));
+                run.Do("check switch_RecurringPattern on");
+                run.Do("tap Calendar_Editor_WeeklyButton");
+                run.Do("check mon_Switch on");
+                run.Do("tap Calendar_Editor_RecurringOccurrencesButton");
+                run.Do("type occ_Edit 3");
+                string screen = run.Screen();
+                Assert.Contains("textView_StartDate_CalendarEditorView_ TextView \"" + start.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture) + "\"", screen);
+                int mark = run.Output.Length;
+                run.Do("tap button_Save_CalendarEditorView_");
+                run.Do("tap alertNotificationFunction1");
+                run.ScreenUntil("fragments: CalendarFragment");
+
+                GoTo(run, start.AddDays(14));
+                run.ScreenUntil("| Dock inspection");
+                GoTo(run, start.AddDays(21));
+                Assert.DoesNotContain("Dock inspection", run.Screen());
+                run.WaitFor("InsertCalendar(\"" + DeviceRun.DeviceIdOne + "\"", 30, mark);
+                JsonElement saved = Calendar(run, "Dock inspection");
+                Assert.True(saved.GetProperty("AllDay").GetBoolean());
+                Assert.Equal(start, saved.GetProperty("StartDate").GetDateTime());
+                Assert.Equal(new[] { 2, 2, 1, 2, 3 }, new[] { "RP", "RDOW", "RW", "REnd", "NumOcc" }.Select(f => saved.GetProperty(f).GetInt32()));
             }
         }
     }
