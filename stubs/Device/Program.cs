@@ -179,6 +179,11 @@ namespace SELDANOR.Stubs.Device
             {
                 Crash(e);
             }
+            // Android keeps the process a while after the last activity finished, so work the app queued on
+            // the way out (ConfigFragment.OnStop saves the settings on a pool thread) still ends.
+            for (int i = 0; i < 30 && System.Threading.ThreadPool.PendingWorkItemCount > 0; i++)
+                System.Threading.Thread.Sleep(100);
+            System.Threading.Thread.Sleep(300);
             if (line != null)
                 Console.WriteLine("[done] " + line);
             Console.Out.Flush();
