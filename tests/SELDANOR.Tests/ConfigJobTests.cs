@@ -204,7 +204,13 @@ namespace SELDANOR.Tests
                 run.Do("tap Button_Action_SynchronizeNow");
                 run.WaitFor("[server] SendMessageExtV2", 30);
                 run.Do("tab Pendings");
-                run.ScreenUntil("UI_GridView_ShowPending_PendingView GridView (0 items)");
+                // The list is read again on a pull-down, once the sent entry has left the queue.
+                for (int i = 0; i < 60 && !screen.Contains("UI_GridView_ShowPending_PendingView GridView (0 items)"); i++)
+                {
+                    run.Do("refresh UI_SwipeRefreshLayout_ShowMessagesPendingView");
+                    screen = run.Screen();
+                }
+                Assert.Contains("UI_GridView_ShowPending_PendingView GridView (0 items)", screen);
                 Assert.Contains("Retried after the restart", run.Store().ToString());
                 Assert.DoesNotContain("while stopped", run.Store().ToString());
             }
