@@ -578,7 +578,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                         clickAction = DropDownAction_InvitationState;
                         dropDownMenu_ = RS_PopupMenu.CreatePopupMenu(new PopupMenu(this.Activity, dropDownSender_), typeof(CalendarInvitationStatus), true);
                     }
-                    else if (dropDownSender_.Id == Resource.Id.editorView_MonthlyReccurenceByDay_ImageView)
+                    else if (dropDownSender_.Id == Resource.Id.recOccurrence_DropdownArrow)
                     {
                         clickAction = DropDownAction_MonthlyRecurrenceByDay;
                         dropDownMenu_ = RS_PopupMenu.CreatePopupMenu(new PopupMenu(this.Activity, dropDownSender_), typeof(Calendar_RecurrenceOccurrence), true);
@@ -586,7 +586,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                         // recurrence menu.
                         dropDownMenu_.Menu.GetItem(0).SetVisible(false);
                     }
-                    else if (dropDownSender_.Id == Resource.Id.editorView_MonthlyReccurenceByDayOfWeek_ImageView)
+                    else if (dropDownSender_.Id == Resource.Id.dayOfTheWeek_DropdownArrow)
                     {
                         clickAction = DropDownAction_MonthlyRecurrenceDayOfWeek;
                         dropDownMenu_ = RS_PopupMenu.CreatePopupMenu(new PopupMenu(this.Activity, dropDownSender_), typeof(Calendar_RecurrenceDayOfWeekType), false);
@@ -594,19 +594,19 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                         // entry is not offered.
                         dropDownMenu_.Menu.GetItem(0).SetVisible(false);
                     }
-                    else if (dropDownSender_.Id == Resource.Id.editorView_YearlyRecurrenceByDay_ImageView)
+                    else if (dropDownSender_.Id == Resource.Id.year_recOccurrence_DropdownArrow)
                     {
                         clickAction = DropDownAction_YearlyRecurrenceByDay;
                         dropDownMenu_ = RS_PopupMenu.CreatePopupMenu(new PopupMenu(this.Activity, dropDownSender_), typeof(Calendar_RecurrenceOccurrence), true);
                         dropDownMenu_.Menu.GetItem(0).SetVisible(false);
                     }
-                    else if (dropDownSender_.Id == Resource.Id.editorView_YearlyRecurrenceByDayOfWeek_ImageView)
+                    else if (dropDownSender_.Id == Resource.Id.year_dayOfTheWeek_DropdownArrow)
                     {
                         clickAction = DropDownAction_YearlyRecurrenceDayOfWeek;
                         dropDownMenu_ = RS_PopupMenu.CreatePopupMenu(new PopupMenu(this.Activity, dropDownSender_), typeof(Calendar_RecurrenceDayOfWeekType), false);
                         dropDownMenu_.Menu.GetItem(0).SetVisible(false);
                     }
-                    else if (dropDownSender_.Id == Resource.Id.editorView_YearlyRecurrenceByMonth_ImageView)
+                    else if (dropDownSender_.Id == Resource.Id.year_recMonth_DropdownArrow)
                     {
                         clickAction = DropDownAction_YearlyRecurrenceMonthOfYear;
                         dropDownMenu_ = RS_PopupMenu.CreatePopupMenu(new PopupMenu(this.Activity, dropDownSender_), typeof(Calendar_RecurrenceMonthOfYearType), false);

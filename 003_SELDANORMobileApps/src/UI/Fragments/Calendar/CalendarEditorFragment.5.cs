@@ -162,7 +162,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
 
                     var popupText = ((Calendar_RecurrenceOccurrence)selectedValue).GetDescriptionFromEnum();
 
-                    View.FindViewById<TextView>(Resource.Id.idMonthlyRecurrenceByDayDropDownTextView).Text = popupText;
+                    View.FindViewById<TextView>(Resource.Id.recOccurrence_SelectField).Text = popupText;
                 }
 
                 popupMenu.Dismiss();
@@ -206,7 +206,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                     // show GetDescriptionFromEnum text instead.
                     var popupText = selectedValue.ToString();
 
-                    View.FindViewById<TextView>(Resource.Id.idMonthlyRecurrenceDayOfWeekDropDownTextView).Text = popupText;
+                    View.FindViewById<TextView>(Resource.Id.dayOfTheWeek_SelectField).Text = popupText;
                 }
 
                 popupMenu.Dismiss();
@@ -247,7 +247,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
 
                     var popupText = ((Calendar_RecurrenceOccurrence)selectedValue).GetDescriptionFromEnum();
 
-                    View.FindViewById<TextView>(Resource.Id.idYearlyRecurrenceByDayDropDownTextView).Text = popupText;
+                    View.FindViewById<TextView>(Resource.Id.year_recOccurrence_SelectField).Text = popupText;
                 }
 
                 popupMenu.Dismiss();
@@ -288,7 +288,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
 
                     var popupText = selectedValue.ToString();
 
-                    View.FindViewById<TextView>(Resource.Id.idYearlyRecurrenceDayOfWeekDropDownTextView).Text = popupText;
+                    View.FindViewById<TextView>(Resource.Id.year_dayOfTheWeek_SelectField).Text = popupText;
                 }
 
                 popupMenu.Dismiss();
@@ -331,7 +331,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                     // The label shows the enum member name from ToString.
                     var popupText = selectedValue.ToString();
 
-                    View.FindViewById<TextView>(Resource.Id.idYearlyRecurrenceMonthOfYearDropDownTextView).Text = popupText;
+                    View.FindViewById<TextView>(Resource.Id.year_recMonth_SelectField).Text = popupText;
                 }
 
                 popupMenu.Dismiss();
@@ -597,22 +597,22 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                         return;
                     }
 
-                    // Monthly toggle. Checked means DayOfWeek; unchecked means DayOfMonth.
-                    if (item.Id == Resource.Id.idEditRecurrenceModifyRecurrenceMonthlyToggleButton)
+                    // Monthly toggle. Checked means DayOfMonth; unchecked means DayOfWeek, as SetMonthlyRecurring shows it.
+                    if (item.Id == Resource.Id.monthly_Switch)
                     {
-                        if ((CalendarViewModel.SelectedTempCalendar.MR == (int)Calendar_RecurrenceMonthlyType.DayOfWeek) != item.Checked)
+                        if ((CalendarViewModel.SelectedTempCalendar.MR == (int)Calendar_RecurrenceMonthlyType.DayOfMonth) != item.Checked)
                         {
 
-                            var status = RS_Switch.ChangeStateOnSwitch(this, Resource.Id.idEditRecurrenceModifyRecurrenceMonthlyToggleButton, Resource.Id.idEditRecurrenceModifyRecurrenceMonthlyLabelTextView, item.Checked, GlobalConstants.SwitchText_SwitchStatusOn, GlobalConstants.SwitchText_SwitchStatusOff, CalendarViewModel.IsComponentEditable);
+                            var status = RS_Switch.ChangeStateOnSwitch(this, Resource.Id.monthly_Switch, Resource.Id.monthly_SwitchText, item.Checked, GlobalConstants.SwitchText_SwitchStatusOn, GlobalConstants.SwitchText_SwitchStatusOff, CalendarViewModel.IsComponentEditable);
                             if (status)
                             {
                                 if (item.Checked)
                                 {
-                                    CalendarViewModel.SelectedTempCalendar.MR = (int)Calendar_RecurrenceMonthlyType.DayOfWeek;
+                                    CalendarViewModel.SelectedTempCalendar.MR = (int)Calendar_RecurrenceMonthlyType.DayOfMonth;
                                 }
                                 else
                                 {
-                                    CalendarViewModel.SelectedTempCalendar.MR = (int)Calendar_RecurrenceMonthlyType.DayOfMonth;
+                                    CalendarViewModel.SelectedTempCalendar.MR = (int)Calendar_RecurrenceMonthlyType.DayOfWeek;
                                 }
 
                                 SetMonthlyRecurring();
@@ -624,12 +624,12 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
 
                     }
                     // Yearly toggle. Checked means DayOfMonth; unchecked means MonthOfYear.
-                    if (item.Id == Resource.Id.idEditRecurrenceModifyRecurrenceYearlyToggleButton)
+                    if (item.Id == Resource.Id.yearly_Switch)
                     {
                         if ((CalendarViewModel.SelectedTempCalendar.YR == (int)Calendar_RecurrenceYearlyType.DayOfMonth) != item.Checked)
                         {
 
-                            var status = RS_Switch.ChangeStateOnSwitch(this, Resource.Id.idEditRecurrenceModifyRecurrenceYearlyToggleButton, Resource.Id.idEditRecurrenceModifyRecurrenceYearlyLabelTextView, item.Checked, GlobalConstants.SwitchText_SwitchStatusOn, GlobalConstants.SwitchText_SwitchStatusOff, CalendarViewModel.IsComponentEditable);
+                            var status = RS_Switch.ChangeStateOnSwitch(this, Resource.Id.yearly_Switch, Resource.Id.yearly_SwitchText, item.Checked, GlobalConstants.SwitchText_SwitchStatusOn, GlobalConstants.SwitchText_SwitchStatusOff, CalendarViewModel.IsComponentEditable);
                             if (status)
                             {
                                 if (item.Checked)

@@ -429,7 +429,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                         monthlyBtn.SetTextColor(Android.Graphics.Color.White);
                         monthlyLayout.Visibility = ViewStates.Visible;
 
-                        Switch monthlySwitch = View.FindViewById<Switch>(Resource.Id.Calendar_Editor_Monthly_Repeat_Switch);
+                        Switch monthlySwitch = View.FindViewById<Switch>(Resource.Id.monthly_Switch);
                         monthlySwitch.CheckedChange -= SwitchToggle_CheckedChange;
                         monthlySwitch.CheckedChange += SwitchToggle_CheckedChange;
                         // RP is set before SetMonthlyRecurring runs.
@@ -442,7 +442,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                         yearlyBtn.SetTextColor(Android.Graphics.Color.White);
                         yearlyLayout.Visibility = ViewStates.Visible;
 
-                        Switch yearlySwitch = View.FindViewById<Switch>(Resource.Id.Calendar_Editor_Yearly_Repeat_Switch);
+                        Switch yearlySwitch = View.FindViewById<Switch>(Resource.Id.yearly_Switch);
                         yearlySwitch.CheckedChange -= SwitchToggle_CheckedChange;
                         yearlySwitch.CheckedChange += SwitchToggle_CheckedChange;
                         // RP is set before SetYearlyRecurring runs.
