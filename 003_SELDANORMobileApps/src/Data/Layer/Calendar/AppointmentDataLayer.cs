@@ -2157,10 +2157,9 @@ namespace SELDANOR.MobileApps.Data.Layer.Calendar
                         DateTime tempCalendarDate = DataUtil.ConvertJavaDateToSystemDateTime(calendar.Time);
                         tempCalendarDate = tempCalendarDate.Date;
 
-                        // Unlike the monthly version, this checks the month against both
-                        // actualDate and the RMOY month, because actualDate can be in a different
-                        // month from RMOY.
-                        if (tempCalendarDate.Month != actualDate.Month || tempCalendarDate.Month != calendarDate.Month)
+                        // Unlike the monthly version, this checks the month against the RMOY
+                        // month only, because actualDate can be in a different month from RMOY.
+                        if (tempCalendarDate.Month != calendarDate.Month)
                         {
                             calendar.Add(Java.Util.CalendarField.WeekOfYear, 1);
                         }
