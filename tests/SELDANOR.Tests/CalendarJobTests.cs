@@ -305,5 +305,68 @@ namespace SELDANOR.Tests
                 Assert.Equal(new[] { 2, 2, 1, 2, 3 }, new[] { "RP", "RDOW", "RW", "REnd", "NumOcc" }.Select(f => saved.GetProperty(f).GetInt32()));
             }
         }
+
+        [Fact]
+        public void AMonthlySeriesByDayNumberAndAYearlySeriesByNthWeekdayAreCreatedAndShowOnTheirDays()
+        {
+            using (DeviceRun run = new DeviceRun().StartServer().StartDevice().LogIn())
+            {
+                DateTime start = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(1);
+                DateTime month = start.AddMonths(1);
+                DateTime secondTuesday = month.AddDays(((int)DayOfWeek.Tuesday - (int)month.DayOfWeek + 7) % 7 + 7);
+                run.Do("tab Calendar");
+                run.ScreenUntil("Meeting with Nordic Shipping");
+                foreach (string subject in new[] { "Fuel audit", "Crew review" })
+                {
+                    Menu(run, "New Appointment");
+                    run.Do("type editText_SubjectText_CalendarEditorView_ " + subject);
+                    run.Do("check switch_AllDay_CalendarEditorView_ on");
+                    run.Do("tap imageView_DropDown_StartDate_CalendarEditorView_");
+                    run.Do("date " + Day(start));
+                    run.Do("tap img_StopDateTime");
+                    run.Do("date " + Day(start));
+                    run.Do("check switch_RecurringPattern on");
+                    if (subject == "Fuel audit")
+                    {
+                        run.Do("tap Calendar_Editor_MonthlyButton");
+                        run.Do("check monthly_Switch on");
+                        run.Do("type day_edit 10");
+                    }
+                    else
+                    {
+                        run.Do("tap Calendar_Editor_YearlyButton");
+                        run.Do("tap year_recOccurrence_DropdownArrow");
+                        run.Do("menu Second");
+                        run.Do("tap year_dayOfTheWeek_DropdownArrow");
+                        run.Do("menu Tuesday");
+                        run.Do("tap year_recMonth_DropdownArrow");
+                        run.Do("menu " + month.ToString("MMMM", CultureInfo.InvariantCulture));
+                    }
+                    run.Do("tap Calendar_Editor_RecurringOccurrencesButton");
+                    run.Do("type occ_Edit 3");
+                    int mark = run.Output.Length;
+                    run.Do("tap button_Save_CalendarEditorView_");
+                    run.Do("tap alertNotificationFunction1");
+                    run.ScreenUntil("fragments: CalendarFragment");
+                    run.WaitFor("InsertCalendar(\"" + DeviceRun.DeviceIdOne + "\"", 30, mark);
+                }
+
+                foreach (DateTime day in new[] { start.AddDays(9), start.AddMonths(2).AddDays(9) })
+                {
+                    GoTo(run, day);
+                    run.ScreenUntil("| Fuel audit");
+                }
+                GoTo(run, start.AddMonths(3).AddDays(9));
+                Assert.DoesNotContain("Fuel audit", run.Screen());
+                GoTo(run, secondTuesday);
+                string screen = run.ScreenUntil("| Crew review");
+                Assert.Equal(new[] { 10, secondTuesday.Day }.Distinct().OrderBy(d => d).Select(d => d.ToString("00")), screen.Split("marked=")[1].Split(' ')[0].Split(','));
+                Assert.DoesNotContain("[crash]", run.Output);
+                JsonElement monthly = Calendar(run, "Fuel audit");
+                Assert.Equal(new[] { 3, 1, 10, 1, 3 }, new[] { "RP", "MR", "DOM", "RM", "NumOcc" }.Select(f => monthly.GetProperty(f).GetInt32()));
+                JsonElement yearly = Calendar(run, "Crew review");
+                Assert.Equal(new[] { 4, 2, 2, 3, month.Month }, new[] { "RP", "YR", "RO", "DOWT", "RMOY" }.Select(f => yearly.GetProperty(f).GetInt32()));
+            }
+        }
     }
 }
