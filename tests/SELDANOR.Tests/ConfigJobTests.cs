@@ -144,7 +144,8 @@ namespace SELDANOR.Tests
             }
         }
 
-        private static void SendMessage(DeviceRun run, string subject)
+        /// <summary>Sends a message to a manual address from the Editor (the Pendings and housekeeping jobs queue it).</summary>
+        internal static void SendMessage(DeviceRun run, string subject)
         {
             run.Do("tab Editor");
             run.Do("tap button_SelectExtra_EditorView");

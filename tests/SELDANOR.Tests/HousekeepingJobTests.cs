@@ -111,20 +111,6 @@ namespace SELDANOR.Tests
             }
         }
 
-        private static void SendMessage(DeviceRun run, string subject)
-        {
-            run.Do("tab Editor");
-            run.Do("tap button_SelectExtra_EditorView");
-            run.Do("button Manual");
-            run.Do("type editText_mail_Recordinsert someone@example.org");
-            run.Do("tap button_ok_Recordinsert");
-            run.Do("type editText_subject_EditorView " + subject);
-            run.Do("type editText_message_EditorView Hello");
-            run.Do("tap button_SelectAction_EditorView");
-            run.Do("button Yes");
-            run.ScreenUntil("tabs: *Messages");
-        }
-
         // Each "Synchronize now" runs the transfer queue timer once; until the screen of the tab shows the text.
         private static string SynchronizeUntil(DeviceRun run, string tab, string text)
         {
@@ -149,7 +135,7 @@ namespace SELDANOR.Tests
             using (DeviceRun run = new DeviceRun().StartServer().StartDevice().LogIn())
             {
                 run.StopServer();
-                SendMessage(run, "Older than a day");
+                ConfigJobTests.SendMessage(run, "Older than a day");
                 SynchronizeUntil(run, "Pendings", "textView_state_MainTaskBar TextView \"\" fg=#FFA500");
                 Assert.Contains("textView_iconDescription_MainTaskBar TextView \"Pendings\"", run.Screen());
                 SynchronizeUntil(run, "Pendings", "| Failed");
@@ -160,7 +146,7 @@ namespace SELDANOR.Tests
                 {
                     Assert.Equal(1, db.Execute("UPDATE SystemTransferQueue SET Date = ?", DateTime.Now.AddDays(-2)));
                 }
-                SendMessage(run, "Sent today");
+                ConfigJobTests.SendMessage(run, "Sent today");
                 run.Do("tab Pendings");
                 run.ScreenUntil("2 pending(s)");
                 string screen = SynchronizeUntil(run, "Pendings", "UI_GridView_ShowPending_PendingView GridView (1 item)");
