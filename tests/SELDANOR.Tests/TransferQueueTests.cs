@@ -119,5 +119,18 @@ namespace SELDANOR.Tests
             Assert.DoesNotContain(Queue.GetTransferQueueRecordsBySQLConditions(), r => r.Rec_ID == recordId);
             Assert.Equal((int)State.Error, Queue.GetAllTransferQueueRecords().Single(r => r.Rec_ID == recordId).State);
         }
+
+        [Fact]
+        public void ADeletionStaysQueuedWhileNoServerIsReached()
+        {
+            Guid recordId = Guid.NewGuid();
+            Assert.True(Queue.SetTransferQueue(Action.Delete, Rec_Type.Message, recordId, Guid.Empty, Guid.Empty, "delete"));
+            PendingRow(recordId);
+
+            // No URL is set in these tests, so the web service is not reached.
+            Queue.TransferQueeTimerProcedure();
+
+            Assert.Equal(1, PendingRow(recordId).Attempts);
+        }
     }
 }

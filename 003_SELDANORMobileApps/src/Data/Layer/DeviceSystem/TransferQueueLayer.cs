@@ -303,10 +303,10 @@ namespace SELDANOR.MobileApps.Data.Layer.DeviceSystem
                         //  Deleteing
                         if (systemTransferQueue.Action == (int)Action.Deleting)
                         {
-                            // Any response from DeleteObject is ignored. Unless the call throws,
-                            // the record counts as sent and its queue row will be deleted.
-                            WebService.WcfService?.DeleteObject(BaseSystemData.DeviceData.DeviceID, systemTransferQueue.Rec_ID, systemTransferQueue.Rec_Access_Book_ID, systemTransferQueue.Rec_Type);
-                            recordProcessed = true;
+                            // Any response from DeleteObject is ignored: once the call has reached the
+                            // server, the record counts as sent and its queue row will be deleted.
+                            // With no server (a null service) it stays queued, as the other branches do.
+                            recordProcessed = WebService.WcfService?.DeleteObject(BaseSystemData.DeviceData.DeviceID, systemTransferQueue.Rec_ID, systemTransferQueue.Rec_Access_Book_ID, systemTransferQueue.Rec_Type) != null;
                         }
                         #endregion Deleting
                     }
@@ -378,10 +378,9 @@ namespace SELDANOR.MobileApps.Data.Layer.DeviceSystem
                         //  Delete address
                         if (systemTransferQueue.Action == (int)Action.Deleting)
                         {
-                            // Same unconditional success as the message delete: any response is
-                            // ignored.
-                            WebService.WcfService?.DeleteObject(BaseSystemData.DeviceData.DeviceID, systemTransferQueue.Rec_ID, systemTransferQueue.Rec_Access_Book_ID, systemTransferQueue.Rec_Type);
-                            recordProcessed = true;
+                            // As the message delete: sent once the call has reached the server, any
+                            // response is ignored.
+                            recordProcessed = WebService.WcfService?.DeleteObject(BaseSystemData.DeviceData.DeviceID, systemTransferQueue.Rec_ID, systemTransferQueue.Rec_Access_Book_ID, systemTransferQueue.Rec_Type) != null;
                         }
                         #endregion Deleting
                     }
@@ -452,10 +451,9 @@ namespace SELDANOR.MobileApps.Data.Layer.DeviceSystem
                         #region Deleting
                         if (systemTransferQueue.Action == (int)Action.Deleting)
                         {
-                            // Same unconditional success as the message delete: any response is
-                            // ignored.
-                            WebService.WcfService?.DeleteObject(BaseSystemData.DeviceData.DeviceID, systemTransferQueue.Rec_ID, systemTransferQueue.Rec_Access_Book_ID, systemTransferQueue.Rec_Type);
-                            recordProcessed = true;
+                            // As the message delete: sent once the call has reached the server, any
+                            // response is ignored.
+                            recordProcessed = WebService.WcfService?.DeleteObject(BaseSystemData.DeviceData.DeviceID, systemTransferQueue.Rec_ID, systemTransferQueue.Rec_Access_Book_ID, systemTransferQueue.Rec_Type) != null;
                         }
                         #endregion Deleting
                     }
