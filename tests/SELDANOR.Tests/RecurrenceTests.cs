@@ -81,6 +81,13 @@ namespace SELDANOR.Tests
             // The 15th of January is before the start, so the series begins two months on.
             Assert.Equal(new[] { "2026-03-15 08:00", "2026-05-15 08:00", "2026-07-15 08:00" }, Starts(Expand(fifteenth)));
 
+            // A 30th in a February start falls on its last day, whatever month it is today.
+            CalendarEntry thirtieth = Series("2027-02-01 08:00", Calendar_RecurrencePattern.Monthly, Calendar_RecurrenceEnd.NumOccurrences, 1);
+            thirtieth.MR = (int)Calendar_MonthlyRecurrence.ByDayNumber;
+            thirtieth.DOM = 30;
+            thirtieth.RM = 1;
+            Assert.Equal(new[] { "2027-02-28 08:00" }, Starts(Expand(thirtieth)));
+
             CalendarEntry secondTuesday = Series("2026-03-01 14:00", Calendar_RecurrencePattern.Monthly, Calendar_RecurrenceEnd.NumOccurrences, 3);
             secondTuesday.MR = (int)Calendar_MonthlyRecurrence.ByDayType;
             secondTuesday.RO = (int)Calendar_RecurrenceOccurrence.Second;

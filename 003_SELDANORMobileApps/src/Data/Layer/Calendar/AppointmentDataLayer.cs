@@ -1611,9 +1611,8 @@ namespace SELDANOR.MobileApps.Data.Layer.Calendar
 
                 int actualDay = actualDate.Day;
                 int dayOfMonth = appointment.DOM;
-                // The maximum is read while the instance still holds the current date, before Set
-                // moves it to the start month. The cap therefore follows the current month's
-                // length.
+                // The cap follows the start month's length: a 31st falls on the 30th in April.
+                calendar.Set(actualDate.Year, actualDate.Month - 1, 1);
                 int maxJavaMonthDays = calendar.GetActualMaximum(Java.Util.CalendarField.DayOfMonth);
 
                 if (dayOfMonth > maxJavaMonthDays)
@@ -1621,8 +1620,6 @@ namespace SELDANOR.MobileApps.Data.Layer.Calendar
                     dayOfMonth = maxJavaMonthDays;
                 }
 
-                // If dayOfMonth is larger than the start month's length, a lenient Java calendar
-                // rolls the extra days over into the next month.
                 calendar.Set(actualDate.Year, actualDate.Month - 1, dayOfMonth);
                 Java.Util.Date tempJavaDate = calendar.Time;
 
