@@ -59,7 +59,6 @@ namespace SELDANOR.MobileApps
                 serviceBroadcastReceiver.ReceivedFromService += ServiceBroadcastReceiver_ReceivedFromService;
                 RegisterReceiver(serviceBroadcastReceiver, new IntentFilter(GlobalConstants.ServiceBroadcastReceiverName));
 
-                ThreadPool.QueueUserWorkItem(state => BaseSystemData.ValidateWebserviceVersion());
                 BaseSystemData.StartAndroidService(this);
                 SelectTabOfIntent(Intent);
             }
