@@ -132,8 +132,12 @@ namespace SELDANOR.Tests
                 anna.Do("type editText_SubjectText_CalendarEditorView_ Harbour visit");
                 anna.Do("type editText_LocationText_CalendarEditorView_ Pier 7");
                 anna.Do("type edit_Remarks Bring helmets");
+                anna.Do("tap img_appointmentType");
+                anna.Do("menu Important");
                 anna.Do("tap img_showAs");
                 anna.Do("menu Tentative");
+                Assert.Contains("text_appointmentType TextView \"Important\"", anna.Screen());
+                Assert.Contains("text_showAs TextView \"Tentative\"", anna.Screen());
                 anna.Do("tap ImageView_AddAttendees_CalendarEditorView_");
                 anna.Do("pick gridView_RecordPicker_ 0");
                 anna.Do("tap ImageView_AddFacilities_CalendarEditorView_");
@@ -150,6 +154,7 @@ namespace SELDANOR.Tests
                 Assert.Equal("Pier 7", saved.GetProperty("Location").GetString());
                 Assert.Equal("Bring helmets", saved.GetProperty("Description").GetString());
                 Assert.Equal("32000000-0000-0000-0000-000000000006", saved.GetProperty("StatusID").GetString());
+                Assert.Equal("32000000-0000-0000-0000-000000000004", saved.GetProperty("LabelID").GetString());
                 Assert.Equal("10000000-0000-0000-0000-000000000002", saved.GetProperty("Invitations")[0].GetString());
                 Assert.Equal("32000000-0000-0000-0000-00000000000a", saved.GetProperty("Facilities")[0].GetString());
                 Assert.Equal("32000000-0000-0000-0000-00000000000b", saved.GetProperty("Equipment")[0].GetString());
@@ -303,6 +308,15 @@ namespace SELDANOR.Tests
                 Assert.True(saved.GetProperty("AllDay").GetBoolean());
                 Assert.Equal(start, saved.GetProperty("StartDate").GetDateTime());
                 Assert.Equal(new[] { 2, 2, 1, 2, 3 }, new[] { "RP", "RDOW", "RW", "REnd", "NumOcc" }.Select(f => saved.GetProperty(f).GetInt32()));
+
+                // After a refresh and a restart on the same HOME, the received entry and the new series still show.
+                Menu(run, "Refresh");
+                run.RestartDevice();
+                run.ScreenUntil("tabs: *Messages");
+                run.Do("tab Calendar");
+                run.ScreenUntil("Meeting with Nordic Shipping");
+                GoTo(run, start.AddDays(7));
+                run.ScreenUntil("| Dock inspection");
             }
         }
 

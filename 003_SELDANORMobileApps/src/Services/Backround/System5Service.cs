@@ -2524,13 +2524,14 @@ namespace SELDANOR.MobileApps.Services.Backround
                 bool resultWCF_Cal = false;
 
                 // After a calendar format version change, all appointments are wiped and rebuilt.
-                // The version is only updated when the delete succeeds, so a failed wipe is tried
-                // again on the next run.
-                if(DeviceData.CalendarVersion != GlobalConstants.ActualCalendarVersion && AppointDataLayer.DeleteAllRecords())
+                // The version is only updated (and stored) when the table is empty afterwards, so a
+                // failed wipe is tried again on the next run.
+                if(DeviceData.CalendarVersion != GlobalConstants.ActualCalendarVersion && (AppointDataLayer.DeleteAllRecords() || AppointDataLayer.GetFirstRecord() == null))
                 {
                     try {
 
                         BaseSystemData.DeviceData.CalendarVersion = GlobalConstants.ActualCalendarVersion;
+                        BaseSystemData.SystemLayer.SetDeviceData();
 
                     } catch { }
                 }

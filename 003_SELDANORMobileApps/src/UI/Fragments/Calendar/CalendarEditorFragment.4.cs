@@ -738,7 +738,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                     // LabelID is set before the text view is updated. If the view lookup throws,
                     // the view model has already changed.
                     CalendarViewModel.SelectedTempCalendar.LabelID = selectedSystemConfig_.ID;
-                    View.FindViewById<TextView>(Resource.Id.calendarEditorView_CalendarType_TextView).Text = calendarType_StringValue_;
+                    View.FindViewById<TextView>(Resource.Id.text_appointmentType).Text = calendarType_StringValue_;
                 }
 
                 popupMenu.Dismiss();

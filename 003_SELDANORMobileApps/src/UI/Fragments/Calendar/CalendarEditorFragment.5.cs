@@ -67,7 +67,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                     // two keys are not interchangeable.
                     CalendarViewModel.SelectedTempCalendar.StatusID = selectedSystemConfig.ID;
 
-                    View.FindViewById<TextView>(Resource.Id.idAppointmentShowAsDowdwonTextView).Text = activityStatus;
+                    View.FindViewById<TextView>(Resource.Id.text_showAs).Text = activityStatus;
                 }
 
                 popupMenu.Dismiss();
