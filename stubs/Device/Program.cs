@@ -3,7 +3,8 @@
 // plays the user: one command a line from standard input, each run on the UI thread; then the loop pumps until
 // the app is idle and prints "[done] <command>". Toasts, notifications and outgoing intents are printed by the
 // Android stand-in ("[toast] ...", "[notification] ...", "[intent] ..."); the device adds "[ready]", "[error] ...",
-// "[crash] ...", "[exit]" and what "screen" shows.
+// "[crash] ...", "[exit]" and what "screen" shows. A phone always names its locale: the app runs under the culture
+// that LANG names (.NET reads it), else en-US (LANG unset, C or POSIX give the invariant culture, which has no name).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -42,6 +43,10 @@ namespace SELDANOR.Stubs.Device
 
         public static int Main(string[] args)
         {
+            if (string.IsNullOrEmpty(CultureInfo.CurrentCulture.Name))
+            {
+                CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("en-US");
+            }
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--device-id" && i + 1 < args.Length)

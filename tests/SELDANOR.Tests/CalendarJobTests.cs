@@ -62,14 +62,14 @@ namespace SELDANOR.Tests
             using (DeviceRun run = new DeviceRun().StartServer().StartDevice().LogIn())
             {
                 run.Do("tab Calendar");
-                string screen = run.ScreenUntil("14:00 - 15:00 | Meeting with Nordic Shipping");
+                string screen = run.ScreenUntil(DeviceRun.Time(14, 0) + " - " + DeviceRun.Time(15, 0) + " | Meeting with Nordic Shipping");
                 Assert.Contains("Button_SelectBook_CalendarMainView Button \"Anna Berg\"", screen);
                 Assert.Contains("selected=" + Day(DateTime.Today), screen);
 
                 // The team book: the weekly series (after 12 occurrences) marks its Mondays.
                 Book(run, "Team calendar");
                 GoTo(run, Monday.AddDays(14));
-                screen = run.ScreenUntil("09:00 - 09:30 | Weekly operations meeting");
+                screen = run.ScreenUntil(DeviceRun.Time(9, 0) + " - " + DeviceRun.Time(9, 30) + " | Weekly operations meeting");
                 Assert.Contains("selected=" + Day(Monday.AddDays(14)), screen);
                 Assert.Contains(Monday.AddDays(14).ToString("dd", CultureInfo.InvariantCulture), screen.Split("marked=")[1].Split(' ')[0]);
                 GoTo(run, Monday.AddDays(56));
@@ -108,7 +108,7 @@ namespace SELDANOR.Tests
                 run.ScreenUntil("Meeting with Nordic Shipping");
                 OpenFirst(run);
                 screen = run.Screen();
-                Assert.Contains("CalendarDetailsView_TextView_StartContent EditText \"" + DateTime.Today.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture) + " 14:00\"", screen);
+                Assert.Contains("CalendarDetailsView_TextView_StartContent EditText \"" + DateTime.Today.ToString("d", DeviceRun.Culture) + " " + DeviceRun.Time(14, 0) + "\"", screen);
                 Assert.Contains("CalendarDetailsView_TextView_FacilitiesContent EditText \"Meeting room A\\n\"", screen);
                 Assert.Contains("StatusOpenSwitch Switch [ ]", screen);
                 Assert.DoesNotContain("[crash]", run.Output);
@@ -209,12 +209,12 @@ namespace SELDANOR.Tests
                 int mark = run.Output.Length;
                 run.Do("tap button_Save_CalendarEditorView_");
                 run.Do("tap alertNotificationFunction1");
-                run.ScreenUntil("09:00 - 09:30 | Weekly ops (moved)");
+                run.ScreenUntil(DeviceRun.Time(9, 0) + " - " + DeviceRun.Time(9, 30) + " | Weekly ops (moved)");
                 Refresh(run, mark);
 
                 // The whole series gets a new location.
                 GoTo(run, Monday.AddDays(14));
-                run.ScreenUntil("09:00 - 09:30 | Weekly operations meeting");
+                run.ScreenUntil(DeviceRun.Time(9, 0) + " - " + DeviceRun.Time(9, 30) + " | Weekly operations meeting");
                 OpenFirst(run);
                 run.Do("tap Button_Edit_CalendarDetailsView");
                 run.Do("tap alertNotificationFunction1");

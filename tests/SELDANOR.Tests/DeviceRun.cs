@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -21,6 +22,15 @@ namespace SELDANOR.Tests
     {
         public static readonly string Root = FindRoot();
         public const string DeviceIdOne = "358240051111110";
+
+        /// <summary>The phone's locale (LANG): the app shows dates and times in it.</summary>
+        public static readonly CultureInfo Culture = CultureInfo.GetCultureInfo("en-US");
+
+        /// <summary>A time of day as the app shows it.</summary>
+        public static string Time(int hour, int minute)
+        {
+            return DateTime.Today.AddHours(hour).AddMinutes(minute).ToString("t", Culture);
+        }
         public const string DeviceIdTwo = "358240051111111";
 
         private readonly List<Process> processes = new List<Process>();
@@ -83,6 +93,8 @@ namespace SELDANOR.Tests
             device = Start(Program("Device"), "--device-id " + deviceId + (offline ? " --offline" : ""), info =>
             {
                 info.Environment["HOME"] = Home;
+                info.Environment["LANG"] = "en_US.UTF-8";
+                info.Environment.Remove("LC_ALL");
                 // The app's own URLs on this machine go straight; the licence URL it names goes
                 // through the proxy to the server stand-in.
                 info.Environment["no_proxy"] = "127.0.0.1,localhost";

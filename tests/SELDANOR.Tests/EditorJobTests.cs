@@ -152,6 +152,8 @@ namespace SELDANOR.Tests
         {
             using (DeviceRun run = new DeviceRun().StartServer().StartDevice().LogIn())
             {
+                OpenConfigAndAcknowledgeTheLicence(run);
+                run.Do("check Switch_Toggle_ComponentDialogSwitch_ReplyOrEditWithHeader on");
                 run.Do("tab Messages");
                 PickRow(run, "gridView_showMessages_MessageMainView", "Crew change in Rotterdam");
                 Menu(run, Details, "Reply");
@@ -159,6 +161,7 @@ namespace SELDANOR.Tests
                 run.Do("button Yes");
                 string screen = run.ScreenUntil("\"Re: Crew change in Rotterdam\"");
                 Assert.Contains("TextView \"Bernd Klein\"", screen);
+                Assert.Matches(@"Date: \d", screen);
                 Assert.Contains("\"crew-list.txt\"", screen);
 
                 run.Do("type editText_message_EditorView Thursday is fine.");
@@ -166,6 +169,7 @@ namespace SELDANOR.Tests
                 run.Do("button Yes");
                 JsonElement reply = SentMessages(run, "Re: Crew change in Rotterdam")[0];
                 Assert.Equal(new[] { "Bernd Klein" }, Names(reply, "Rcpt", "Name"));
+                Assert.Equal(new[] { "10000000-0000-0000-0000-000000000002" }, Names(reply, "Rcpt", "RcptID"));
                 Assert.Equal(new[] { "crew-list.txt" }, Names(reply, "AttachNames", "Name"));
                 JsonElement original = run.Store().GetProperty("Messages").EnumerateArray().First(m => m.GetProperty("Subject").GetString() == "Crew change in Rotterdam");
                 Assert.Contains(AnnaId, original.GetProperty("RepliedBy").EnumerateArray().Select(m => m.GetString()));
@@ -210,6 +214,12 @@ namespace SELDANOR.Tests
                 PickRow(run, Records, "Agents North Sea");
                 string screen = run.ScreenUntil("\"agency@port.example\"");
                 Assert.Contains("\"info@nordic-shipping.example\"", screen);
+                // A second group adds its own members only.
+                Menu(run, EditorMenu, "Send Groups");
+                Search(run, "Operations");
+                PickRow(run, Records, "Operations team");
+                screen = run.ScreenUntil("textView_RcptText_ComponentDialogDescriptionTextClear TextView \"\"");
+                Assert.Equal(2, screen.Split("\"agency@port.example\"").Length);
 
                 Menu(run, EditorMenu, "Add Vessel");
                 Search(run, "Nordw");

@@ -130,6 +130,10 @@ namespace SELDANOR.Tests
                 run.Do("menu Load HTML");
                 run.ScreenUntil("webView_text_main WebView html=\"<p>Hello Anna,</p>");
                 Assert.Equal(1, run.Screen().Split("crew-list.txt").Length - 1);
+                // Opening the attachment leaves it listed once.
+                run.Do("tap >\"crew-list.txt\"");
+                run.Do("menu Open");
+                Assert.Equal(1, run.Screen().Split("crew-list.txt").Length - 1);
 
                 // Saying No keeps the entry.
                 run.Do("tap button_menu_FolderMessageDetailsView");

@@ -32,7 +32,7 @@ namespace SELDANOR.Tests
                 run.Do("menu Team calendar");
                 DateTime monday = DateTime.Today.AddDays(-(((int)DateTime.Today.DayOfWeek + 6) % 7));
                 run.Do("pick CalendarLayoutView " + monday.ToString("yyyy-MM-dd"));
-                run.ScreenUntil("09:00 - 09:30 | Weekly operations meeting");
+                run.ScreenUntil(DeviceRun.Time(9, 0) + " - " + DeviceRun.Time(9, 30) + " | Weekly operations meeting");
 
                 BasicHttpBinding_IService bernd = new BasicHttpBinding_IService { Url = run.Url };
                 Assert.True(bernd.DeleteObject(DeviceRun.DeviceIdTwo, new Guid("60000000-0000-0000-0000-000000000002"), new Guid("20000000-0000-0000-0000-000000000003"), 1));

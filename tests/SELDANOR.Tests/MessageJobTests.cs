@@ -129,8 +129,8 @@ namespace SELDANOR.Tests
 
                 string screen = run.ScreenUntil("Pilot ordered for 06:00", 90);
                 Assert.Contains(Grid + " GridView (2 items)", screen);
-                // The notification counts every message received since the start: 4 at the login, then this one.
-                Assert.Contains("[notification] System5Mobile: 5 message(s) received", run.Output);
+                // The notification counts the messages received since the list was last shown: this one.
+                Assert.Contains("[notification] System5Mobile: 1 message(s) received", run.Output);
             }
         }
 

@@ -867,8 +867,8 @@ namespace SELDANOR.MobileApps.Data.Layer.Comm
 					}
 					else
 					{
-						// The count keeps adding up across calls, and NewMessagesFromWCF is added
-						// to it each time. For example, 3 earlier plus 2 now shows "5 message(s)
+						// The count adds up until the Messages list is shown (MessageFragment sets
+						// it back to 0). For example, 3 earlier plus 2 now shows "5 message(s)
 						// received". If NewMessagesFromWCF is null, this throws and the catch
 						// returns false.
 						AllNewMessagesFromWCFCount = AllNewMessagesFromWCFCount + NewMessagesFromWCF.Count;

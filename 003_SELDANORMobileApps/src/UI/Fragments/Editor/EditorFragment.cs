@@ -1444,13 +1444,14 @@ namespace SELDANOR.MobileApps.UI.Fragments.Editor
                     {
                         //Set Adapter
                         gridView_.Adapter = new CommGroupGridAdapter(Activity, presetSendGroups_);
-                        gridView_.ItemClick += (gridViewSender, gridViewEventArgs) =>
-                        {
-                            // editText_ is assigned further down. The lambda captures the
-                            // variable, so it sees that later value when the click occurs.
-                            SendGroup_GridView_ItemClick(gridViewSender, gridViewEventArgs, recordSelectorDialog_, presetSendGroups_, editText_);
-                        };
                     }
+                    // One handler for the dialog: it reads the list shown now (a new search replaces it).
+                    gridView_.ItemClick += (gridViewSender, gridViewEventArgs) =>
+                    {
+                        // editText_ is assigned further down. The lambda captures the
+                        // variable, so it sees that later value when the click occurs.
+                        SendGroup_GridView_ItemClick(gridViewSender, gridViewEventArgs, recordSelectorDialog_, EditorViewModel.PresetSendGroups, editText_);
+                    };
 
                     rootView_.FindViewById<TextView>(Resource.Id.textView_gridHeader_RecordSelector).Text = GlobalConstants.RecordPickerDescription_SendGroups;
                     editText_ = rootView_.FindViewById<EditText>(Resource.Id.editText_search_RecordSelector);
@@ -1545,13 +1546,6 @@ namespace SELDANOR.MobileApps.UI.Fragments.Editor
                                             EditorViewModel.PresetSendGroups = commGroups_;
 
                                             gridView.Adapter = new CommGroupGridAdapter(Activity, commGroups_);
-                                            // This adds one more ItemClick handler to the grid.
-                                            // The handler bound at open still refers to the
-                                            // earlier preset list.
-                                            gridView.ItemClick += (gridViewSender, gridViewEventArgs) =>
-                                            {
-                                                SendGroup_GridView_ItemClick(gridViewSender, gridViewEventArgs, dialog, commGroups_, editText);
-                                            };
 
                                             RS_KeyBoard.HideKeyboard(Activity, editText);
                                         }

@@ -947,7 +947,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Message
                                 name = MessagesViewModel.SelectedMessage.Sender;
                             }
 
-                            NewMessageRcpt newRcpt_1_ = EditorViewModel.CreateNewBaseRcpt(Guid.Empty, senderPersonId_, name, MessagesViewModel.SelectedMessage.SenderKey, MessagesViewModel.SelectedMessage.SenderName, rcptMode, (int)Comm_SendModes.To);
+                            NewMessageRcpt newRcpt_1_ = EditorViewModel.CreateNewBaseRcpt(senderPersonId_, Guid.Empty, name, MessagesViewModel.SelectedMessage.SenderKey, MessagesViewModel.SelectedMessage.SenderName, rcptMode, (int)Comm_SendModes.To);
                             EditorViewModel.InsertRcptToMessage(newRcpt_1_, false);
 
                             if (selectedAction == ClientEnums.MainMenu_MessageDetails.Reply_All_Message)
@@ -958,7 +958,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Message
                                     // the first branch is taken it matches by id. Otherwise it
                                     // matches by address, ignoring case. ToLower throws on a null
                                     // Address.
-                                    if ((checkHasExternalUsers_ && currentRcpt_i.RcptID != newRcpt_1_.RootID)
+                                    if ((checkHasExternalUsers_ && currentRcpt_i.RcptID != newRcpt_1_.RcptID)
                                         || (!checkHasExternalUsers_ && currentRcpt_i.Address.ToLower() != newRcpt_1_.Address.ToLower())
                                         )
                                     {

@@ -91,6 +91,8 @@ namespace SELDANOR.MobileApps.UI.Fragments.Message
                 if (BaseSystemData.ConnectToAndroidService() && BaseSystemData.System5MobileBackroundServices != null)
                 {
                     BaseSystemData.System5MobileBackroundServices.Foreground_UI_Area = ClientEnums.UI_Area.MessageFragment;
+                    // The user has the messages in front of them: the notification counts from here on.
+                    BaseSystemData.System5MobileBackroundServices.MsgDataLayer.AllNewMessagesFromWCFCount = 0;
                 }
                 preventMultipleGridViewCreation = false;
             }

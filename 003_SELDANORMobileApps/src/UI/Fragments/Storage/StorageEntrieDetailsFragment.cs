@@ -694,7 +694,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Storage
                     if (message.Attachments && message.AttachNames != null && message.AttachNames.Count > 0)
                     {
                         View.FindViewById<LinearLayout>(Resource.Id.linearLayout_Dialog_AttachEntrieDetails).Visibility = ViewStates.Visible;
-                        View.FindViewById<LinearLayout>(Resource.Id.linearLayout_Dialog_AttachEntrieDetails).RemoveAllViews();
+                        View.FindViewById<LinearLayout>(Resource.Id.linearLayout_Dialog_AttachEntrieDetails_ValueComponent).RemoveAllViews();
                         foreach (MessageAttachName attach in message.AttachNames)
                         {
                             // Every attachment uses the same generic icon, whatever its type.
