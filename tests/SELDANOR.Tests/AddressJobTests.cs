@@ -59,6 +59,8 @@ namespace SELDANOR.Tests
                 screen = run.ScreenUntil("All: 2     Filtered: 1");
                 Assert.Contains("ShowAddrGridView GridView (1 item)", screen);
                 Assert.Contains("0: Lars Holm | Holm, Lars", screen);
+                run.Do("type EditText_SearchAddresses_AddressMainView xyzzy");
+                Assert.Contains("All: 2     Filtered: 0", run.ScreenUntil("ShowAddrGridView GridView (0 items)"));
 
                 run.Do("tap Button_BackSearchBar_MessageMainView");
                 run.Do("tap Button_Menu_AddressMainView");
@@ -95,6 +97,7 @@ namespace SELDANOR.Tests
 
                 run.Do("tap button_Next_AddrDetailsView");
                 Assert.Contains("\"Switchboard: +47 22 123456\"", run.Screen());
+                Assert.DoesNotContain("\"Holm\"", run.Screen());
                 run.Do("tap button_Back_AddrDetailsView");
                 Assert.Contains("edittext_LastName_AddrDetailsView_ EditText \"Holm\"", run.Screen());
 

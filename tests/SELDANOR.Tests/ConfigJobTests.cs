@@ -123,6 +123,9 @@ namespace SELDANOR.Tests
                 Assert.Contains("Delete all ErrorLogs?", run.Screen());
                 run.Do("tap button_conf_yes");
                 run.ScreenUntil("config_gridView_logs GridView (0 items)");
+                run.Do("tap config_button_export_errors");
+                Assert.Contains("Error logs are empty.", run.Screen());
+                run.Do("button OK");
                 run.Do("back");
 
                 run.Do("tap Button_Action_InfoLog");
@@ -134,6 +137,9 @@ namespace SELDANOR.Tests
                 Assert.Contains("Delete all InfoLogs?", run.Screen());
                 run.Do("tap Button_Yes_YesNoCancelView");
                 run.ScreenUntil("GridView_Logs_ConfigLogView GridView (0 items)");
+                run.Do("tap Button_Menu_Export_ConfigLogView");
+                Assert.Contains("Information logs are empty.", run.Screen());
+                run.Do("button OK");
 
                 run.RestartDevice(offline: true);
                 run.Do("tab Config");
@@ -180,7 +186,7 @@ namespace SELDANOR.Tests
                 run.ScreenUntil("2 pending(s)");
                 run.Do("button Delete all");
                 run.Do("button Yes");
-                run.ScreenUntil("UI_GridView_ShowPending_PendingView GridView (0 items)");
+                Assert.Contains("\"0 pending(s)\"", run.ScreenUntil("UI_GridView_ShowPending_PendingView GridView (0 items)"));
 
                 // Four failed tries mark the entry Failed; each "Synchronize now" starts one.
                 SendMessage(run, "Retried after the restart");

@@ -1106,6 +1106,13 @@ namespace SELDANOR.MobileApps.UI.Fragments.Address
                     linearLayout_Spinner_Position_AddrDetailsView_.Visibility = ViewStates.Gone;
                     linearLayout_Checkbox_DateOfBirth_DetailsAddrDetailsView_.Visibility = ViewStates.Gone;
                     linearLayout_Spinner_Nationality_AddrDetailsView_.Visibility = ViewStates.Gone;
+                    // Their text goes too (the details mode shows every field that has text); the branches below fill it again.
+                    View.FindViewById<EditText>(Resource.Id.edittext_Title_AddrDetailsView_).Text = string.Empty;
+                    View.FindViewById<EditText>(Resource.Id.edittext_FirstName_AddrDetailsView_).Text = string.Empty;
+                    View.FindViewById<EditText>(Resource.Id.edittext_MiddleName_AddrDetailsView_).Text = string.Empty;
+                    View.FindViewById<EditText>(Resource.Id.edittext_LastName_AddrDetailsView_).Text = string.Empty;
+                    View.FindViewById<EditText>(Resource.Id.edittext_Initials_AddrDetailsView_).Text = string.Empty;
+                    View.FindViewById<TextView>(Resource.Id.textview_DateOfBirth_AddrDetailsView_).Text = string.Empty;
 
                     //Company
                     if (selectedAddress_.AddrType == (int)AddressTypes.Department ||

@@ -1197,8 +1197,9 @@ namespace SELDANOR.MobileApps.UI.Fragments.Address
                     else
                     {
                         // No match leaves FilteredAdresses as a new empty list. The grid stays
-                        // without an adapter, so it shows nothing.
+                        // without an adapter, so it shows nothing; the task bar shows the 0.
                         AdressesViewModel.FilteredAdresses = new List<SELDANOR.MobileData.DataObjects.Client.Address>();
+                        SetInformationArea();
                     }
                 }
             }

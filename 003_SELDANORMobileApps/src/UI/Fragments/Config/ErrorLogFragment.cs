@@ -302,6 +302,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Config
                     {
                         //Delete from Gridview-source
                         View.FindViewById<GridView>(Resource.Id.config_gridView_logs).Adapter = null;
+                        BaseSystemData.ExceptionHandlingData = null;
                     }
 
                     yesNoDialog.Dismiss();

@@ -279,6 +279,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Config
           {
             GridView gridView = View.FindViewById<GridView>(Resource.Id.GridView_Logs_ConfigLogView);
             gridView.Adapter = null;
+            BaseSystemData.InformationHandlingData = null;
           }
 
           yesNoDialog.Dismiss();

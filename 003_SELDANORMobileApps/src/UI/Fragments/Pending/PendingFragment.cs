@@ -363,14 +363,15 @@ namespace SELDANOR.MobileApps.UI.Fragments.Pending
 
                         if (deleted)
                         {                            
-                            // After a successful delete the adapter is cleared and the button
-                            // hidden without reloading, so the taskbar count is not updated here.
+                            // After a successful delete the adapter is cleared, the button
+                            // hidden and the taskbar count set to 0, without reloading.
                             Activity.RunOnUiThread(() =>
                             {                      
                                 try
                                 {
                                     GridView pendingGridViewId_ = View.FindViewById<GridView>(Resource.Id.UI_GridView_ShowPending_PendingView);
                                     pendingGridViewId_.Adapter = null;
+                                    SetInformationArea(0);
 
                                     // sender is the delete-all button this handler was attached to
                                     // in OnCreateView.
