@@ -1466,7 +1466,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Editor
 
                     rootView_.FindViewById<Button>(Resource.Id.button_ok_RecordSelector).Click += (okButtonSender, okButtonEventArgs) =>
                     {
-                        SendGroups_OkButton_Click(okButtonSender, okButtonEventArgs, recordSelectorDialog_, editText_, gridView_);
+                        SendGroups_OkButton_Click(okButtonSender, okButtonEventArgs, editText_, gridView_);
                     };
                      
                     rootView_.FindViewById<Button>(Resource.Id.button_cancel_RecordSelector).Click += (cancelButtonSender, cancelButtonEventArgs) =>
@@ -1495,7 +1495,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Editor
             }
         }
 
-        void SendGroups_OkButton_Click(object sender, EventArgs e, Dialog dialog, EditText editText, GridView gridView)
+        void SendGroups_OkButton_Click(object sender, EventArgs e, EditText editText, GridView gridView)
         {
             try
             {
