@@ -136,6 +136,7 @@ namespace SELDANOR.Tests
                 anna.Do("menu Important");
                 anna.Do("tap img_showAs");
                 anna.Do("menu Tentative");
+                anna.Do("check switch_PrivateState on");
                 Assert.Contains("text_appointmentType TextView \"Important\"", anna.Screen());
                 Assert.Contains("text_showAs TextView \"Tentative\"", anna.Screen());
                 anna.Do("tap ImageView_AddAttendees_CalendarEditorView_");
@@ -155,12 +156,14 @@ namespace SELDANOR.Tests
                 Assert.Equal("Bring helmets", saved.GetProperty("Description").GetString());
                 Assert.Equal("32000000-0000-0000-0000-000000000006", saved.GetProperty("StatusID").GetString());
                 Assert.Equal("32000000-0000-0000-0000-000000000004", saved.GetProperty("LabelID").GetString());
+                Assert.True(saved.GetProperty("IsPrivate").GetBoolean());
                 Assert.Equal("10000000-0000-0000-0000-000000000002", saved.GetProperty("Invitations")[0].GetString());
                 Assert.Equal("32000000-0000-0000-0000-00000000000a", saved.GetProperty("Facilities")[0].GetString());
                 Assert.Equal("32000000-0000-0000-0000-00000000000b", saved.GetProperty("Equipment")[0].GetString());
 
                 // Bernd's device receives the invitation on its own and shows it in the open calendar.
                 bernd.ScreenUntil("| Harbour visit", 90);
+                bernd.WaitFor("[notification] System5Mobile: 1 calendar entrie(s) received", 30);
                 OpenFirst(bernd);
                 screen = bernd.Screen();
                 Assert.Contains("CalendarDetailsView_TextView_LocationContent EditText \"Pier 7\"", screen);
@@ -330,7 +333,7 @@ namespace SELDANOR.Tests
                 DateTime secondTuesday = month.AddDays(((int)DayOfWeek.Tuesday - (int)month.DayOfWeek + 7) % 7 + 7);
                 run.Do("tab Calendar");
                 run.ScreenUntil("Meeting with Nordic Shipping");
-                foreach (string subject in new[] { "Fuel audit", "Crew review" })
+                foreach (string subject in new[] { "Fuel audit", "Crew review", "Deck round" })
                 {
                     Menu(run, "New Appointment");
                     run.Do("type editText_SubjectText_CalendarEditorView_ " + subject);
@@ -345,6 +348,11 @@ namespace SELDANOR.Tests
                         run.Do("tap Calendar_Editor_MonthlyButton");
                         run.Do("check monthly_Switch on");
                         run.Do("type day_edit 10");
+                    }
+                    else if (subject == "Deck round")
+                    {
+                        run.Do("tap Calendar_Editor_DailyButton");
+                        run.Do("check Calendar_Editor_Daily_Repeat_Switch on");
                     }
                     else
                     {
@@ -380,6 +388,8 @@ namespace SELDANOR.Tests
                 Assert.Equal(new[] { 3, 1, 10, 1, 3 }, new[] { "RP", "MR", "DOM", "RM", "NumOcc" }.Select(f => monthly.GetProperty(f).GetInt32()));
                 JsonElement yearly = Calendar(run, "Crew review");
                 Assert.Equal(new[] { 4, 2, 2, 3, month.Month }, new[] { "RP", "YR", "RO", "DOWT", "RMOY" }.Select(f => yearly.GetProperty(f).GetInt32()));
+                JsonElement daily = Calendar(run, "Deck round");
+                Assert.Equal(new[] { 1, 2 }, new[] { "RP", "DR" }.Select(f => daily.GetProperty(f).GetInt32()));
             }
         }
     }

@@ -68,10 +68,15 @@ namespace SELDANOR.Tests
             calendar.RW = 2;
             calendar.RDOW = 2 | 16;
             Assert.Equal(new[] { "2026-03-05 10:00", "2026-03-16 10:00", "2026-03-19 10:00", "2026-03-30 10:00" }, Starts(Expand(calendar)));
+
+            // A series ending by date keeps the occurrence on that date, whatever its time.
+            calendar.REnd = (int)Calendar_RecurrenceEnd.EndDate;
+            calendar.RecStop = new DateTime(2026, 3, 19);
+            Assert.Equal(new[] { "2026-03-05 10:00", "2026-03-16 10:00", "2026-03-19 10:00" }, Starts(Expand(calendar)));
         }
 
         [Fact]
-        public void MonthlySeriesByDayNumberOrByNthWeekday()
+        public void MonthlyAndYearlySeriesByDayNumberOrByNthWeekday()
         {
             CalendarEntry fifteenth = Series("2026-01-20 08:00", Calendar_RecurrencePattern.Monthly, Calendar_RecurrenceEnd.EndDate, 0);
             fifteenth.MR = (int)Calendar_MonthlyRecurrence.ByDayNumber;
@@ -94,6 +99,14 @@ namespace SELDANOR.Tests
             secondTuesday.DOWT = (int)Calendar_RecurrenceDayOfWeekType.Tuesday;
             secondTuesday.RM = 1;
             Assert.Equal(new[] { "2026-03-10 14:00", "2026-04-14 14:00", "2026-05-12 14:00" }, Starts(Expand(secondTuesday)));
+
+            // The last Friday of May stays in May when a fifth Friday is missing.
+            CalendarEntry lastFriday = Series("2027-01-04 14:00", Calendar_RecurrencePattern.Yearly, Calendar_RecurrenceEnd.NumOccurrences, 1);
+            lastFriday.YR = (int)Calendar_YearlyRecurrence.ByDayType;
+            lastFriday.RO = (int)Calendar_RecurrenceOccurrence.Last;
+            lastFriday.DOWT = (int)Calendar_RecurrenceDayOfWeekType.Friday;
+            lastFriday.RMOY = 5;
+            Assert.Equal(new[] { "2027-05-28 14:00" }, Starts(Expand(lastFriday)));
         }
 
         [Fact]

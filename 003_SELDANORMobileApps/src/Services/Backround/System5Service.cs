@@ -2263,6 +2263,15 @@ namespace SELDANOR.MobileApps.Services.Backround
                         BaseSystemData.ExceptionLayer.CreateExceptionNotification(errorResult, true);
                     }
 
+                    if (AddrDataLayer.SetAddressNotifications(false, null))
+                    {
+                        BaseSystemData.InformationLayer.AddToInfoLogs(AddrDataLayer.AddressInfoLogs, received + " received addresses are displayed on the Android Dashboard", false);
+                    }
+                    else
+                    {
+                        BaseSystemData.InformationLayer.AddToInfoLogs(AddrDataLayer.AddressInfoLogs, received + " received addresses are not displayed on the Android Dashboard.", false);
+                    }
+
                     string resultSaveRec = string.Empty;
                     foreach (var ra in newAddresses)
                     {
@@ -2655,6 +2664,15 @@ namespace SELDANOR.MobileApps.Services.Backround
                         {
                             string errorResult = "Error in SELDANOR.MobileApps.Services.Backround.System5Service.Timer_Main_Messages (Update Activity/Fragment (UI)): " + exp.Message + Environment.NewLine + exp.StackTrace;
                             BaseSystemData.ExceptionLayer.CreateExceptionNotification(errorResult, true);
+                        }
+
+                        if (CalDataLayer.SetCalendarNotifications(false, null))
+                        {
+                            BaseSystemData.InformationLayer.AddToInfoLogs(CalDataLayer.CalendarInfoLogs, received + " received calendar entries are displayed on the Android Dashboard", false);
+                        }
+                        else
+                        {
+                            BaseSystemData.InformationLayer.AddToInfoLogs(CalDataLayer.CalendarInfoLogs, received + " received calendar entries are not displayed on the Android Dashboard.", false);
                         }
 
                         string resultSaveRec = string.Empty;

@@ -1219,7 +1219,7 @@ namespace SELDANOR.MobileApps.Data.Layer.Calendar
                     {
                         // The two-year cap in the loop can overshoot RecStop within a run, so this
                         // filter keeps only occurrences that start on or before RecStop.
-                        appointmentResults = appointmentResults.FindAll(i => i.StartDate <= calendar.RecStop.Date);
+                        appointmentResults = appointmentResults.FindAll(i => i.StartDate.Date <= calendar.RecStop.Date);
                     }
                 }
             }
@@ -1460,7 +1460,7 @@ namespace SELDANOR.MobileApps.Data.Layer.Calendar
                     }
                     else if (calendar.REnd == GlobalConstants.RECURRENCE_END_BY_DATE)
                     {
-                        appointmentResults = appointmentResults.FindAll(i => i.StartDate <= calendar.RecStop.Date);
+                        appointmentResults = appointmentResults.FindAll(i => i.StartDate.Date <= calendar.RecStop.Date);
                     }
                 }
             }
@@ -1583,7 +1583,7 @@ namespace SELDANOR.MobileApps.Data.Layer.Calendar
                     }
                     else if (calendar.REnd == GlobalConstants.RECURRENCE_END_BY_DATE)
                     {
-                        appointmentResults = appointmentResults.FindAll(i => i.StartDate <= calendar.RecStop.Date);
+                        appointmentResults = appointmentResults.FindAll(i => i.StartDate.Date <= calendar.RecStop.Date);
                     }
                 }
             }
@@ -1949,7 +1949,7 @@ namespace SELDANOR.MobileApps.Data.Layer.Calendar
                     }
                     else if (calendar.REnd == GlobalConstants.RECURRENCE_END_BY_DATE)
                     {
-                        appointmentResults = appointmentResults.FindAll(i => i.StartDate <= calendar.RecStop.Date);
+                        appointmentResults = appointmentResults.FindAll(i => i.StartDate.Date <= calendar.RecStop.Date);
                     }
                 }
             }
@@ -2061,7 +2061,7 @@ namespace SELDANOR.MobileApps.Data.Layer.Calendar
                     }
                     else if (calendar.REnd == GlobalConstants.RECURRENCE_END_BY_DATE)
                     {
-                        appointmentResults = appointmentResults.FindAll(i => i.StartDate <= calendar.RecStop.Date);
+                        appointmentResults = appointmentResults.FindAll(i => i.StartDate.Date <= calendar.RecStop.Date);
                     }
                 }
             }
@@ -2208,12 +2208,16 @@ namespace SELDANOR.MobileApps.Data.Layer.Calendar
                     }
                     else
                     {
-                        // In this yearly version, nothing steps back when the added weeks leave
-                        // the month.
+                        // As in the monthly version, one week is taken back when the added weeks
+                        // leave the RMOY month.
                         calendar.Add(Java.Util.CalendarField.WeekOfYear, recurrenceOrder);
 
                         DateTime tempCalendarDate = DataUtil.ConvertJavaDateToSystemDateTime(calendar.Time);
                         tempCalendarDate = tempCalendarDate.Date;
+                        if (tempCalendarDate.Month != appointment.RMOY)
+                        {
+                            calendar.Add(Java.Util.CalendarField.WeekOfYear, -1);
+                        }
                     }
                 }
 

@@ -675,8 +675,8 @@ namespace SELDANOR.MobileApps.Data.Layer.Client
                     }
                     else
                     {
-                        // Adds to the running total. Example: 3 earlier plus 2 now shows "5
-                        // address(es) received". The total is never reset in this class.
+                        // Adds to the running total until the Addresses list is shown (AddressFragment
+                        // sets it back to 0). Example: 3 earlier plus 2 now shows "5 address(es) received".
                         this.AllNewAddrFromWCFCount = this.AllNewAddrFromWCFCount + this.NewAdressesFromWCF.Count;
                         systemNotification.NotificationText = this.AllNewAddrFromWCFCount + " address(es) received";
                         systemNotification.ServiceId = GlobalConstants.AddressNotificationId;

@@ -363,6 +363,8 @@ namespace SELDANOR.MobileApps.UI.Fragments.Address
                     if (BaseSystemData.System5MobileBackroundServices != null)
                     {
                         BaseSystemData.System5MobileBackroundServices.Foreground_UI_Area = ClientEnums.UI_Area.AddressFragment;
+                        // The user has the addresses in front of them: the notification counts from here on.
+                        BaseSystemData.System5MobileBackroundServices.AddrDataLayer.AllNewAddrFromWCFCount = 0;
                     }
                 }
             }

@@ -425,7 +425,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
 
                     }
 
-                    if (item.Id == Resource.Id.idEditCalendarModifyPrivateSwitch)
+                    if (item.Id == Resource.Id.switch_PrivateState)
                     {
 
                         if (CalendarViewModel.SelectedTempCalendar.IsPrivate != item.Checked)
@@ -433,7 +433,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
 
                             // The private flag follows the same rule: the model changes only if
                             // the switch helper accepts the new state.
-                            var status = RS_Switch.ChangeStateOnSwitch(this, Resource.Id.idEditCalendarModifyPrivateSwitch, Resource.Id.idEditCalendarModifyPrivateSwitchLabelTextView, item.Checked, GlobalConstants.SwitchText_SwitchStatusOn, GlobalConstants.SwitchText_SwitchStatusOff, CalendarViewModel.IsComponentEditable);
+                            var status = RS_Switch.ChangeStateOnSwitch(this, Resource.Id.switch_PrivateState, Resource.Id.switch_PrivateState_Label, item.Checked, GlobalConstants.SwitchText_SwitchStatusOn, GlobalConstants.SwitchText_SwitchStatusOff, CalendarViewModel.IsComponentEditable);
                             if (status)
                             {
                                 CalendarViewModel.SelectedTempCalendar.IsPrivate = item.Checked;
@@ -466,25 +466,25 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
 
                     }
 
-                    // The daily toggle flips between two recurrence types. Checked means Daily.
-                    // Unchecked means Weekly, not "no recurrence".
-                    if (item.Id == Resource.Id.idEditRecurrenceModifyRecurrenceDailyToggleButton)
+                    // The daily toggle flips between two recurrence types. Checked means every
+                    // workday (Weekly, DR 2). Unchecked means every n days (Daily, DR 1).
+                    if (item.Id == Resource.Id.Calendar_Editor_Daily_Repeat_Switch)
                     {
-                        // The toggle counts as "on" when DR equals Daily, so any other DR value
+                        // The toggle counts as "on" when DR equals Weekly, so any other DR value
                         // reads as off.
-                        if ((CalendarViewModel.SelectedTempCalendar.DR == (int)Calendar_RecurrenceType.Daily) != item.Checked)
+                        if ((CalendarViewModel.SelectedTempCalendar.DR == (int)Calendar_RecurrenceType.Weekly) != item.Checked)
                         {
 
-                            var status = RS_Switch.ChangeStateOnSwitch(this, Resource.Id.idEditRecurrenceModifyRecurrenceDailyToggleButton, Resource.Id.idEditRecurrenceModifyRecurrenceDailyLabelTextView, item.Checked, GlobalConstants.SwitchText_SwitchStatusOn, GlobalConstants.SwitchText_SwitchStatusOff, CalendarViewModel.IsComponentEditable);
+                            var status = RS_Switch.ChangeStateOnSwitch(this, Resource.Id.Calendar_Editor_Daily_Repeat_Switch, Resource.Id.Calendar_Editor_Daily_Repeat_Lbl, item.Checked, GlobalConstants.SwitchText_SwitchStatusOn, GlobalConstants.SwitchText_SwitchStatusOff, CalendarViewModel.IsComponentEditable);
                             if (status)
                             {
                                 if (item.Checked)
                                 {
-                                    CalendarViewModel.SelectedTempCalendar.DR = (int)Calendar_RecurrenceType.Daily;
+                                    CalendarViewModel.SelectedTempCalendar.DR = (int)Calendar_RecurrenceType.Weekly;
                                 }
                                 else
                                 {
-                                    CalendarViewModel.SelectedTempCalendar.DR = (int)Calendar_RecurrenceType.Weekly;
+                                    CalendarViewModel.SelectedTempCalendar.DR = (int)Calendar_RecurrenceType.Daily;
                                 }
 
                                 // SetDailyRecurring redraws the recurrence section from the new

@@ -42,6 +42,9 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
                 fragmentView_.FindViewById<Switch>(Resource.Id.switch_AllDay_CalendarEditorView_).CheckedChange += SwitchToggle_CheckedChange;
                 fragmentView_.FindViewById<ImageView>(Resource.Id.imageView_DropDownWithMenu_CalendarEditorView_).Click += DropDown_WithMenu_Click;
 
+                //Private Switch
+                fragmentView_.FindViewById<Switch>(Resource.Id.switch_PrivateState).CheckedChange += SwitchToggle_CheckedChange;
+
                 //Recurring Switch
                 fragmentView_.FindViewById<Switch>(Resource.Id.switch_RecurringPattern).CheckedChange += SwitchToggle_CheckedChange;
                 fragmentView_.FindViewById<Button>(Resource.Id.Calendar_Editor_DailyButton).Click += Button_RecurringPattern_Click;

@@ -185,6 +185,8 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
           if (BaseSystemData.System5MobileBackroundServices != null)
           {
             BaseSystemData.System5MobileBackroundServices.Foreground_UI_Area = ClientEnums.UI_Area.CalendarFragment;
+            // The user has the calendar in front of them: the notification counts from here on.
+            BaseSystemData.System5MobileBackroundServices.CalDataLayer.AllNewCalendarEntriesFromWCFCount = 0;
           }
         }
 
