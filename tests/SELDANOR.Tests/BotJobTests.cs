@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace SELDANOR.Tests
@@ -57,12 +58,14 @@ namespace SELDANOR.Tests
         {
             using (DeviceRun run = new DeviceRun().StartServer().StartDevice().LogIn())
             {
-                run.ScreenUntil("notification 0: System5Mobile: 4 message(s) received");
+                run.ScreenUntil("System5Mobile: 4 message(s) received");
                 run.Do("tab Addresses");
-                Assert.Contains("*Addresses", run.Screen());
-
-                run.Do("notification 0");
                 string screen = run.Screen();
+                Assert.Contains("*Addresses", screen);
+
+                // The addresses and calendar entries received have their own notifications beside it.
+                run.Do("notification " + screen.Split(": System5Mobile: 4 message(s) received")[0].Split("notification ").Last());
+                screen = run.Screen();
                 Assert.Contains("MainActivity fragments: MessageFragment", screen);
                 Assert.Contains("tabs: *Messages | Addresses", screen);
                 Assert.Contains("Crew change in Rotterdam", screen);

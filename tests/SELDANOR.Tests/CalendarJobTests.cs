@@ -125,7 +125,9 @@ namespace SELDANOR.Tests
                 bernd.Do("tab Config");
                 bernd.Do("tap ImageView_DropDown_ComponentDialogDescriptionTextSelector_SyncIntervCalendar");
                 bernd.Do("menu Every minute");
+                bernd.WaitFor("calendar entrie(s) received", 60);
                 bernd.Do("tab Calendar");
+                int shown = bernd.Output.Length;
 
                 anna.Do("tab Calendar");
                 Menu(anna, "New Appointment");
@@ -163,7 +165,7 @@ namespace SELDANOR.Tests
 
                 // Bernd's device receives the invitation on its own and shows it in the open calendar.
                 bernd.ScreenUntil("| Harbour visit", 90);
-                bernd.WaitFor("[notification] System5Mobile: 1 calendar entrie(s) received", 30);
+                bernd.WaitFor("[notification] System5Mobile: 1 calendar entrie(s) received", 30, shown);
                 OpenFirst(bernd);
                 screen = bernd.Screen();
                 Assert.Contains("CalendarDetailsView_TextView_LocationContent EditText \"Pier 7\"", screen);
