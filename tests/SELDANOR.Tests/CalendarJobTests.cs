@@ -43,6 +43,19 @@ namespace SELDANOR.Tests
             run.WaitFor("CalendarUpdate(\"" + DeviceRun.DeviceIdOne + "\", 20, True) -> [1]", 30, start);
         }
 
+        /// <summary>Starts a new all-day appointment on the day and turns its recurrence on.</summary>
+        private static void NewAllDaySeries(DeviceRun run, string subject, DateTime start)
+        {
+            Menu(run, "New Appointment");
+            run.Do("type editText_SubjectText_CalendarEditorView_ " + subject);
+            run.Do("check switch_AllDay_CalendarEditorView_ on");
+            run.Do("tap imageView_DropDown_StartDate_CalendarEditorView_");
+            run.Do("date " + Day(start));
+            run.Do("tap img_StopDateTime");
+            run.Do("date " + Day(start));
+            run.Do("check switch_RecurringPattern on");
+        }
+
         /// <summary>Opens the day's first appointment.</summary>
         private static void OpenFirst(DeviceRun run)
         {
@@ -285,14 +298,7 @@ namespace SELDANOR.Tests
                 DateTime start = Monday.AddDays(7);
                 run.Do("tab Calendar");
                 run.ScreenUntil("Meeting with Nordic Shipping");
-                Menu(run, "New Appointment");
-                run.Do("type editText_SubjectText_CalendarEditorView_ Dock inspection");
-                run.Do("check switch_AllDay_CalendarEditorView_ on");
-                run.Do("tap imageView_DropDown_StartDate_CalendarEditorView_");
-                run.Do("date " + Day(start));
-                run.Do("tap img_StopDateTime");
-                run.Do("date " + Day(start));
-                run.Do("check switch_RecurringPattern on");
+                NewAllDaySeries(run, "Dock inspection", start);
                 run.Do("tap Calendar_Editor_WeeklyButton");
                 run.Do("check mon_Switch on");
                 run.Do("tap Calendar_Editor_RecurringOccurrencesButton");
@@ -337,14 +343,7 @@ namespace SELDANOR.Tests
                 run.ScreenUntil("Meeting with Nordic Shipping");
                 foreach (string subject in new[] { "Fuel audit", "Crew review", "Deck round" })
                 {
-                    Menu(run, "New Appointment");
-                    run.Do("type editText_SubjectText_CalendarEditorView_ " + subject);
-                    run.Do("check switch_AllDay_CalendarEditorView_ on");
-                    run.Do("tap imageView_DropDown_StartDate_CalendarEditorView_");
-                    run.Do("date " + Day(start));
-                    run.Do("tap img_StopDateTime");
-                    run.Do("date " + Day(start));
-                    run.Do("check switch_RecurringPattern on");
+                    NewAllDaySeries(run, subject, start);
                     if (subject == "Fuel audit")
                     {
                         run.Do("tap Calendar_Editor_MonthlyButton");

@@ -22,6 +22,7 @@ namespace SELDANOR.Tests
     {
         public static readonly string Root = FindRoot();
         public const string DeviceIdOne = "358240051111110";
+        public const string DeviceIdTwo = "358240051111111";
 
         /// <summary>The phone's locale (LANG): the app shows dates and times in it.</summary>
         public static readonly CultureInfo Culture = CultureInfo.GetCultureInfo("en-US");
@@ -31,7 +32,6 @@ namespace SELDANOR.Tests
         {
             return DateTime.Today.AddHours(hour).AddMinutes(minute).ToString("t", Culture);
         }
-        public const string DeviceIdTwo = "358240051111111";
 
         private readonly List<Process> processes = new List<Process>();
         private readonly StringBuilder output = new StringBuilder();
