@@ -531,29 +531,29 @@ namespace SELDANOR.MobileData.DataObjects.Calendar
         #region ICloneable Members
 
         /// <summary>
-        /// MemberwiseClone shares list references, so each non-empty list is copied into a new
-        /// list; empty or null lists stay shared with the source.
+        /// MemberwiseClone shares list references, so each list is copied into a new list; null
+        /// lists stay null.
         /// </summary>
         public object Clone()
         {
             Calendar rec = this.MemberwiseClone() as Calendar;
             if (rec != null)
             {
-                if (Exceptions != null && Exceptions.Count > 0)
+                if (Exceptions != null)
                 {
                     // This copies the list but not the items, so the clone and the source share
                     // the same CalendarException objects.
                     rec.Exceptions = new List<CalendarException>(Exceptions);
                 }
-                if (Invitations != null && Invitations.Count > 0)
+                if (Invitations != null)
                 {
                     rec.Invitations = new List<Guid>(Invitations);
                 }
-                if (Facilities != null && Facilities.Count > 0)
+                if (Facilities != null)
                 {
                     rec.Facilities = new List<Guid>(Facilities);
                 }
-                if (Equipment != null && Equipment.Count > 0)
+                if (Equipment != null)
                 {
                     rec.Equipment = new List<Guid>(Equipment);
                 }
