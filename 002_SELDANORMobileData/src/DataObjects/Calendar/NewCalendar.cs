@@ -421,9 +421,8 @@ namespace SELDANOR.MobileData.DataObjects.Calendar
         }
 
         /// <summary>
-        /// MemberwiseClone copies every field. The four lists are then replaced with new lists, but
-        /// only when they are non-empty. Empty or null lists stay shared with the source, so adding
-        /// to an empty list on the clone also adds to the original.
+        /// MemberwiseClone copies every field. The four lists are then replaced with new lists
+        /// whenever they are not null. A null list stays null on the clone.
         /// </summary>
         public object Clone()
         {
@@ -433,13 +432,13 @@ namespace SELDANOR.MobileData.DataObjects.Calendar
             {
                 // Reading these properties may run the lazy JSON parse on this instance before the
                 // list is copied.
-                if (this.Exceptions != null && this.Exceptions.Count > 0)
+                if (this.Exceptions != null)
                     cloned.Exceptions = new List<NewCalendarException>(this.Exceptions);
-                if (this.Invitations != null && this.Invitations.Count > 0)
+                if (this.Invitations != null)
                     cloned.Invitations = new List<Guid>(this.Invitations);
-                if (this.Facilities != null && this.Facilities.Count > 0)
+                if (this.Facilities != null)
                     cloned.Facilities = new List<Guid>(this.Facilities);
-                if (this.Equipment != null && this.Equipment.Count > 0)
+                if (this.Equipment != null)
                     cloned.Equipment = new List<Guid>(this.Equipment);
             }
 
