@@ -52,6 +52,7 @@ namespace SELDANOR.MobileData.DataObjects.Client
 		/// read.
 		/// </summary>
 		private string booksBlob = string.Empty;
+		private bool booksParsed;
 
 		[DataMember]
 		[Column("RootID")]
@@ -269,15 +270,16 @@ namespace SELDANOR.MobileData.DataObjects.Client
 			{
 				// A blank or whitespace-only blob leaves the list unchanged, so an entry without
 				// stored books returns the empty list from the field initializer.
-				if (!string.IsNullOrWhiteSpace(this.BooksBlob))
+				if (!this.booksParsed && !string.IsNullOrWhiteSpace(this.BooksBlob))
 				{
-					// Parses only while the list is null or empty, so items already in memory take
-					// precedence over the blob. Blob "[]" is parsed again on every read.
+					// Parses once, and only while the list is null or empty, so items already in memory
+					// take precedence over the blob.
 					if (this.books == null || this.books.Count == 0) this.books = JsonConvert.DeserializeObject<List<Guid>>(this.BooksBlob);
+					this.booksParsed = true;
 				}
 				return this.books;
 			}
-			set { this.books = value; }
+			set { this.books = value; this.booksParsed = true; }
 		}
 
 		[Column("BooksBlob")]
