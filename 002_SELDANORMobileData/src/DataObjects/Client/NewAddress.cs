@@ -53,6 +53,7 @@ namespace SELDANOR.MobileData.DataObjects.Client
 		/// read.
 		/// </summary>
 		private string booksBlob = string.Empty;
+		private bool booksBlobRead;
 
 		[DataMember]
 		[Column("RootID")]
@@ -270,23 +271,24 @@ namespace SELDANOR.MobileData.DataObjects.Client
 			{
 				// A blank or whitespace-only blob leaves the in-memory list as it is, so an entry
 				// with no stored books returns the empty list from the field initializer.
-				if (!string.IsNullOrWhiteSpace(this.BooksBlob))
+				if (!this.booksBlobRead && !string.IsNullOrWhiteSpace(this.BooksBlob))
 				{
 					// Deserializes only while the list is null or empty, so items already present
-					// win over the blob. An empty list with blob "[]" re-parses on every read and
-					// still returns an empty list.
+					// win over the blob. Each blob value is read at most once, so an empty list
+					// with blob "[]" still returns an empty list.
 					if (this.books == null || this.books.Count == 0) this.books = JsonConvert.DeserializeObject<List<Guid>>(this.BooksBlob);
+					this.booksBlobRead = true;
 				}
 				return this.books;
 			}
-			set { this.books = value; }
+			set { this.books = value; this.booksBlobRead = true; }
 		}
 
 		[Column("BooksBlob")]
 		public string BooksBlob
 		{
 			get { return booksBlob; }
-			set { booksBlob = value; }
+			set { booksBlob = value; booksBlobRead = false; }
 		}
 
 		/// <summary>
