@@ -208,22 +208,22 @@ namespace SELDANOR.MobileData.DataObjects.Comm
 
       if (m != null)
       {
-        // Only non-empty lists get a copy of their own. An empty list stays shared, so adding to
-        // it on one object also shows on the other.
-        if (Rcpt != null && Rcpt.Count > 0)
+        // Each non-null list gets a copy of its own, so adding to it on one object does not
+        // show on the other.
+        if (Rcpt != null)
         {
           // The new list holds the same MessageRcpt objects, so editing a recipient affects both
           // messages.
           m.Rcpt = new List<MessageRcpt>(Rcpt);
         }
 
-        if (AttachNames != null && AttachNames.Count > 0)
+        if (AttachNames != null)
 		{
 			m.AttachNames = new List<MessageAttachName>(AttachNames);
 		}
 
 		// Reading Books here may first fill this message's list from BooksBlob.
-		if (this.Books != null && this.Books.Count > 0)
+		if (this.Books != null)
 		{
 			m.Books = new List<Guid>(this.Books);
 		}
