@@ -576,6 +576,7 @@ namespace SELDANOR.MobileApps.Data.Base
                 var pIntent = PendingIntent.GetService(activity, 0, intend, 0);
                 var alarmManager = (AlarmManager)activity.GetSystemService(Context.AlarmService);
                 alarmManager.SetRepeating(AlarmType.ElapsedRealtimeWakeup, triggerAtMillis, intervalInMilliSec, pIntent);
+                result = true;
             }
             catch (System.Exception ex)
             {
