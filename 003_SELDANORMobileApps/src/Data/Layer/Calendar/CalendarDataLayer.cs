@@ -114,6 +114,7 @@ namespace SELDANOR.MobileApps.Data.Layer.Calendar
                         }
 
                         //Map Exceptions
+                        if (item.Exceptions != null)
                         foreach (global::SELDANOR.MobileApps.AndroidWCFService.CalendarException i in item.Exceptions)
                         {
                             global::SELDANOR.MobileData.DataObjects.Calendar.CalendarException exception = new global::SELDANOR.MobileData.DataObjects.Calendar.CalendarException();
