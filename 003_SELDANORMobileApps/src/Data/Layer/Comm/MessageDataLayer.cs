@@ -176,9 +176,9 @@ namespace SELDANOR.MobileApps.Data.Layer.Comm
                         messageObject.MapFromWCFObject(msgObject);
                         messageObject.HtmlText = DataUtil.SetHtmlAsReadOnly(msgObject.HtmlText);
 
-                        // Rcpt, AttachNames and Books are looped with no null check here, unlike
-                        // in SetMessageFromWCFObject; a message with a null collection throws, is
-                        // caught below, and the whole batch is dropped.
+                        // Null Rcpt, AttachNames and Books arrays are skipped here, as in
+                        // SetMessageFromWCFObject.
+                        if (msgObject.Rcpt != null)
                         foreach (var rcpt in msgObject.Rcpt)
                         {
                             MessageRcpt msgRcpt = new MessageRcpt();
@@ -186,12 +186,14 @@ namespace SELDANOR.MobileApps.Data.Layer.Comm
                             messageObject.Rcpt.Add(msgRcpt);
                         }
 
+                        if (msgObject.AttachNames != null)
                         foreach (var attachObject in msgObject.AttachNames)
                         {
                             MessageAttachName msgAttach = new MessageAttachName();
                             msgAttach.MapFromWCFObject(attachObject);
                             messageObject.AttachNames.Add(msgAttach);
                         }
+                        if (msgObject.Books != null)
                         foreach (var bookGuid in msgObject.Books)
                         {
                             messageObject.Books.Add(bookGuid);
@@ -380,15 +382,18 @@ namespace SELDANOR.MobileApps.Data.Layer.Comm
 			try
 			{
 				// Order matters. With replaceOnStorage the database is written first, and the
-				// in-memory cache is updated only if that write succeeded. The result is true only
-				// when both steps succeed.
+				// in-memory cache is updated only if that write succeeded. The result reflects the
+				// database write; a message not yet cached is added to a loaded cache.
 				if (replaceOnStorage)
 				{
 					result = InsertOrReplaceMessageOnLocalStorage(newMessage);
 
 					if (result)
 					{
-						result = InsertOrReplaceMessageOnBackroundService(newMessage);
+						if (!InsertOrReplaceMessageOnBackroundService(newMessage) && AllMessages != null)
+						{
+							AllMessages.Add(newMessage);
+						}
 					}
 
 				}
@@ -418,14 +423,11 @@ namespace SELDANOR.MobileApps.Data.Layer.Comm
 			bool result = false;
 			try
 			{
-				// The cache entry is removed before the database row. If the message is not
-				// cached, nothing is deleted from storage and false is returned.
-				result = DeleteMessageOnBackroundService(message);
+				// The cache entry is removed before the database row. The row is deleted whether
+				// or not the message was cached, and the result reflects the storage delete.
+				DeleteMessageOnBackroundService(message);
 
-				if (result)
-				{
-					result = DeleteMessageOnLocalStorage(message);
-				}
+				result = DeleteMessageOnLocalStorage(message);
 
 			}
 			catch (Exception ex)
@@ -446,12 +448,9 @@ namespace SELDANOR.MobileApps.Data.Layer.Comm
 			bool result = false;
 			try
 			{
-				result = DeleteMessageOnBackroundService(id);
+				DeleteMessageOnBackroundService(id);
 
-				if (result)
-				{
-					result = DeleteMessageOnLocalStorage(id);
-				}
+				result = DeleteMessageOnLocalStorage(id);
 
 			}
 			catch (Exception ex)
