@@ -126,6 +126,7 @@ namespace SELDANOR.MobileApps.Data.Layer.Comm
             {
                 string message = string.Format("Error in MessageDataLayer.SetNewMessageToWCFObject: {0}" + Environment.NewLine + "{1}", ex.Message, ex.StackTrace);
                 BaseSystemData.ExceptionLayer.CreateExceptionNotification(message, true);
+                source = null;
             }
             return source;
         }
