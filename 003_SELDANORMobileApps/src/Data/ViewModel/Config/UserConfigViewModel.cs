@@ -38,7 +38,7 @@ namespace SELDANOR.MobileApps.Data.ViewModel.Config
         public static Orientation SavedDeviceOrientation { get { return savedDeviceOrientation; } set { savedDeviceOrientation = value; } }
         private static Orientation savedDeviceOrientation = Orientation.Portrait;
 
-        public static SELDANOR.MobileData.DataObjects.Config.UserConfig UserConfig { get { return userConfig; } set { userConfig = value; } }
+        public static SELDANOR.MobileData.DataObjects.Config.UserConfig UserConfig { get { return userConfig; } set { userConfig = value; userAccessBooks = null; } }
         private static SELDANOR.MobileData.DataObjects.Config.UserConfig userConfig = null;
 
         public static bool IsUserConfigDataLoaded { get { return isUserConfigDataLoaded; } set { isUserConfigDataLoaded = value; } }
@@ -50,9 +50,9 @@ namespace SELDANOR.MobileApps.Data.ViewModel.Config
         {
             get
             {
-                // Built once, on first access, from the UserConfig current at that time; later
-                // changes to UserConfig or its book lists are not reflected here. Throws if
-                // UserConfig is null on first access.
+                // Built on first access after UserConfig was last set, from that UserConfig; later
+                // changes to its book lists are not reflected here. Throws if
+                // UserConfig is null at that time.
                 if (userAccessBooks == null)
                 {
                     userAccessBooks = new Dictionary<string, List<IAccessBook>>();
@@ -492,7 +492,7 @@ namespace SELDANOR.MobileApps.Data.ViewModel.Config
                     userCfg.SendGroups.Add(sg);
                 }
 
-                // Replacing UserConfig does not rebuild UserAccessBooks if it was already created.
+                // Replacing UserConfig makes UserAccessBooks rebuild on its next access.
                 UserConfig = userCfg;
                 status = true;
             }
