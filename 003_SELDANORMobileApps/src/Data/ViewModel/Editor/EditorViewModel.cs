@@ -1122,21 +1122,23 @@ namespace SELDANOR.MobileApps.Data.ViewModel.Editor
 
         /// <summary>
         /// Queues the current message for sending on a thread-pool thread. This call returns at
-        /// once, and the work reads the static NewMessage when it runs. Changing or clearing
-        /// NewMessage before then changes what is sent.
+        /// once. The message is taken when this is called, so a message composed afterwards is
+        /// neither sent nor cleared by this work.
         /// </summary>
         public static void SetNewMessageToTransferQueue()
         {
             try
             {
+                NewMessage messageToSend = NewMessage;
+
                 //Create async task to prevent screen lock on large message attchments and long datatransfer
                 ThreadPool.QueueUserWorkItem(new WaitCallback(oSF =>
                 {
                     try
                     {
-                        // If the message is null by the time the work runs, nothing is queued and
+                        // If there was no message when this was called, nothing is queued and
                         // nothing is reported.
-                        if (NewMessage != null)
+                        if (messageToSend != null)
                         {
                             //Set TransferQueue
                             SELDANOR.MobileData.Enums.Action action = SELDANOR.MobileData.Enums.Action.Rec_Send;
@@ -1145,11 +1147,11 @@ namespace SELDANOR.MobileApps.Data.ViewModel.Editor
                             // Reply is checked before forward, so a message with both flags is
                             // logged as a reply. The description is only log text for the transfer
                             // queue.
-                            if (NewMessage.IsReply)
+                            if (messageToSend.IsReply)
                             {
                                 actionDescriptionEnglish = GlobalConstants.DescriptionForTQLogs_ReplyMessageTo;
                             }
-                            else if (NewMessage.IsForward)
+                            else if (messageToSend.IsForward)
                             {
                                 actionDescriptionEnglish = GlobalConstants.DescriptionForTQLogs_ForwardMessageTo;
                             }
@@ -1158,23 +1160,23 @@ namespace SELDANOR.MobileApps.Data.ViewModel.Editor
                                 actionDescriptionEnglish = GlobalConstants.DescriptionForTQLogs_NewMessageTo;
                             }
 
-                            if (NewMessage.NewRcpt != null && NewMessage.NewRcpt.Count > 0)
+                            if (messageToSend.NewRcpt != null && messageToSend.NewRcpt.Count > 0)
                             {
                                 // Only the first recipient's name is added to the log description.
-                                actionDescriptionEnglish += NewMessage.NewRcpt.FirstOrDefault().Name;
+                                actionDescriptionEnglish += messageToSend.NewRcpt.FirstOrDefault().Name;
                             }
 
                             // The queue entry is written before the message is stored. The steps
                             // below, including local storage and starting transfer, run only when
                             // the entry was created.
-                            if (BaseSystemData.System5MobileBackroundServices.TransqDataLayer.SetTransferQueue(action, Rec_Type.Message, NewMessage.ID, Guid.Empty, Guid.Empty, actionDescriptionEnglish))
+                            if (BaseSystemData.System5MobileBackroundServices.TransqDataLayer.SetTransferQueue(action, Rec_Type.Message, messageToSend.ID, Guid.Empty, Guid.Empty, actionDescriptionEnglish))
                             {
                                 //Update DataObject           
-                                UpdateNewMessageWithActualBaseDate(NewMessage);
+                                UpdateNewMessageWithActualBaseDate(messageToSend);
 
-                                if (NewMessage.NewRcpt != null && NewMessage.NewRcpt.Count > 0)
+                                if (messageToSend.NewRcpt != null && messageToSend.NewRcpt.Count > 0)
                                 {
-                                    foreach (NewMessageRcpt item in NewMessage.NewRcpt)
+                                    foreach (NewMessageRcpt item in messageToSend.NewRcpt)
                                     {
                                         UpdateNewMessageWithActualBaseDate(item);
                                     }
@@ -1183,7 +1185,7 @@ namespace SELDANOR.MobileApps.Data.ViewModel.Editor
                                 // The individual-recipient setting is copied onto the message at
                                 // send time, so changes after this point do not affect this
                                 // message.
-                                NewMessage.IndividualMessages = IndividualRcpt;
+                                messageToSend.IndividualMessages = IndividualRcpt;
 
                                 bool attachmentResult = false;
 
@@ -1196,16 +1198,26 @@ namespace SELDANOR.MobileApps.Data.ViewModel.Editor
 
                                     if (attachInfo != null)
                                     {
-                                        if (InsertAttachInfoToMessage(attachInfo))
+                                        if (attachInfo.Count > 0)
                                         {
+                                            if (messageToSend.NewAttachInfo == null)
+                                            {
+                                                messageToSend.NewAttachInfo = new List<NewMessageAttachInfo>();
+                                            }
+                                            messageToSend.NewAttachInfo.AddRange(attachInfo);
                                             attachmentResult = true;
                                         }
                                     }
                                 }
                                 if (AttachmentsViewModel.NewMessageAttachments != null)
                                 {
-                                    if (InsertNewAttachToMessage(AttachmentsViewModel.NewMessageAttachments))
+                                    if (AttachmentsViewModel.NewMessageAttachments.Count > 0)
                                     {
+                                        if (messageToSend.NewAttachments == null)
+                                        {
+                                            messageToSend.NewAttachments = new List<NewMessageAttach>();
+                                        }
+                                        messageToSend.NewAttachments.AddRange(AttachmentsViewModel.NewMessageAttachments);
                                         attachmentResult = true;
                                     }
                                 }
@@ -1219,13 +1231,15 @@ namespace SELDANOR.MobileApps.Data.ViewModel.Editor
                                 }
 
                                 //Store DataObject in Local Storage
-                                if (BaseSystemData.System5MobileBackroundServices.NewMsgDataLayer.SetNewMessageToLocalStorage(NewMessage))
+                                if (BaseSystemData.System5MobileBackroundServices.NewMsgDataLayer.SetNewMessageToLocalStorage(messageToSend))
                                 {
                                     // The editor state is cleared only after the message is
-                                    // stored. If storing fails, NewMessage stays set and the
-                                    // transfer is not started.
-                                    NewMessage = null;
-                                    PreventOverrideMessage = false;
+                                    // stored, and only while it still holds this message. If
+                                    // storing fails, the transfer is not started.
+                                    if (Interlocked.CompareExchange(ref newMessage, null, messageToSend) == messageToSend)
+                                    {
+                                        PreventOverrideMessage = false;
+                                    }
 
                                     DeviceConfig deviceConfig = BaseSystemData.DeviceData;
 
