@@ -656,6 +656,14 @@ namespace SELDANOR.MobileApps.Services.Backround
                     System5ServiceInfoLogs = new List<Data.DataObjects.DeviceSystem.InfoLogs>();
                 }
 
+                // The timers are static and outlive this instance, so they are stopped here; the
+                // next start creates new ones bound to the new instance.
+                foreach (System.Timers.Timer timer in new[] { MainTimer, MessageTimer, AddressTimer, CalendarTimer, DeletedObjectsTimer, TransferQueueTimer })
+                {
+                    timer?.Dispose();
+                }
+                MainTimer = MessageTimer = AddressTimer = CalendarTimer = DeletedObjectsTimer = TransferQueueTimer = null;
+
             }catch (Exception exp)
             {
                 ExceptionHandling("Error in SELDANOR.MobileApps.Services.Backround.System5Service.OnDestroy: ", exp);
@@ -1834,10 +1842,12 @@ namespace SELDANOR.MobileApps.Services.Backround
                         }
 
                         string resultSaveRec = string.Empty;
+                        List<SELDANOR.MobileData.DataObjects.Comm.Message> savedMessages = new List<SELDANOR.MobileData.DataObjects.Comm.Message>();
                         foreach (var rm in newMessages)
                         {
                             //Save Messages
                             if (MsgDataLayer.SaveRecordWithChildren(rm, true)){
+                                savedMessages.Add(rm);
                                 resultSaveRec = resultSaveRec + "Doc-No: " + rm.ReferencenNo.ToString() + " saved" + Environment.NewLine;
                             }
                             else {
@@ -1853,7 +1863,7 @@ namespace SELDANOR.MobileApps.Services.Backround
                         string deviceId_ = GetDeviceID();
 
                         //Send MessageConfirmation
-                        if (MsgDataLayer.SendStateOfReceivedMessages(deviceId_, newMessages))
+                        if (savedMessages.Count > 0 && MsgDataLayer.SendStateOfReceivedMessages(deviceId_, savedMessages))
                         {
                             BaseSystemData.InformationLayer.AddToInfoLogs(MsgDataLayer.MessageInfoLogs, received + " received messages are confirmed (Server)", false);
                         }
