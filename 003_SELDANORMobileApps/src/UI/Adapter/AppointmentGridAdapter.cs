@@ -306,6 +306,7 @@ namespace SELDANOR.MobileApps.UI.Adapter
                     // AlignParentRight once it has been set.
                     layoutParams.AddRule(LayoutRules.AlignParentRight);
 
+                    textBlock_row_subject.Text = selectedAppointment_.Subject;
                     if (BaseSystemData.System5MobileBackroundServices != null)
                     {
                         List<SELDANOR.MobileData.DataObjects.Calendar.Calendar> allCalendars = BaseSystemData.System5MobileBackroundServices.CalDataLayer.AllCalendarEntries;
