@@ -121,8 +121,9 @@ namespace SELDANOR.MobileApps.UI.Adapter
         view.FindViewById<TextView>(Resource.Id.Subject).Text = DraftEntries[position].Subject;
         view.FindViewById<TextView>(Resource.Id.Text).Text = DraftEntries[position].Text;
 
-        // Only matching rows get a color. A recycled row that was gray stays gray, because nothing
-        // resets the background for unselected rows.
+        // Every row first gets its alternating color, so a recycled row loses an old gray, and then
+        // the matching row is painted gray.
+        view = SetBackroundColorForEachRowInGridView(view, position);
         view = SetBackroundColorToSelectedMessage(view, position);
       
       } 
