@@ -161,7 +161,7 @@ namespace SELDANOR.MobileApps.UI.Adapter
             View view = convertView; // re-use an existing view, if one is available
             if (view == null) // otherwise create a new one
             {
-                view = context.LayoutInflater.Inflate(Resource.Layout.MessageItem, null);
+                view = (context != null ? context.LayoutInflater : LayoutInflater.From(parent.Context)).Inflate(Resource.Layout.MessageItem, null);
             }
 
             try
