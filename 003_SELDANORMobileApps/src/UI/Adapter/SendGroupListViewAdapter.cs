@@ -83,8 +83,7 @@ namespace SELDANOR.MobileApps.UI.Adapter
                 view.FindViewById<TextView>(Resource.Id.base_column_element).Text = sendGroupList[position].Name;
                 view.FindViewById<TextView>(Resource.Id.second_column_element).Text = sendGroupList[position].Address;
 
-                // Only the selected row is coloured here, so an unselected recycled view keeps the
-                // background it was last given.
+                // The selected row is coloured here; any other row has its background cleared.
                 view = this.SetBackroundColorToSelectedAddress(view, position);
             }
             catch (Exception ex)
@@ -137,18 +136,19 @@ namespace SELDANOR.MobileApps.UI.Adapter
         }
 
         /// <summary>
-        /// Matches on ID; nothing changes when no group is selected.
+        /// Matches on ID; rows that do not match get a transparent background.
         /// </summary>
         private View SetBackroundColorToSelectedAddress(View view, Int32 position)
         {
             try
             {
-                if (this.selectedSendGroup != null)
+                if (this.selectedSendGroup != null && this.selectedSendGroup.ID == this.sendGroupList[position].ID)
                 {
-                    if (this.selectedSendGroup.ID == this.sendGroupList[position].ID)
-                    {
-                        view.FindViewById<RelativeLayout>(Resource.Id.RelativeLayout_gridview).SetBackgroundColor(Color.LightGray);
-                    }
+                    view.FindViewById<RelativeLayout>(Resource.Id.RelativeLayout_gridview).SetBackgroundColor(Color.LightGray);
+                }
+                else
+                {
+                    view.FindViewById<RelativeLayout>(Resource.Id.RelativeLayout_gridview).SetBackgroundColor(Color.Transparent);
                 }
             }
             catch (Exception ex)
