@@ -160,9 +160,18 @@ namespace SELDANOR.MobileApps.UI.Controls
                             // Do the first action in the background thread
                             if (firstAction != null)
                             {
-                                // An exception here is caught below, so the dialog stays shown and
-                                // the second action never runs.
-                                firstAction();
+                                // An exception here is logged, and the dialog is still dismissed and
+                                // the second action still runs.
+                                try
+                                {
+                                    firstAction();
+                                }
+                                catch (Exception ex)
+                                {
+                                    string error = "Error in SELDANOR.MobileApps.UI.Controls.RS_ProgressDialog.CreateProgressDialogAndRepeatActionUntilConditionsSuccessful (first action): "
+                                        + ex.Message + System.Environment.NewLine + ex.StackTrace;
+                                    BaseSystemData.ExceptionLayer.CreateExceptionNotification(error, true);
+                                }
                             }
 
                             if (parentActivity != null)
