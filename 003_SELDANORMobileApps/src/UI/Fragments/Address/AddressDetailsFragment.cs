@@ -1341,7 +1341,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Address
                     }
 
                     //Add Communcation-Numbers in table + get single columns;
-                    if (selectedAddress_.Comms == null || selectedAddress_.Comms.Count == 0)
+                    if (!IsEditMode && (selectedAddress_.Comms == null || selectedAddress_.Comms.Count == 0))
                     {
                         selectedAddress_.Comms = AdressesViewModel.GetCommNumberListFromAddressById(selectedAddress_.ID);
 
