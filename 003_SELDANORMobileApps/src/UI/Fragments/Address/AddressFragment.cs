@@ -261,6 +261,8 @@ namespace SELDANOR.MobileApps.UI.Fragments.Address
                                 ((ProgressDialog)((MainActivity)Activity).ProgressDialog).Show();
                             }
 
+                            Activity activity = Activity;
+
                             ThreadPool.QueueUserWorkItem(oSF =>
                             {
                                 try
@@ -323,11 +325,11 @@ namespace SELDANOR.MobileApps.UI.Fragments.Address
                                     // progress dialog shown for the first visit is always
                                     // dismissed. It uses the dataActionDefinition value captured
                                     // by this lambda, which the worker has updated.
-                                    Activity.RunOnUiThread(() =>
+                                    activity.RunOnUiThread(() =>
                                     {
                                         try
                                         {
-                                            ((ProgressDialog)((MainActivity)Activity).ProgressDialog).Dismiss();
+                                            ((ProgressDialog)((MainActivity)activity).ProgressDialog).Dismiss();
 
                                             // Only the value 4 leads to the "no local addresses"
                                             // toast. Any other final value closes the dialog
@@ -716,6 +718,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Address
                         // SearchModeAndForceToSelectNoFilterData stops a second redraw here.
                         if ((length == 0) && (!AdressesViewModel.SearchMode.Equals(ClientEnums.SearchMode_AddressMain.SearchModeAndForceToSelectNoFilterData)))
                         {
+                            AdressesViewModel.SearchMode = ClientEnums.SearchMode_AddressMain.SearchModeAndForceToSelectNoFilterData;
                             AdressesViewModel.FilteredAdresses = new List<SELDANOR.MobileData.DataObjects.Client.Address>();
                             OnCreateGridView_SearchAndFilterConditions(Data.Base.ClientEnums.SelectedPosition_GridView.First_Record);
                         }
@@ -1172,10 +1175,10 @@ namespace SELDANOR.MobileApps.UI.Fragments.Address
                         foreach (string property in properties)
                         {
                             // Each name in PropertiesToSearch is read through reflection and
-                            // matched as a lower-case substring. A name the Address type lacks, or
-                            // a property whose value is null, throws here. The exception is caught
-                            // below, and the search is abandoned.
-                            string data = address.GetType().GetProperty(property).GetValue(address, null).ToString().ToLower();
+                            // matched as a lower-case substring. A null value is read as an empty
+                            // string. A name the Address type lacks throws here. The exception is
+                            // caught below, and the search is abandoned.
+                            string data = Convert.ToString(address.GetType().GetProperty(property).GetValue(address, null)).ToLower();
 
                             // An address is added at most once, on its first matching property.
                             // The second check can only hold when the first one does.
