@@ -193,11 +193,18 @@ namespace SELDANOR.MobileApps.UI.Fragments.Bot
                                          // Blocking call on the worker thread; it is expected to
                                          // fill BotViewModel.WebChatConnectionData before
                                          // DrawBotWebView loads it.
-                                         BaseSystemData.System5MobileBackroundServices.GetWebChatConnectionData();
+                                         var backgroundServices = BaseSystemData.System5MobileBackroundServices;
+                                         if (backgroundServices != null)
+                                         {
+                                             backgroundServices.GetWebChatConnectionData();
+                                         }
 
                                          Action UIAction = delegate ()
                                          {
-                                             DrawBotWebView(); // Draw the WebView with the correct parameters...
+                                             if (backgroundServices != null)
+                                             {
+                                                 DrawBotWebView(); // Draw the WebView with the correct parameters...
+                                             }
 
                                              // Only this branch dismisses the progress dialog,
                                              // after the fetch completes.
@@ -221,7 +228,10 @@ namespace SELDANOR.MobileApps.UI.Fragments.Bot
                                          RS_Notification.CreateAlertNotification(this.Activity, ClientEnums.Notification_State.Exception, GlobalConstants.Error_ConnectionToTheNetwork);
 
                                          // Do this even if the webservice is down, so that we can reuse the data from the view model...
-                                         DrawBotWebView(); // Draw the WebView with the correct parameters...
+                                         if (BotViewModel.BotWebView != null)
+                                         {
+                                             DrawBotWebView(); // Draw the WebView with the correct parameters...
+                                         }
                                      };
                                      DataUtil.RunActionOnUiThread(this.Activity, UIAction);
                                  }
