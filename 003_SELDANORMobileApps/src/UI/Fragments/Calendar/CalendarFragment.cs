@@ -237,6 +237,8 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
         }
         else if (BaseSystemData.System5MobileBackroundServicesConnection.IsConnected)
         {
+          MainActivity mainActivity = (MainActivity)Activity;
+
           if (CalendarViewModel.FirstTimeCheck)
           {
             ((MainActivity)Activity).ProgressDialog.Show();
@@ -297,11 +299,11 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
             {
               // This runs in finally so the progress dialog is always dismissed, even when the
               // wait above throws.
-              Activity.RunOnUiThread(() =>
+              mainActivity.RunOnUiThread(() =>
               {
                 try
                 {
-                  ((MainActivity)Activity).ProgressDialog.Dismiss();
+                  mainActivity.ProgressDialog.Dismiss();
 
                   // State 4 means nothing is stored locally, so only a toast is shown. States 1
                   // and 2 build the view. Any other value, including a timeout, leaves the view as
@@ -916,10 +918,10 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
 
             foreach (string propertie in properties)
             {
-              // Each name in PropertiesToSearch must be a public property of Appointment with a
-              // non-null value. Otherwise the exception aborts the whole filter and an empty or
-              // partial list is returned.
-              string propertieValue = ((object)appointment).GetType().GetProperty(propertie).GetValue(appointment, null).ToString().ToLower();
+              // Each name in PropertiesToSearch must be a public property of Appointment; a null
+              // value counts as empty text. Otherwise the exception aborts the whole filter and an
+              // empty or partial list is returned.
+              string propertieValue = Convert.ToString(((object)appointment).GetType().GetProperty(propertie).GetValue(appointment, null)).ToLower();
 
               // Contains already covers StartsWith, so a single substring match, ignoring case,
               // keeps the appointment. The break stops it from being added twice.
@@ -1223,7 +1225,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
               // Unlike the grid filter, this search has no minimum length, and it reads the full
               // text. A matching list replaces FilteredAppointments and redraws the grid. If
               // nothing matches, the grid's adapter stays detached.
-              string propertieValue = ((object)appointment).GetType().GetProperty(propertie).GetValue(appointment, null).ToString().ToLower();
+              string propertieValue = Convert.ToString(((object)appointment).GetType().GetProperty(propertie).GetValue(appointment, null)).ToLower();
 
               if (propertieValue.Contains(searchString) || (propertieValue.Contains(" " + searchString)))
               {
