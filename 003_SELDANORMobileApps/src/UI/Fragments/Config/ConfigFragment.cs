@@ -542,6 +542,9 @@ namespace SELDANOR.MobileApps.UI.Fragments.Config
                             //CreateExceptionMessage exception
                             string exception = "Error in SELDANOR.MobileApps.UI.Fragments.Config.ConfigFragment.Button_Action_LoadConfig_Click: " + ex.Message + System.Environment.NewLine + ex.StackTrace;
                             BaseSystemData.ExceptionLayer.CreateExceptionNotification(exception, true);
+
+                            //Close progressbar
+                            mainActivity_.RunOnUiThread(() => mainActivity_.ProgressDialog.Dismiss());
                         }
                     });
 				}
