@@ -145,8 +145,9 @@ namespace SELDANOR.MobileApps.UI.Fragments.Config
 			  ((MainActivity)Activity).ProgressDialog.Show();
       
 			  // Loading runs on a pool thread so storage access does not block the UI; the
-			  // progress dialog shown before is dismissed only from the UI callback, so a throw in
-			  // SetInfoLogsFromLocalStorage leaves it open.
+			  // progress dialog shown before is dismissed from the UI callback, or on the UI
+			  // thread when SetInfoLogsFromLocalStorage throws.
+			  MainActivity loadingActivity_ = (MainActivity)Activity;
 			  ThreadPool.QueueUserWorkItem(oSF =>
 			  {
 			    try
@@ -180,6 +181,17 @@ namespace SELDANOR.MobileApps.UI.Fragments.Config
 			    {
 			      string exceptionMessage = "Error in " + GetType().FullName + ".GetInfoLogsFromLocalStorage (Thread Pool): " + exp.Message + Environment.NewLine + exp.StackTrace;
 			      BaseSystemData.ExceptionLayer.CreateExceptionNotification(exceptionMessage, true);
+			      loadingActivity_.RunOnUiThread(() =>
+			      {
+			        try
+			        {
+			          loadingActivity_.ProgressDialog.Dismiss();
+			        }
+			        catch (Exception dismissExp)
+			        {
+			          Log.Error(GetType().FullName + ".GetInfoLogsFromLocalStorage (Dismiss)", dismissExp.Message + Environment.NewLine + dismissExp.StackTrace);
+			        }
+			      });
 			    }
 			  });
 			}
