@@ -252,6 +252,8 @@ namespace SELDANOR.MobileApps.UI.Fragments.Draft
                     // shown.
                     if (!String.IsNullOrEmpty(draftMessage.HtmlText) || !String.IsNullOrEmpty(draftMessage.Text))
                     {
+                        layout_DraftMessage_bodyContainer.Visibility = ViewStates.Visible;
+
                         //View html formated text as html
                         if (!String.IsNullOrEmpty(draftMessage.HtmlText))
                         {
