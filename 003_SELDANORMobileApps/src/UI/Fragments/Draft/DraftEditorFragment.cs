@@ -1216,7 +1216,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Draft
                                 // reflection, so each name in PropertiesToSearch must be a
                                 // readable property of Address. The value is lower-cased to match
                                 // the lower-cased input.
-                                string property = adressEntry.GetType().GetProperty(propertyToSearch).GetValue(adressEntry, null).ToString().ToLower();
+                                string property = (adressEntry.GetType().GetProperty(propertyToSearch).GetValue(adressEntry, null)?.ToString() ?? string.Empty).ToLower();
 
                                 // A hit must be at the start of the value or directly after a
                                 // space, so it matches word starts only. Example: "ann" matches
@@ -1318,8 +1318,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Draft
                     }
                     else
                     {
-                        // This call runs before sendGroups is checked for null below.
-                        var sendGroup = sendGroups.FirstOrDefault();
+                        var sendGroup = sendGroups?.FirstOrDefault();
                         if (sendGroup != null)
                         {
                             sendGroupID_ = sendGroup.ID;
