@@ -1028,7 +1028,17 @@ namespace SELDANOR.MobileApps.UI.Fragments.Filing
                         // Fetches the message with the HTML flag set to true, off the UI thread.
                         // The result replaces SelectedMessage, so later menu actions and resumes
                         // use the reloaded copy.
-                        Message htmlMessage_ = FolderViewModel.getInstance().GetMessage(FolderViewModel.getInstance().SelectedMessage.ID, true);
+                        Message htmlMessage_ = null;
+
+                        try
+                        {
+                            htmlMessage_ = FolderViewModel.getInstance().GetMessage(FolderViewModel.getInstance().SelectedMessage.ID, true);
+                        }
+                        catch (Exception ex)
+                        {
+                            string executeProblemDescription = "Error in SELDANOR.MobileApps.UI.Fragments.Message.FolderEntrieDetailsFragment.ActionMessageDetailsPopupMenu_MenuItemClick (Thread): " + ex.Message + Environment.NewLine + ex.StackTrace;
+                            SELDANOR.MobileApps.Data.Base.BaseSystemData.ExceptionLayer.CreateExceptionNotification(executeProblemDescription);
+                        }
 
                         if (htmlMessage_ != null)
                         {
@@ -1072,6 +1082,10 @@ namespace SELDANOR.MobileApps.UI.Fragments.Filing
                             };
 
                             DataUtil.RunActionOnUiThread(Activity, action);
+                        }
+                        else
+                        {
+                            DataUtil.RunActionOnUiThread(Activity, () => ((MainActivity)Activity).ProgressDialog.Dismiss());
                         }
                     });
                 }
