@@ -451,8 +451,8 @@ namespace SELDANOR.MobileApps.UI.Fragments.Filing
                     FolderViewModel.getInstance().SelectedFolderEntrie = property.GetValue(item, null) as FolderAndStorageEntries;
                     ((MainActivity)Activity).ProgressDialog.Show();
 
-                    // If GetMessage throws, no UI callback is posted, and the progress dialog
-                    // shown above stays open.
+                    // If GetMessage throws, the catch block below posts a UI callback that closes
+                    // the progress dialog shown above.
                     ThreadPool.QueueUserWorkItem(delegate(object FilingThread_GetMessage)
                            {
                                try
@@ -489,6 +489,22 @@ namespace SELDANOR.MobileApps.UI.Fragments.Filing
                                {
                                    string message = "Error in SELDANOR.MobileApps.UI.Fragments.Message.MessageFragment.GridView_ItemClick (ThreadPool): " + ex.Message + Environment.NewLine + ex.StackTrace;
                                    BaseSystemData.ExceptionLayer.CreateExceptionNotification(message, true);
+
+                                   Activity activity = Activity;
+                                   if (activity != null)
+                                   {
+                                       activity.RunOnUiThread(delegate()
+                                       {
+                                           try
+                                           {
+                                               ((MainActivity)activity).ProgressDialog.Dismiss();
+                                           }
+                                           catch (System.Exception dismissEx)
+                                           {
+                                               BaseSystemData.ExceptionLayer.CreateExceptionNotification("Error in SELDANOR.MobileApps.UI.Fragments.Message.MessageFragment.GridView_ItemClick (Dismiss): " + dismissEx.Message, true);
+                                           }
+                                       });
+                                   }
                                }                       
                            });
                 }
