@@ -196,7 +196,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Filing
                 // runs.
                 TreeView = View.FindViewById<LinearLayout>(Resource.Id.treeView);
 
-                if (TreeNode != null)
+                if (TreeNode != null && TreeNode.Nodes.Count > 0)
                 {
                     DrawRootTreeView();
                 }
@@ -686,9 +686,33 @@ namespace SELDANOR.MobileApps.UI.Fragments.Filing
                 // during the redraw.
                 treeNode.ToggleStatusImgByState();
 
-                CreateChildreenNodes(treeNode);
+                var activity = Activity;
 
-                DrawRootTreeView();
+                ThreadPool.QueueUserWorkItem(expandNodeThread =>
+                {
+                    try
+                    {
+                        CreateChildreenNodes(treeNode);
+
+                        activity?.RunOnUiThread(() =>
+                        {
+                            try
+                            {
+                                DrawRootTreeView();
+                            }
+                            catch (Exception ex)
+                            {
+                                var exceptionMessage = "Error in SELDANOR.MobileApps.UI.Fragments.Filing.FolderFragment.ExpandNode (RunOnUiThread): " + ex.Message + System.Environment.NewLine + ex.StackTrace;
+                                BaseSystemData.ExceptionLayer.CreateExceptionNotification(exceptionMessage, true);
+                            }
+                        });
+                    }
+                    catch (Exception ex)
+                    {
+                        var exceptionMessage = "Error in SELDANOR.MobileApps.UI.Fragments.Filing.FolderFragment.ExpandNode (ThreadPool): " + ex.Message + System.Environment.NewLine + ex.StackTrace;
+                        BaseSystemData.ExceptionLayer.CreateExceptionNotification(exceptionMessage, true);
+                    }
+                });
             }
             catch (Exception ex)
             {
@@ -821,7 +845,11 @@ namespace SELDANOR.MobileApps.UI.Fragments.Filing
                                             {
                                                 // This changes the shared tree from a pool thread
                                                 // while the UI thread may be drawing it.
-                                                selectedNode.AddNode(folderNode);
+                                                CreateChildreenNodes(selectedNode);
+                                                if (TreeNode.FindNodeById(folder.ID) == null)
+                                                {
+                                                    selectedNode.AddNode(folderNode);
+                                                }
 
                                                 Activity.RunOnUiThread(() =>
                                                 {
