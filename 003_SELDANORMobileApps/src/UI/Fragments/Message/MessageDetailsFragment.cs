@@ -608,13 +608,15 @@ namespace SELDANOR.MobileApps.UI.Fragments.Message
                                                     {
                                                         // The insert and the swap of the selected message
                                                         // run on the UI thread, as the comment above says.
-                                                        // The recursive GetData then finds AttachNames
-                                                        // filled, or, if the server also returned none,
-                                                        // starts another fetch.
+                                                        // The recursive GetData runs only when the server
+                                                        // returned attachment names, so it finds them filled.
                                                         MessageDataLayer.getInstance().InsertOrReplaceMessage(newMessage_, true);
                                                         MessagesViewModel.SelectedMessage = newMessage_;
                                                         // Refresh the view with the new message.
-                                                        GetData();
+                                                        if (newMessage_.AttachNames != null && newMessage_.AttachNames.Count > 0)
+                                                        {
+                                                            GetData();
+                                                        }
                                                     }
                                                     catch (Exception ex)
                                                     {
@@ -1523,12 +1525,20 @@ namespace SELDANOR.MobileApps.UI.Fragments.Message
                 else if (selectedAction_ == ClientEnums.MainMenu_MessageDetails.Loadt_HTML)
                 {
                     ((MainActivity)Activity).ProgressDialog.Show();
-                    // Fetches the message again with HTML requested. If the server returns null,
-                    // nothing after this runs, and the progress dialog shown above is never
-                    // dismissed.
+                    // Fetches the message again with HTML requested. If the server returns null
+                    // or the fetch fails, the progress dialog shown above is dismissed.
                     MobileApps.Utils.DataUtil.RunActionInThread(() =>
                     {
-                        Message htmlMessage_ = MessageDataLayer.getInstance().GetMessage(BaseSystemData.DeviceData.DeviceID, MessagesViewModel.SelectedMessage.ID, true);
+                        Message htmlMessage_ = null;
+                        try
+                        {
+                            htmlMessage_ = MessageDataLayer.getInstance().GetMessage(BaseSystemData.DeviceData.DeviceID, MessagesViewModel.SelectedMessage.ID, true);
+                        }
+                        catch (Exception ex)
+                        {
+                            string exceptionMsg_ = "Error in " + this.GetType().FullName + ".ActionMessageDetailsPopupMenu_MenuItemClick (RunActionInThread): " + ex.Message + Environment.NewLine + ex.StackTrace;
+                            BaseSystemData.ExceptionLayer.CreateExceptionNotification(exceptionMsg_, true);
+                        }
 
                         if (htmlMessage_ != null)
                         {
@@ -1570,6 +1580,10 @@ namespace SELDANOR.MobileApps.UI.Fragments.Message
                             });
 
                             MobileApps.Utils.DataUtil.RunActionOnUiThread(Activity, action_Update);
+                        }
+                        else
+                        {
+                            MobileApps.Utils.DataUtil.RunActionOnUiThread(Activity, new Action(StopProgressDialog));
                         }
                     });
                 }
@@ -1789,8 +1803,8 @@ namespace SELDANOR.MobileApps.UI.Fragments.Message
                                 if (localAttach_ != null)
                                 {
                                     // FromBase64String throws on bad Base64. That goes to the
-                                    // outer catch, where no UI callback runs, so the progress
-                                    // dialog stays open.
+                                    // outer catch, which closes the progress dialog on the UI
+                                    // thread.
                                     bytes_ = System.Convert.FromBase64String(localAttach_.Data);
                                     fileName_ = messageAttachName.Name;
                                 }
@@ -1844,6 +1858,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Message
                             {
                                 string exceptionMsg_ = "Error in " + this.GetType().FullName + ".ActionMessageAttachmentsPopupMenu_MenuItemClick (ThreadPool): " + ex.Message + Environment.NewLine + ex.StackTrace;
                                 BaseSystemData.ExceptionLayer.CreateExceptionNotification(exceptionMsg_, true);
+                                MobileApps.Utils.DataUtil.RunActionOnUiThread(Activity, new Action(StopProgressDialog));
                             }
                         }
                         );
