@@ -207,10 +207,10 @@ namespace SELDANOR.MobileApps.UI.Fragments.Message
                 // inflates a new layout each time.
                 TreeView = View.FindViewById<LinearLayout>(Resource.Id.treeView);
 
-                // A non-null TreeNode means the shared tree is already built, so it is redrawn at
+                // A TreeNode with nodes means the shared tree is already built, so it is redrawn at
                 // once without a server round trip. Because the tree lives in the FolderViewModel
                 // singleton, it survives this fragment being recreated.
-                if (TreeNode != null)
+                if (TreeNode != null && TreeNode.Nodes.Count > 0)
                 {
                     DrawRootTreeView();
                 }
@@ -348,8 +348,8 @@ namespace SELDANOR.MobileApps.UI.Fragments.Message
                 // force a reload.
                 if (parentNode.Nodes == null || parentNode.Nodes.Count == 0)
                 {
-                    // This is a synchronous server call. ExpandNode and UpdateTreeNode reach it on
-                    // the UI thread.
+                    // This is a synchronous server call. UpdateTreeNode reaches it on the UI
+                    // thread; ExpandNode calls it from a pool thread.
                     List<Folder> resultFolderList_ = GetChildreen(parentNode.Id);
 
                     // A null or empty result leaves Nodes untouched, and the node then drops to
@@ -701,8 +701,21 @@ namespace SELDANOR.MobileApps.UI.Fragments.Message
                 treeNode.Toggle();
                 treeNode.ToggleStatusImgByState();
                 //create childreen and refresh gui
-                CreateChildreenNodes(treeNode);
-                DrawRootTreeView();
+                var activity = Activity;
+
+                ThreadPool.QueueUserWorkItem(expandNodeThread =>
+                {
+                    try
+                    {
+                        CreateChildreenNodes(treeNode);
+                        activity?.RunOnUiThread(DrawRootTreeView);
+                    }
+                    catch (Exception ex)
+                    {
+                        string errorMessage = "Error in " + this.GetType() + ".ExpandNode (ThreadPool): " + ex.Message + System.Environment.NewLine + ex.StackTrace;
+                        BaseSystemData.ExceptionLayer.CreateExceptionNotification(errorMessage, true);
+                    }
+                });
             }
             catch (Exception ex)
             {
@@ -935,7 +948,11 @@ namespace SELDANOR.MobileApps.UI.Fragments.Message
                                                     // The new node is added to the shared tree from the
                                                     // pool thread. Only the redraw is posted to the UI
                                                     // thread.
-                                                    selectedNode.AddNode(treeNode);
+                                                    CreateChildreenNodes(selectedNode);
+                                                    if (TreeNode.FindNodeById(createdFolder_.ID) == null)
+                                                    {
+                                                        selectedNode.AddNode(treeNode);
+                                                    }
 
                                                     // Activity is read here without a null check, so a
                                                     // fragment detached before the call returns ends up
