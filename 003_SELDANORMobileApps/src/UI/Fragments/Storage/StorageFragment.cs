@@ -417,6 +417,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Storage
                         {
                             try
                             {
+                                StorageViewModel.getInstance().SelectedMessage = null;
                                 // This is null when the entry was not a FolderAndStorageEntries;
                                 // the dereference then throws and the error is reported.
                                 StorageViewModel.getInstance().SelectedMessage =
