@@ -42,6 +42,7 @@ namespace SELDANOR.MobileApps.Utils
             {
                 string err_msg = "Error in SELDANOR.MobileApps.UI.Components.Filing.FilingOnDevice.CreateNewTempTextFile: " + ex.Message + System.Environment.NewLine + ex.StackTrace;
                 SELDANOR.MobileApps.Data.Base.BaseSystemData.ExceptionLayer.CreateExceptionNotification(err_msg, true);
+                filePath = string.Empty;
             }
 
             return filePath;
