@@ -2073,8 +2073,8 @@ namespace SELDANOR.MobileApps.UI.Fragments.Editor
                         {
                             // Each name in PropertiesToSearch must be a readable property of
                             // Address, because the value is fetched by reflection and converted
-                            // with ToString.
-                            string addressPropertyAsLower = address.GetType().GetProperty(filterProperty).GetValue(address, null).ToString().ToLower();
+                            // to text; a null value counts as empty text.
+                            string addressPropertyAsLower = Convert.ToString(address.GetType().GetProperty(filterProperty).GetValue(address, null)).ToLower();
 
                             //Clean logic to set a beginning space in the name for filter
                             if (addressPropertyAsLower.Contains(searchTextAsLower) || addressPropertyAsLower.Contains(" " + searchTextAsLower))
