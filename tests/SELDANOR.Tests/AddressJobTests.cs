@@ -61,6 +61,9 @@ namespace SELDANOR.Tests
                 Assert.Contains("0: Lars Holm | Holm, Lars", screen);
                 run.Do("type EditText_SearchAddresses_AddressMainView xyzzy");
                 Assert.Contains("All: 2     Filtered: 0", run.ScreenUntil("ShowAddrGridView GridView (0 items)"));
+                // Emptying the field by typing shows the whole book again.
+                run.Do("type EditText_SearchAddresses_AddressMainView");
+                run.ScreenUntil("ShowAddrGridView GridView (2 items)");
 
                 run.Do("tap Button_BackSearchBar_MessageMainView");
                 run.Do("tap Button_Menu_AddressMainView");

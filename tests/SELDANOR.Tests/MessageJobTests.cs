@@ -185,6 +185,15 @@ namespace SELDANOR.Tests
                 run.ScreenUntil("Document-No. 1001");
                 Menu(run, "button_menu_MsgDetailsView", "Place in Folder");
                 run.ScreenUntil("TextView \"Accounts\"");
+                // A folder made under one not yet opened joins the folders already in it.
+                run.Do("tap \"Projects\"");
+                Menu(run, "Button_Menu_MessageFolderView", "New Folder");
+                run.Do("type InputView_ScaleShared Tankers");
+                run.Do("tap inputViewOKButton_ScaleShared");
+                run.ScreenUntil("New Folder is created!");
+                run.Do("tap notificationOK_Button");
+                run.Do("tap <\"Projects\"");
+                Assert.Contains("TextView \"Tankers\"", run.ScreenUntil("TextView \"Chartering\""));
                 run.Do("tap \"Accounts\"");
                 run.Do("tap Button_Select_MessageFolderView");
                 run.ScreenUntil("fragments: MessageDetailsFragment");
