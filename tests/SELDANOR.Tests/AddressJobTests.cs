@@ -6,7 +6,7 @@ using Xunit;
 
 namespace SELDANOR.Tests
 {
-    /// <summary>The Addresses tab: browse, open, create, edit, delete, the company tree and the background receive (J33-J39).</summary>
+    /// <summary>The Addresses tab: browse, open, create, edit, delete, the company tree and the background receive.</summary>
     public class AddressJobTests
     {
         private const string Nordic = "70000000-0000-0000-0000-000000000001";
@@ -39,7 +39,7 @@ namespace SELDANOR.Tests
         }
 
         [Fact]
-        public void J33_TheGridOfTheBookSwitchesBooksSearchesGoesToTheLastAndRefreshes()
+        public void TheGridOfTheBookSwitchesBooksSearchesGoesToTheLastAndRefreshes()
         {
             using (DeviceRun run = OnAddresses())
             {
@@ -80,7 +80,7 @@ namespace SELDANOR.Tests
         }
 
         [Fact]
-        public void J34_J38_OpenStepCallTextMailAndTheCompanyTree()
+        public void OpenStepCallTextMailAndTheCompanyTree()
         {
             using (DeviceRun run = OnAddresses())
             {
@@ -125,7 +125,7 @@ namespace SELDANOR.Tests
         }
 
         [Fact]
-        public void J35_ACompanyAndAPersonUnderItReachTheServerAndTheOtherUser()
+        public void ACompanyAndAPersonUnderItReachTheServerAndTheOtherUser()
         {
             using (DeviceRun run = OnAddresses())
             {
@@ -174,7 +174,7 @@ namespace SELDANOR.Tests
         }
 
         [Fact]
-        public void J36_EditCommNumbersAndBirthday_AReadOnlyBookRefuses()
+        public void EditCommNumbersAndBirthday_AReadOnlyBookRefuses()
         {
             using (DeviceRun run = OnAddresses())
             {
@@ -219,7 +219,7 @@ namespace SELDANOR.Tests
         }
 
         [Fact]
-        public void J37_ADeletedAddressLeavesTheDeviceAtOnceAndTheServer()
+        public void ADeletedAddressLeavesTheDeviceAtOnceAndTheServer()
         {
             using (DeviceRun run = OnAddresses())
             {
@@ -242,7 +242,7 @@ namespace SELDANOR.Tests
         }
 
         [Fact]
-        public void J39_J34_AnAddressTheOtherUserAddsArrives_ItsExtensionDialsThroughTheSwitchboard()
+        public void AnAddressTheOtherUserAddsArrives_ItsExtensionDialsThroughTheSwitchboard()
         {
             using (DeviceRun run = OnAddresses())
             {

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace SELDANOR.Tests
 {
-    /// <summary>The Bot tab, opening the app from a notification, sharing a file with another app (J53-J55).</summary>
+    /// <summary>The Bot tab, opening the app from a notification, sharing a file with another app.</summary>
     public class BotJobTests
     {
         private const string ChatPage = "- WebView url=http://bot.office.example/webchat?channel=mobile&userid=" + DeviceRun.DeviceIdOne + " js";

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace SELDANOR.Tests
 {
-    /// <summary>The Calendar tab: view, open, create, edit, answer and delete appointments (J40-J45).</summary>
+    /// <summary>The Calendar tab: view, open, create, edit, answer and delete appointments.</summary>
     public class CalendarJobTests
     {
         private static readonly DateTime Monday = DateTime.Today.AddDays(-(((int)DateTime.Today.DayOfWeek + 6) % 7));

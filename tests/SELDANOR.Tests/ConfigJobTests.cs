@@ -4,12 +4,12 @@ using Xunit;
 
 namespace SELDANOR.Tests
 {
-    /// <summary>The Config and Pendings tabs (J2, J4-J12, J49, J50).</summary>
+    /// <summary>The Config and Pendings tabs.</summary>
     public class ConfigJobTests
     {
         private const string Licence = "Your licence could not be verified!";
 
-        // J2, J4-J8, J12: the licence alert, load config, sync now, the URLs and settings kept after a restart.
+        // The licence alert, load config, sync now, the URLs and settings kept after a restart.
         [Fact]
         public void TheSettingsAndUrlsAreKeptAfterARestart_TheLicenceAlertShowsOnceARun()
         {
@@ -75,7 +75,7 @@ namespace SELDANOR.Tests
             }
         }
 
-        // J9-J11: the connection state with a URL that does not answer and offline; the error and info logs.
+        // The connection state with a URL that does not answer and offline; the error and info logs.
         [Fact]
         public void ConnectionStateAndTheLogs()
         {
@@ -165,7 +165,7 @@ namespace SELDANOR.Tests
             run.ScreenUntil("tabs: *Messages");
         }
 
-        // J49, J50: the queue while the server is stopped, delete one and all, retry a failed entry once it is back.
+        // The queue while the server is stopped, delete one and all, retry a failed entry once it is back.
         [Fact]
         public void PendingsWaitForTheServer_AFailedOneIsRetried()
         {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace SELDANOR.Tests
 {
-    /// <summary>Writing, replying to and sending messages in the Editor tab, and the Drafts tab (J17, J25-J32).</summary>
+    /// <summary>Writing, replying to and sending messages in the Editor tab, and the Drafts tab.</summary>
     public class EditorJobTests
     {
         private const string AnnaId = "10000000-0000-0000-0000-000000000001";

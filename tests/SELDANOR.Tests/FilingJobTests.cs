@@ -4,7 +4,7 @@ using Xunit;
 
 namespace SELDANOR.Tests
 {
-    /// <summary>The Filing and Storage tabs: folders, filed messages, storage (J46, J47, J48).</summary>
+    /// <summary>The Filing and Storage tabs: folders, filed messages, storage.</summary>
     public class FilingJobTests
     {
         private const string Vessels = "40000000-0000-0000-0000-000000000002";

@@ -8,12 +8,12 @@ using Xunit;
 
 namespace SELDANOR.Tests
 {
-    /// <summary>The service's own jobs: upload and trimming (J50), deletions from the server (J51), the weekly config reload (J52).</summary>
+    /// <summary>The service's own jobs: upload and trimming, deletions from the server, the weekly config reload.</summary>
     public class HousekeepingJobTests
     {
-        // J51: a message, an address and a calendar entry the other user deletes on the server leave this device's lists.
+        // A message, an address and a calendar entry the other user deletes on the server leave this device's lists.
         [Fact]
-        public void J51_WhatTheOtherUserDeletesOnTheServerVanishesFromTheLists()
+        public void WhatTheOtherUserDeletesOnTheServerVanishesFromTheLists()
         {
             using (DeviceRun run = new DeviceRun())
             {
@@ -78,9 +78,9 @@ namespace SELDANOR.Tests
             run.WaitFor("[exit]", 30, start);
         }
 
-        // J52: a restart within the week keeps the stored config; once the stored load date is over a week old it is reloaded.
+        // A restart within the week keeps the stored config; once the stored load date is over a week old it is reloaded.
         [Fact]
-        public void J52_TheConfigIsReloadedFromTheServerOnceItsLoadDateIsAWeekOld()
+        public void TheConfigIsReloadedFromTheServerOnceItsLoadDateIsAWeekOld()
         {
             using (DeviceRun run = new DeviceRun().StartServer().StartDevice().LogIn())
             {
@@ -128,9 +128,9 @@ namespace SELDANOR.Tests
             return screen;
         }
 
-        // J50: a pending entry colours the task bar's state orange, green again once it has failed; a queue row older than a day is trimmed.
+        // A pending entry colours the task bar's state orange, green again once it has failed; a queue row older than a day is trimmed.
         [Fact]
-        public void J50_PendingsColourTheTaskBar_QueueRowsOlderThanADayAreTrimmed()
+        public void PendingsColourTheTaskBar_QueueRowsOlderThanADayAreTrimmed()
         {
             using (DeviceRun run = new DeviceRun().StartServer().StartDevice().LogIn())
             {

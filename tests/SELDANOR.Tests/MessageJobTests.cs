@@ -8,7 +8,7 @@ using Xunit;
 
 namespace SELDANOR.Tests
 {
-    /// <summary>The Messages tab: the list, a message and what is done with it (J13-J16, J18-J24).</summary>
+    /// <summary>The Messages tab: the list, a message and what is done with it.</summary>
     public class MessageJobTests
     {
         private const string Anna = "10000000-0000-0000-0000-000000000001";
@@ -56,7 +56,7 @@ namespace SELDANOR.Tests
         }
 
         [Fact]
-        public void J13_TheListOfABook_SwitchSearchFilterGoToAndRefresh()
+        public void TheListOfABook_SwitchSearchFilterGoToAndRefresh()
         {
             using (DeviceRun run = OpenMessages())
             {
@@ -107,7 +107,7 @@ namespace SELDANOR.Tests
         }
 
         [Fact]
-        public void J14_AMessageFromTheOtherUserArrivesInTheOpenListWithANotification()
+        public void AMessageFromTheOtherUserArrivesInTheOpenListWithANotification()
         {
             using (DeviceRun run = OpenMessages())
             {
@@ -135,7 +135,7 @@ namespace SELDANOR.Tests
         }
 
         [Fact]
-        public void J15_J16_J21_J22_OpenReadNextPrevious_LoadHtml_CommentAndInfo()
+        public void OpenReadNextPrevious_LoadHtml_CommentAndInfo()
         {
             using (DeviceRun run = OpenMessages())
             {
@@ -177,7 +177,7 @@ namespace SELDANOR.Tests
         }
 
         [Fact]
-        public void J19_J20_PlaceInAFolderAndAddToStorage()
+        public void PlaceInAFolderAndAddToStorage()
         {
             using (DeviceRun run = OpenMessages())
             {
@@ -213,7 +213,7 @@ namespace SELDANOR.Tests
         }
 
         [Fact]
-        public void J23_J24_OpenAnAttachmentAndPasteItIntoTheEditor()
+        public void OpenAnAttachmentAndPasteItIntoTheEditor()
         {
             using (DeviceRun run = OpenMessages())
             {
@@ -233,7 +233,7 @@ namespace SELDANOR.Tests
         }
 
         [Fact]
-        public void J18_DeleteOnlyOnTheDevice_DeleteOnTheServerToo()
+        public void DeleteOnlyOnTheDevice_DeleteOnTheServerToo()
         {
             using (DeviceRun run = OpenMessages())
             {

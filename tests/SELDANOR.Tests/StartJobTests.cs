@@ -4,7 +4,7 @@ using Xunit;
 
 namespace SELDANOR.Tests
 {
-    /// <summary>The start of the app on a fresh device, the login (J1, J3, J12).</summary>
+    /// <summary>The start of the app on a fresh device, the login.</summary>
     public class StartJobTests
     {
         [Fact]
@@ -56,7 +56,7 @@ namespace SELDANOR.Tests
         }
     }
 
-    /// <summary>After the login the service receives the seeded data and confirms it (J13, J33, J40).</summary>
+    /// <summary>After the login the service receives the seeded data and confirms it.</summary>
     public class ReceiveJobTests : IClassFixture<ReceiveJobTests.LoggedIn>
     {
         public class LoggedIn : System.IDisposable
