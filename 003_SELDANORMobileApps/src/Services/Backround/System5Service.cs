@@ -830,8 +830,8 @@ namespace SELDANOR.MobileApps.Services.Backround
                                 {
                                     // Works on a copy, so that timer threads changing
                                     // AllCalendarEntries do not break enumeration.
-                                    List<SELDANOR.MobileData.DataObjects.Calendar.Calendar> recentWork1 = new List<SELDANOR.MobileData.DataObjects.Calendar.Calendar>(CalDataLayer.AllCalendarEntries);
-                                    resultAPPOINT = AppointDataLayer.CreateAppointmentsFromCalendar(recentWork1);
+                                    List<SELDANOR.MobileData.DataObjects.Calendar.Calendar> calendarEntriesCopy = new List<SELDANOR.MobileData.DataObjects.Calendar.Calendar>(CalDataLayer.AllCalendarEntries);
+                                    resultAPPOINT = AppointDataLayer.CreateAppointmentsFromCalendar(calendarEntriesCopy);
                                     resultLCAL = true;
                                 }
 
@@ -1979,10 +1979,10 @@ namespace SELDANOR.MobileApps.Services.Backround
                 {
                     // Sends the toast only once both fetches returned less than a full batch, or
                     // neither returned data, meaning the backlog is drained.
-                    bool result1 = (resultTaskMSG && entriesReceived < GlobalConstants.MaxMessages || !resultTaskMSG);
-                    bool result2 = (resultTaskMSG && read_update_constant_value < GlobalConstants.MaxMessages || !resultTaskMSG);
+                    bool newMessagesDrained = (resultTaskMSG && entriesReceived < GlobalConstants.MaxMessages || !resultTaskMSG);
+                    bool readUpdatesDrained = (resultTaskMSG && read_update_constant_value < GlobalConstants.MaxMessages || !resultTaskMSG);
 
-                    if (result1 && result2)
+                    if (newMessagesDrained && readUpdatesDrained)
                     {
                         MsgDataLayer.RegisterNotificationForUI = false;
 
@@ -2590,8 +2590,8 @@ namespace SELDANOR.MobileApps.Services.Backround
 
                             if (resultCAL)
                             {
-                                List<SELDANOR.MobileData.DataObjects.Calendar.Calendar> recentWork1 = new List<SELDANOR.MobileData.DataObjects.Calendar.Calendar>(CalDataLayer.AllCalendarEntries);
-                                resultAPPOINT = AppointDataLayer.CreateAppointmentsFromCalendar(recentWork1);
+                                List<SELDANOR.MobileData.DataObjects.Calendar.Calendar> calendarEntriesCopy = new List<SELDANOR.MobileData.DataObjects.Calendar.Calendar>(CalDataLayer.AllCalendarEntries);
+                                resultAPPOINT = AppointDataLayer.CreateAppointmentsFromCalendar(calendarEntriesCopy);
                             }
 
                             if (resultAPPOINT)

@@ -20,9 +20,9 @@ namespace SELDANOR.MobileApps.Data.Layer.Comm
         public DraftDataLayer()
         {
             // Built only for their construction; none of them is kept.
-            DraftMessageRcptDataLayer dataManager1 = new DraftMessageRcptDataLayer();
-            DraftMessageAttachNameDataLayer dataManager2 = new DraftMessageAttachNameDataLayer();
-            DraftMessageAttachDataLayer dataManager3 = new DraftMessageAttachDataLayer();
+            DraftMessageRcptDataLayer rcptDataLayer = new DraftMessageRcptDataLayer();
+            DraftMessageAttachNameDataLayer attachNameDataLayer = new DraftMessageAttachNameDataLayer();
+            DraftMessageAttachDataLayer attachDataLayer = new DraftMessageAttachDataLayer();
            
         }
 
@@ -59,17 +59,17 @@ namespace SELDANOR.MobileApps.Data.Layer.Comm
         /// </summary>
         public bool SetDraftMessageToLocalStorage(DraftMessage draftMessage)
         {
-            bool flag = false;
+            bool result = false;
             try
             {
-                flag = this.SaveRecordWithChildren(draftMessage, true);
+                result = this.SaveRecordWithChildren(draftMessage, true);
             }
             catch (Exception ex)
             {
                 string message = string.Format("Error in SELDANOR.MobileApps.Data.Layer.Draft.DraftDataLayer.SetDraftMessageToLocalStorage: {0}" + Environment.NewLine + "{1}", ex.Message, ex.StackTrace);
                 BaseSystemData.ExceptionLayer.CreateExceptionNotification(message, true);
             }
-            return flag;
+            return result;
         }
     }
 }

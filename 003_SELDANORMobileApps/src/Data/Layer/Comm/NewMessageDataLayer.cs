@@ -23,9 +23,9 @@ namespace SELDANOR.MobileApps.Data.Layer.Comm
         {
             // These child layers are built and dropped at once; only their construction matters
             // here, since none is kept in a field.
-            NewMessageRcptDataLayer dataManager1 = new NewMessageRcptDataLayer();
-            NewMessageAttachInfoDataLayer dataManager2 = new NewMessageAttachInfoDataLayer();
-            NewMessageAttachDataLayer dataManager3 = new NewMessageAttachDataLayer();
+            NewMessageRcptDataLayer rcptDataLayer = new NewMessageRcptDataLayer();
+            NewMessageAttachInfoDataLayer attachInfoDataLayer = new NewMessageAttachInfoDataLayer();
+            NewMessageAttachDataLayer attachDataLayer = new NewMessageAttachDataLayer();
         }
 
         public int MaxMessages
@@ -64,17 +64,17 @@ namespace SELDANOR.MobileApps.Data.Layer.Comm
         /// </summary>
         public bool SetNewMessageToLocalStorage(NewMessage newMessage)
         {
-            bool flag = false;
+            bool result = false;
             try
             {
-                flag = this.SaveRecordWithChildren(newMessage, true);
+                result = this.SaveRecordWithChildren(newMessage, true);
             }
             catch (Exception ex)
             {
                 string message = string.Format("Error in {0}.SetNewMessageToLocalStorage: {1}" + Environment.NewLine + "{2}", this.GetType().ToString(), ex.Message, ex.StackTrace);
                 BaseSystemData.ExceptionLayer.CreateExceptionNotification(message, true);
             }
-            return flag;
+            return result;
         }
 
         /// <summary>
@@ -92,7 +92,7 @@ namespace SELDANOR.MobileApps.Data.Layer.Comm
                     // MapObject copies the top-level fields; the child collections are rebuilt
                     // below as arrays because the service type holds arrays, not lists.
                     source = this.MapObject(source, newMessage) as SELDANOR.MobileApps.AndroidWCFService.NewMessage;
-                    List<SELDANOR.MobileApps.AndroidWCFService.NewMessageRcpt> list1 = new List<SELDANOR.MobileApps.AndroidWCFService.NewMessageRcpt>();
+                    List<SELDANOR.MobileApps.AndroidWCFService.NewMessageRcpt> rcptList = new List<SELDANOR.MobileApps.AndroidWCFService.NewMessageRcpt>();
                     // A null NewRcpt, NewAttachInfo or NewAttachments collection throws here, so
                     // the whole result comes back null rather than partly filled.
                     foreach (NewMessageRcpt createData in newMessage.NewRcpt)
@@ -101,25 +101,25 @@ namespace SELDANOR.MobileApps.Data.Layer.Comm
                         // The "as" cast yields null if MapObject returns another type, and that
                         // null is added to the array unchanged.
                         SELDANOR.MobileApps.AndroidWCFService.NewMessageRcpt data = this.MapObject(newMessageRcpt, createData) as SELDANOR.MobileApps.AndroidWCFService.NewMessageRcpt;
-                        list1.Add(data);
+                        rcptList.Add(data);
                     }
-                    source.NewRcpt = list1.ToArray();
-                    List<SELDANOR.MobileApps.AndroidWCFService.NewMessageAttachInfo> list2 = new List<SELDANOR.MobileApps.AndroidWCFService.NewMessageAttachInfo>();
+                    source.NewRcpt = rcptList.ToArray();
+                    List<SELDANOR.MobileApps.AndroidWCFService.NewMessageAttachInfo> attachInfoList = new List<SELDANOR.MobileApps.AndroidWCFService.NewMessageAttachInfo>();
                     foreach (NewMessageAttachInfo createData in newMessage.NewAttachInfo)
                     {
                         SELDANOR.MobileApps.AndroidWCFService.NewMessageAttachInfo attachInfo = new SELDANOR.MobileApps.AndroidWCFService.NewMessageAttachInfo();
                         SELDANOR.MobileApps.AndroidWCFService.NewMessageAttachInfo data = this.MapObject(attachInfo, createData) as SELDANOR.MobileApps.AndroidWCFService.NewMessageAttachInfo;
-                        list2.Add(data);
+                        attachInfoList.Add(data);
                     }
-                    source.NewAttachInfo = list2.ToArray();
-                    List<SELDANOR.MobileApps.AndroidWCFService.NewMessageAttach> list3 = new List<SELDANOR.MobileApps.AndroidWCFService.NewMessageAttach>();
+                    source.NewAttachInfo = attachInfoList.ToArray();
+                    List<SELDANOR.MobileApps.AndroidWCFService.NewMessageAttach> attachList = new List<SELDANOR.MobileApps.AndroidWCFService.NewMessageAttach>();
                     foreach (NewMessageAttach createData in newMessage.NewAttachments)
                     {
                         SELDANOR.MobileApps.AndroidWCFService.NewMessageAttach molNewMessageAttachment = new SELDANOR.MobileApps.AndroidWCFService.NewMessageAttach();
                         SELDANOR.MobileApps.AndroidWCFService.NewMessageAttach data = this.MapObject(molNewMessageAttachment, createData) as SELDANOR.MobileApps.AndroidWCFService.NewMessageAttach;
-                        list3.Add(data);
+                        attachList.Add(data);
                     }
-                    source.NewAttachments = list3.ToArray();
+                    source.NewAttachments = attachList.ToArray();
                 }
             }
             catch (Exception ex)
@@ -143,9 +143,9 @@ namespace SELDANOR.MobileApps.Data.Layer.Comm
                 SELDANOR.MobileApps.AndroidWCFService.BasicHttpBinding_IService wcfService = WebService.WcfService;
 
                 // A missing service instance is treated the same as an empty reply.
-                SELDANOR.MobileApps.AndroidWCFService.ObjectRec[] objectRecords1 = wcfService != null ? wcfService.GetObjects(deviceID, (int)objectType, name) : null;
-                if (objectRecords1 != null && objectRecords1.Length != 0)
-                    objectList = this.SetObjectRecFromWCFObject(objectRecords1);
+                SELDANOR.MobileApps.AndroidWCFService.ObjectRec[] objectRecords = wcfService != null ? wcfService.GetObjects(deviceID, (int)objectType, name) : null;
+                if (objectRecords != null && objectRecords.Length != 0)
+                    objectList = this.SetObjectRecFromWCFObject(objectRecords);
             }
             catch (Exception ex)
             {
@@ -207,9 +207,9 @@ namespace SELDANOR.MobileApps.Data.Layer.Comm
             {
                 SELDANOR.MobileApps.AndroidWCFService.BasicHttpBinding_IService wcfService = WebService.WcfService;
 
-                SELDANOR.MobileApps.AndroidWCFService.CommGroup[] objectRecords1 = wcfService != null ? wcfService.GetCommGroup(deviceID, name) : null;
-                if (objectRecords1 != null && objectRecords1.Length != 0)
-                    objectList = this.SetCommGroupFromWCFObject(objectRecords1);
+                SELDANOR.MobileApps.AndroidWCFService.CommGroup[] objectRecords = wcfService != null ? wcfService.GetCommGroup(deviceID, name) : null;
+                if (objectRecords != null && objectRecords.Length != 0)
+                    objectList = this.SetCommGroupFromWCFObject(objectRecords);
             }
             catch (Exception ex)
             {
@@ -230,9 +230,9 @@ namespace SELDANOR.MobileApps.Data.Layer.Comm
                 string guidString = commGroupId.ToString();
                 SELDANOR.MobileApps.AndroidWCFService.BasicHttpBinding_IService wcfService = WebService.WcfService;
 
-                SELDANOR.MobileApps.AndroidWCFService.CommGroupEntry[] objectRecords1 = wcfService != null ? wcfService.GetCommGroupDetails(deviceID, guidString) : null;
-                if (objectRecords1 != null && objectRecords1.Length != 0)
-                    objectList = this.SetCommGroupEntriesFromWCFObject(objectRecords1);
+                SELDANOR.MobileApps.AndroidWCFService.CommGroupEntry[] objectRecords = wcfService != null ? wcfService.GetCommGroupDetails(deviceID, guidString) : null;
+                if (objectRecords != null && objectRecords.Length != 0)
+                    objectList = this.SetCommGroupEntriesFromWCFObject(objectRecords);
             }
             catch (Exception ex)
             {
