@@ -1947,15 +1947,15 @@ namespace SELDANOR.MobileApps.UI.Fragments.Address
                             buttonYes.Click += delegate (object buttonYesSender, EventArgs buttonYesEventArgs)
                             {
                                 var accessBookDelete = AdressesViewModel.SelectedAccessBook;
-                                Address selectedDeleteAddress2 = null;
+                                Address selectedDeleteAddress = null;
 
                                 if (IsCompanyStructureMode)
                                 {
-                                    selectedDeleteAddress2 = AdressesViewModel.SelectedCompanyStructureAddress;
+                                    selectedDeleteAddress = AdressesViewModel.SelectedCompanyStructureAddress;
                                 }
                                 else
                                 {
-                                    selectedDeleteAddress2 = AdressesViewModel.SelectedMainAdress;
+                                    selectedDeleteAddress = AdressesViewModel.SelectedMainAdress;
                                 }
 
                                 // Fixed at true, so delete is gated only by the access-book
@@ -1967,9 +1967,9 @@ namespace SELDANOR.MobileApps.UI.Fragments.Address
                                     // The delete is queued for the server first. The local record
                                     // is removed only when queuing succeeded, and nothing is
                                     // deleted locally if queuing fails.
-                                    if (AdressesViewModel.SetModifiedAddressToTransferQueue(selectedDeleteAddress2, SELDANOR.MobileData.Enums.Action.Delete))
+                                    if (AdressesViewModel.SetModifiedAddressToTransferQueue(selectedDeleteAddress, SELDANOR.MobileData.Enums.Action.Delete))
                                     {
-                                        if (AdressesViewModel.DeleteAddress(selectedDeleteAddress2))
+                                        if (AdressesViewModel.DeleteAddress(selectedDeleteAddress))
                                         {
                                             //Clear
                                             AdressesViewModel.ClonedMainAdress = null;

@@ -440,7 +440,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Editor
             {
                 //Set Layout Content Component
                 View rootView = RS_DescriptionText.CreateDescriptionTextClearView(Activity);                
-                View rootView2 = RS_Button.CreateButtonView(this);
+                View buttonRootView = RS_Button.CreateButtonView(this);
 
                 RelativeLayout relativeLayout = rootView.FindViewById<RelativeLayout>(Resource.Id.relativeLayout_hostLayout_ComponentDialogDescriptionTextClear);
                 // The same layout is inflated once for each recipient, so each view gets a
@@ -473,9 +473,9 @@ namespace SELDANOR.MobileApps.UI.Fragments.Editor
                     ImageView_RcptDelete_ComponentDialogEditorRcptPicker_Click(imageViewSender, imageViewEventArgs, textView_RcptText_ComponentDialogDescriptionTextClear.Id);
                 };
 
-                LinearLayout linearLayout_hostLayout_ComponentDialogButton = rootView2.FindViewById<LinearLayout>(Resource.Id.linearLayout_hostLayout_ComponentDialogButton);
+                LinearLayout linearLayout_hostLayout_ComponentDialogButton = buttonRootView.FindViewById<LinearLayout>(Resource.Id.linearLayout_hostLayout_ComponentDialogButton);
 
-                var button_action_ComponentDialogButton = rootView2.FindViewById<Button>(Resource.Id.button_Action_ComponentDialogButton);
+                var button_action_ComponentDialogButton = buttonRootView.FindViewById<Button>(Resource.Id.button_Action_ComponentDialogButton);
                
                 button_action_ComponentDialogButton.Text = GlobalConstants.ButtonText_DeleteAllRecipients;
                 button_action_ComponentDialogButton.Click += Button_Action_ComponentDialogButton_Click;
@@ -693,10 +693,10 @@ namespace SELDANOR.MobileApps.UI.Fragments.Editor
                                 // and the dialog closes.
                                 selectedSendGroup_ = sendGroupList[gridView_EventArgs.Position];
 
-                                int num1 = gridView_.FirstVisiblePosition;
+                                int firstVisiblePosition = gridView_.FirstVisiblePosition;
                                 gridView_.Adapter = new SendGroupListViewAdapter(this, sendGroupList, selectedSendGroup_);
 
-                                gridView_.SetSelection(num1);
+                                gridView_.SetSelection(firstVisiblePosition);
 
                                 SetSelectedSendGroup(selectedSendGroup_, recordSelectorDialog_);
                             };
@@ -765,10 +765,10 @@ namespace SELDANOR.MobileApps.UI.Fragments.Editor
 
                             // The adapter is recreated to highlight the selection, and the scroll
                             // position is restored after.
-                            int num1 = gridView_.FirstVisiblePosition;
+                            int firstVisiblePosition = gridView_.FirstVisiblePosition;
                             gridView_.Adapter = new AddressGridAdapter(this, FilteredAddressesForDialog, selectedAdress_);
 
-                            gridView_.SetSelection(num1);
+                            gridView_.SetSelection(firstVisiblePosition);
 
                             DisableKeyboard(editText_);
                             SelectAddressComm(selectedAdress_, recordSelectorDialog_,rcptMode);
@@ -800,15 +800,14 @@ namespace SELDANOR.MobileApps.UI.Fragments.Editor
                         {
                             string textAsString = editTextEventArgs.Text.ToString();
 
-                            int num1 = 0;
+                            int length = 0;
 
-                            // The search starts at 3 characters. num1 receives the actual text
+                            // The search starts at 3 characters. length receives the actual text
                             // length, and only a length of 0 (the field was cleared) restores the
                             // full address list below. Lengths of 1 or 2 leave the grid as it is.
-                            if (DataUtil.ValidateLenghtFromString(textAsString, 3, null, out num1))
+                            if (DataUtil.ValidateLenghtFromString(textAsString, 3, null, out length))
                             {
-                                int eventCount2 = EventCount;
-                                EventCount = eventCount2 + 1;
+                                EventCount++;
 
                                 if (!IsEventTimerStarted)
                                 {
@@ -829,8 +828,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Editor
                                         {
                                             Thread.Sleep(500);
 
-                                            int eventCount3 = EventCount;
-                                            EventCount = eventCount3 - 1;
+                                            EventCount--;
                                         }
 
                                         // SearchAddress replaces the grid adapter, so it has to
@@ -852,7 +850,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Editor
                             {
                                 // Only an empty field resets the grid. A short, non-empty text
                                 // keeps the last filtered result.
-                                if (num1 == 0)
+                                if (length == 0)
                                 {
                                     FilteredAddressesForDialog = EditorViewModel.AdressessWithCommServiceEmail;
                                     gridView_.Adapter = new AddressGridAdapter(this, FilteredAddressesForDialog, selectedAdress_);
@@ -952,14 +950,13 @@ namespace SELDANOR.MobileApps.UI.Fragments.Editor
                         {
                             string textAsString = editTextEventArgs.Text.ToString();
 
-                            int num1 = 0;
+                            int length = 0;
 
                             // The internal-person search starts at 2 characters, one less than the
                             // address search.
-                            if (DataUtil.ValidateLenghtFromString(textAsString, 2, null, out num1))
+                            if (DataUtil.ValidateLenghtFromString(textAsString, 2, null, out length))
                             {
-                                int eventCount2 = EventCount;
-                                EventCount = eventCount2 + 1;
+                                EventCount++;
 
                                 if (!IsEventTimerStarted)
                                 {
@@ -976,8 +973,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Editor
                                         {
                                             Thread.Sleep(500);
 
-                                            int eventCount3 = EventCount;
-                                            EventCount = eventCount3 - 1;
+                                            EventCount--;
                                         }
 
                                         System.Action action = delegate
@@ -1033,7 +1029,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Editor
                             }
                             else
                             {
-                                if (num1 == 0)
+                                if (length == 0)
                                 {
                                     FilteredInternalAddresses = BaseSystemData.System5MobileBackroundServices.GlobalConfigDataLayer.GlobalConfigPerson;
                                     gridView_.Adapter = new SystemConfigGridAdapter(this, FilteredInternalAddresses);

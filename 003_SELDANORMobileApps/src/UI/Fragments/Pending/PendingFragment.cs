@@ -177,7 +177,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Pending
                                 {
                                     // Newest first by Date. A retried record gets DateTime.Now, so
                                     // it moves to the top after the reload.
-                                    sortedTransferQueue_ = transferQueue.OrderByDescending(transferQueue2 => transferQueue2.Date).ToList();
+                                    sortedTransferQueue_ = transferQueue.OrderByDescending(entry => entry.Date).ToList();
                                 }
                             }
 
