@@ -484,38 +484,38 @@ namespace SELDANOR.MobileApps.UI.Fragments.Editor
                 layoutParams.SetMargins(0, DataUtil.ConvertDpToPx(3.33), 0, 0);
                 relativeLayout.LayoutParameters = layoutParams;
 
-                RelativeLayout.LayoutParams layoutParams2 = new RelativeLayout.LayoutParams(DataUtil.ConvertDpToPx(100), RelativeLayout.LayoutParams.WrapContent);
+                RelativeLayout.LayoutParams labelLayoutParams = new RelativeLayout.LayoutParams(DataUtil.ConvertDpToPx(100), RelativeLayout.LayoutParams.WrapContent);
                 int marginTopOrBottom = DataUtil.ConvertDpToPx(3.33);
-                layoutParams2.SetMargins(0, marginTopOrBottom, 0, marginTopOrBottom);                
+                labelLayoutParams.SetMargins(0, marginTopOrBottom, 0, marginTopOrBottom);                
 
-                layoutParams2.AddRule(LayoutRules.AlignParentLeft);
-                textView_labelText_ComponentDialogDescriptionTextClear.LayoutParameters = layoutParams2;
+                labelLayoutParams.AddRule(LayoutRules.AlignParentLeft);
+                textView_labelText_ComponentDialogDescriptionTextClear.LayoutParameters = labelLayoutParams;
 
-                RelativeLayout.LayoutParams layoutParams3 = new RelativeLayout.LayoutParams(RelativeLayout.LayoutParams.WrapContent, RelativeLayout.LayoutParams.WrapContent);
-                int marginTopOrBottom2 = DataUtil.ConvertDpToPx(3.33);
-                layoutParams3.SetMargins(0, marginTopOrBottom2, 0, marginTopOrBottom2);
+                RelativeLayout.LayoutParams rcptTextLayoutParams = new RelativeLayout.LayoutParams(RelativeLayout.LayoutParams.WrapContent, RelativeLayout.LayoutParams.WrapContent);
+                int rcptTextMarginTopOrBottom = DataUtil.ConvertDpToPx(3.33);
+                rcptTextLayoutParams.SetMargins(0, rcptTextMarginTopOrBottom, 0, rcptTextMarginTopOrBottom);
 
-                layoutParams3.AddRule(LayoutRules.LeftOf, imageView_componentDelete_ComponentDialogDescriptionTextClear.Id);
-                layoutParams3.AddRule(LayoutRules.RightOf, textView_labelText_ComponentDialogDescriptionTextClear.Id);                
-                textView_RcptText_ComponentDialogDescriptionTextClear.LayoutParameters = layoutParams3;
+                rcptTextLayoutParams.AddRule(LayoutRules.LeftOf, imageView_componentDelete_ComponentDialogDescriptionTextClear.Id);
+                rcptTextLayoutParams.AddRule(LayoutRules.RightOf, textView_labelText_ComponentDialogDescriptionTextClear.Id);                
+                textView_RcptText_ComponentDialogDescriptionTextClear.LayoutParameters = rcptTextLayoutParams;
 
-                RelativeLayout.LayoutParams layoutParams4 = new RelativeLayout.LayoutParams(DataUtil.ConvertDpToPx(33.33), RelativeLayout.LayoutParams.MatchParent);
+                RelativeLayout.LayoutParams deleteIconLayoutParams = new RelativeLayout.LayoutParams(DataUtil.ConvertDpToPx(33.33), RelativeLayout.LayoutParams.MatchParent);
 
-                int marginTopOrBottom3 = DataUtil.ConvertDpToPx(1.67);
+                int deleteIconMarginLeftOrRight = DataUtil.ConvertDpToPx(1.67);
                 // The negative top and bottom margins let the delete icon extend 1.67 dp past the
                 // text row, so it overlaps the row's edges.
-                int marginTopOrBottom4 = -DataUtil.ConvertDpToPx(1.67);
+                int deleteIconMarginTopOrBottom = -DataUtil.ConvertDpToPx(1.67);
 
-                layoutParams4.SetMargins(marginTopOrBottom3, marginTopOrBottom4, marginTopOrBottom3, marginTopOrBottom4);
-                layoutParams4.AddRule(LayoutRules.AlignBottom, textView_RcptText_ComponentDialogDescriptionTextClear.Id);
-                layoutParams4.AddRule(LayoutRules.AlignTop, textView_RcptText_ComponentDialogDescriptionTextClear.Id);
+                deleteIconLayoutParams.SetMargins(deleteIconMarginLeftOrRight, deleteIconMarginTopOrBottom, deleteIconMarginLeftOrRight, deleteIconMarginTopOrBottom);
+                deleteIconLayoutParams.AddRule(LayoutRules.AlignBottom, textView_RcptText_ComponentDialogDescriptionTextClear.Id);
+                deleteIconLayoutParams.AddRule(LayoutRules.AlignTop, textView_RcptText_ComponentDialogDescriptionTextClear.Id);
 
-                layoutParams4.AddRule(LayoutRules.AlignParentRight);
-                imageView_componentDelete_ComponentDialogDescriptionTextClear.LayoutParameters = layoutParams4;
+                deleteIconLayoutParams.AddRule(LayoutRules.AlignParentRight);
+                imageView_componentDelete_ComponentDialogDescriptionTextClear.LayoutParameters = deleteIconLayoutParams;
 
-                LinearLayout.LayoutParams layoutParams5 = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, LinearLayout.LayoutParams.WrapContent);
-                layoutParams5.SetMargins(0, DataUtil.ConvertDpToPx(16.67), 0, 0);
-                linearLayout_hostLayout_ComponentDialogButton.LayoutParameters = layoutParams5;
+                LinearLayout.LayoutParams buttonHostLayoutParams = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, LinearLayout.LayoutParams.WrapContent);
+                buttonHostLayoutParams.SetMargins(0, DataUtil.ConvertDpToPx(16.67), 0, 0);
+                linearLayout_hostLayout_ComponentDialogButton.LayoutParameters = buttonHostLayoutParams;
 
 
                 //Set Action
