@@ -258,7 +258,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Address
                             // the worker runs without showing any dialog.
                             if (AdressesViewModel.FirstTimeCheck)
                             {
-                                ((ProgressDialog)((MainActivity)Activity).ProgressDialog).Show();
+                                ((MainActivity)Activity).ProgressDialog.Show();
                             }
 
                             Activity activity = Activity;
@@ -329,7 +329,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Address
                                     {
                                         try
                                         {
-                                            ((ProgressDialog)((MainActivity)activity).ProgressDialog).Dismiss();
+                                            ((MainActivity)activity).ProgressDialog.Dismiss();
 
                                             // Only the value 4 leads to the "no local addresses"
                                             // toast. Any other final value closes the dialog

@@ -921,7 +921,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
               // Each name in PropertiesToSearch must be a public property of Appointment; a null
               // value counts as empty text. Otherwise the exception aborts the whole filter and an
               // empty or partial list is returned.
-              string propertieValue = Convert.ToString(((object)appointment).GetType().GetProperty(propertie).GetValue(appointment, null)).ToLower();
+              string propertieValue = Convert.ToString(appointment.GetType().GetProperty(propertie).GetValue(appointment, null)).ToLower();
 
               // Contains already covers StartsWith, so a single substring match, ignoring case,
               // keeps the appointment. The break stops it from being added twice.
@@ -1225,7 +1225,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Calendar
               // Unlike the grid filter, this search has no minimum length, and it reads the full
               // text. A matching list replaces FilteredAppointments and redraws the grid. If
               // nothing matches, the grid's adapter stays detached.
-              string propertieValue = Convert.ToString(((object)appointment).GetType().GetProperty(propertie).GetValue(appointment, null)).ToLower();
+              string propertieValue = Convert.ToString(appointment.GetType().GetProperty(propertie).GetValue(appointment, null)).ToLower();
 
               if (propertieValue.Contains(searchString) || (propertieValue.Contains(" " + searchString)))
               {
