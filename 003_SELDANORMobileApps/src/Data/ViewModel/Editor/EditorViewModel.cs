@@ -806,20 +806,20 @@ namespace SELDANOR.MobileApps.Data.ViewModel.Editor
         /// Appends references to existing attachments. Nothing is added and false is returned for a
         /// null or empty list. Duplicates are not filtered.
         /// </summary>
-        public static bool InsertAttachInfoToMessage(List<NewMessageAttachInfo> messageAttachInfo)
+        public static bool InsertAttachInfoToMessage(NewMessage message, List<NewMessageAttachInfo> messageAttachInfo)
         {
             bool result = false;
 
             try
             {
-                if (NewMessage != null && messageAttachInfo != null && messageAttachInfo.Count > 0)
+                if (message != null && messageAttachInfo != null && messageAttachInfo.Count > 0)
                 {
-                    if (NewMessage.NewAttachInfo == null)
+                    if (message.NewAttachInfo == null)
                     {
-                        NewMessage.NewAttachInfo = new List<NewMessageAttachInfo>();
+                        message.NewAttachInfo = new List<NewMessageAttachInfo>();
                     }
 
-                    NewMessage.NewAttachInfo.AddRange(messageAttachInfo);
+                    message.NewAttachInfo.AddRange(messageAttachInfo);
                     result = true;
                 }
             }
@@ -862,20 +862,20 @@ namespace SELDANOR.MobileApps.Data.ViewModel.Editor
         /// Appends attachments in bulk. An empty list returns false, so
         /// SetNewMessageToTransferQueue does not count it as an attachment result.
         /// </summary>
-        public static bool InsertNewAttachToMessage(List<NewMessageAttach> messageAttachments)
+        public static bool InsertNewAttachToMessage(NewMessage message, List<NewMessageAttach> messageAttachments)
         {
             bool result = false;
 
             try
             {
-                if (NewMessage != null && messageAttachments != null && messageAttachments.Count > 0)
+                if (message != null && messageAttachments != null && messageAttachments.Count > 0)
                 {
-                    if (NewMessage.NewAttachments == null)
+                    if (message.NewAttachments == null)
                     {
-                        NewMessage.NewAttachments = new List<NewMessageAttach>();
+                        message.NewAttachments = new List<NewMessageAttach>();
                     }
 
-                    NewMessage.NewAttachments.AddRange(messageAttachments);
+                    message.NewAttachments.AddRange(messageAttachments);
                     result = true;
                 }
             }
@@ -1198,26 +1198,16 @@ namespace SELDANOR.MobileApps.Data.ViewModel.Editor
 
                                     if (attachInfo != null)
                                     {
-                                        if (attachInfo.Count > 0)
+                                        if (InsertAttachInfoToMessage(messageToSend, attachInfo))
                                         {
-                                            if (messageToSend.NewAttachInfo == null)
-                                            {
-                                                messageToSend.NewAttachInfo = new List<NewMessageAttachInfo>();
-                                            }
-                                            messageToSend.NewAttachInfo.AddRange(attachInfo);
                                             attachmentResult = true;
                                         }
                                     }
                                 }
                                 if (AttachmentsViewModel.NewMessageAttachments != null)
                                 {
-                                    if (AttachmentsViewModel.NewMessageAttachments.Count > 0)
+                                    if (InsertNewAttachToMessage(messageToSend, AttachmentsViewModel.NewMessageAttachments))
                                     {
-                                        if (messageToSend.NewAttachments == null)
-                                        {
-                                            messageToSend.NewAttachments = new List<NewMessageAttach>();
-                                        }
-                                        messageToSend.NewAttachments.AddRange(AttachmentsViewModel.NewMessageAttachments);
                                         attachmentResult = true;
                                     }
                                 }
