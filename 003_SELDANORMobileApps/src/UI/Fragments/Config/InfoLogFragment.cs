@@ -181,17 +181,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Config
 			    {
 			      string exceptionMessage = "Error in " + GetType().FullName + ".GetInfoLogsFromLocalStorage (Thread Pool): " + exp.Message + Environment.NewLine + exp.StackTrace;
 			      BaseSystemData.ExceptionLayer.CreateExceptionNotification(exceptionMessage, true);
-			      loadingActivity_.RunOnUiThread(() =>
-			      {
-			        try
-			        {
-			          loadingActivity_.ProgressDialog.Dismiss();
-			        }
-			        catch (Exception dismissExp)
-			        {
-			          Log.Error(GetType().FullName + ".GetInfoLogsFromLocalStorage (Dismiss)", dismissExp.Message + Environment.NewLine + dismissExp.StackTrace);
-			        }
-			      });
+			      DataUtil.RunActionOnUiThread(loadingActivity_, () => loadingActivity_.ProgressDialog.Dismiss());
 			    }
 			  });
 			}

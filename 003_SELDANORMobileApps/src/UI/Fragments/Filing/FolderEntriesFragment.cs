@@ -493,17 +493,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Filing
                                    Activity activity = Activity;
                                    if (activity != null)
                                    {
-                                       activity.RunOnUiThread(delegate()
-                                       {
-                                           try
-                                           {
-                                               ((MainActivity)activity).ProgressDialog.Dismiss();
-                                           }
-                                           catch (System.Exception dismissEx)
-                                           {
-                                               BaseSystemData.ExceptionLayer.CreateExceptionNotification("Error in SELDANOR.MobileApps.UI.Fragments.Message.MessageFragment.GridView_ItemClick (Dismiss): " + dismissEx.Message, true);
-                                           }
-                                       });
+                                       DataUtil.RunActionOnUiThread(activity, () => ((MainActivity)activity).ProgressDialog.Dismiss());
                                    }
                                }                       
                            });

@@ -693,19 +693,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Filing
                     try
                     {
                         CreateChildreenNodes(treeNode);
-
-                        activity?.RunOnUiThread(() =>
-                        {
-                            try
-                            {
-                                DrawRootTreeView();
-                            }
-                            catch (Exception ex)
-                            {
-                                var exceptionMessage = "Error in SELDANOR.MobileApps.UI.Fragments.Filing.FolderFragment.ExpandNode (RunOnUiThread): " + ex.Message + System.Environment.NewLine + ex.StackTrace;
-                                BaseSystemData.ExceptionLayer.CreateExceptionNotification(exceptionMessage, true);
-                            }
-                        });
+                        activity?.RunOnUiThread(DrawRootTreeView);
                     }
                     catch (Exception ex)
                     {
