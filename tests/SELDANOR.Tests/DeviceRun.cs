@@ -167,6 +167,13 @@ namespace SELDANOR.Tests
                 }
                 if (processes.Any(p => p.HasExited && p == device) && !text.StartsWith("[exit"))
                 {
+                    // What the device wrote before it ended may still be in the pipe: read it all once more.
+                    device.WaitForExit();
+                    all = Output;
+                    if (all.IndexOf(text, Math.Min(start, all.Length), StringComparison.Ordinal) >= 0)
+                    {
+                        return all;
+                    }
                     break;
                 }
                 Thread.Sleep(100);
