@@ -107,6 +107,29 @@ namespace SELDANOR.Tests
             lastFriday.DOWT = (int)Calendar_RecurrenceDayOfWeekType.Friday;
             lastFriday.RMOY = 5;
             Assert.Equal(new[] { "2027-05-28 14:00" }, Starts(Expand(lastFriday)));
+
+            // The fourth workday counts weekdays only: April 2027 begins on a Thursday.
+            CalendarEntry fourthWorkday = Series("2027-04-01 14:00", Calendar_RecurrencePattern.Monthly, Calendar_RecurrenceEnd.NumOccurrences, 1);
+            fourthWorkday.MR = (int)Calendar_MonthlyRecurrence.ByDayType;
+            fourthWorkday.RO = (int)Calendar_RecurrenceOccurrence.Fourth;
+            fourthWorkday.DOWT = (int)Calendar_RecurrenceDayOfWeekType.Workday;
+            fourthWorkday.RM = 1;
+            Assert.Equal(new[] { "2027-04-06 14:00" }, Starts(Expand(fourthWorkday)));
+            fourthWorkday.RP = (int)Calendar_RecurrencePattern.Yearly;
+            fourthWorkday.YR = (int)Calendar_YearlyRecurrence.ByDayType;
+            fourthWorkday.RMOY = 4;
+            Assert.Equal(new[] { "2027-04-06 14:00" }, Starts(Expand(fourthWorkday)));
+
+            // Feb 29 falls on Feb 28 in a year without it, also in the first year.
+            CalendarEntry leapDay = Series("2027-01-10 08:00", Calendar_RecurrencePattern.Yearly, Calendar_RecurrenceEnd.NumOccurrences, 2);
+            leapDay.YR = (int)Calendar_YearlyRecurrence.SpecificDate;
+            leapDay.RMOY = 2;
+            leapDay.DOM = 29;
+            Assert.Equal(new[] { "2027-02-28 08:00", "2028-02-29 08:00" }, Starts(Expand(leapDay)));
+            leapDay.StartDate = new DateTime(2027, 3, 1, 8, 0, 0);
+            leapDay.StopDate = leapDay.StartDate.AddMinutes(90);
+            leapDay.NumOcc = 1;
+            Assert.Equal(new[] { "2028-02-29 08:00" }, Starts(Expand(leapDay)));
         }
 
         [Fact]

@@ -1738,18 +1738,20 @@ namespace SELDANOR.MobileApps.Data.Layer.Calendar
                         }
                         else
                         {
-                            // Orders other than "last" step forward that many days from the first
-                            // weekday, then move off a weekend. This counts calendar days from the
-                            // first weekday, not weekdays.
-                            calendar.Add(Java.Util.CalendarField.DayOfYear, recurrenceOrder);
-                            int javaUtilDayOfWeek = calendar.Get(Java.Util.CalendarField.DayOfWeek);
-                            if (javaUtilDayOfWeek == (int)Java.Util.CalendarDay.Saturday)
+                            // Orders other than "last" step forward that many weekdays from the
+                            // first weekday, one day at a time, moving off each weekend.
+                            for (int step = 0; step < recurrenceOrder; step++)
                             {
-                                calendar.Add(Java.Util.CalendarField.DayOfMonth, 2);
-                            }
-                            else if (javaUtilDayOfWeek == (int)Java.Util.CalendarDay.Sunday)
-                            {
-                                calendar.Add(Java.Util.CalendarField.DayOfMonth, 1);
+                                calendar.Add(Java.Util.CalendarField.DayOfYear, 1);
+                                int javaUtilDayOfWeek = calendar.Get(Java.Util.CalendarField.DayOfWeek);
+                                if (javaUtilDayOfWeek == (int)Java.Util.CalendarDay.Saturday)
+                                {
+                                    calendar.Add(Java.Util.CalendarField.DayOfMonth, 2);
+                                }
+                                else if (javaUtilDayOfWeek == (int)Java.Util.CalendarDay.Sunday)
+                                {
+                                    calendar.Add(Java.Util.CalendarField.DayOfMonth, 1);
+                                }
                             }
                         }
                     }
@@ -2085,19 +2087,20 @@ namespace SELDANOR.MobileApps.Data.Layer.Calendar
             DateTime actualDate = appointment.StartDate.Date;
             try
             {
-                // new DateTime throws when the month/day pair does not exist in the start year,
-                // for example Feb 29 in a non-leap year. The catch then returns the plain start
-                // date, and the out calendar stays on the current date.
-                DateTime temp = new DateTime(actualDate.Year, appointment.RMOY, appointment.DOM);
+                // A day that the month lacks in that year, for example Feb 29 in a non-leap year,
+                // falls back to the month's last day, as in the later years.
+                int dayOfMonth = Math.Min(appointment.DOM, DateTime.DaysInMonth(actualDate.Year, appointment.RMOY));
+                DateTime temp = new DateTime(actualDate.Year, appointment.RMOY, dayOfMonth);
 
-                calendar.Set(actualDate.Year, appointment.RMOY - 1, appointment.DOM);
+                calendar.Set(actualDate.Year, appointment.RMOY - 1, dayOfMonth);
                 // Reading the time forces the Java calendar to apply the Set before Add is used.
                 calendar.Time.GetTime();
 
                 if (actualDate > temp)
                 {
-                    calendar.Add(Java.Util.CalendarField.Year, 1);
-                    temp = temp.AddYears(1);
+                    dayOfMonth = Math.Min(appointment.DOM, DateTime.DaysInMonth(actualDate.Year + 1, appointment.RMOY));
+                    calendar.Set(actualDate.Year + 1, appointment.RMOY - 1, dayOfMonth);
+                    temp = new DateTime(actualDate.Year + 1, appointment.RMOY, dayOfMonth);
                 }
 
                 actualDate = temp;
@@ -2194,15 +2197,18 @@ namespace SELDANOR.MobileApps.Data.Layer.Calendar
                         }
                         else
                         {
-                            calendar.Add(Java.Util.CalendarField.DayOfYear, recurrenceOrder);
-                            int javaUtilDayOfWeek = calendar.Get(Java.Util.CalendarField.DayOfWeek);
-                            if (javaUtilDayOfWeek == (int)Java.Util.CalendarDay.Saturday)
+                            for (int step = 0; step < recurrenceOrder; step++)
                             {
-                                calendar.Add(Java.Util.CalendarField.DayOfMonth, 2);
-                            }
-                            else if (javaUtilDayOfWeek == (int)Java.Util.CalendarDay.Sunday)
-                            {
-                                calendar.Add(Java.Util.CalendarField.DayOfMonth, 1);
+                                calendar.Add(Java.Util.CalendarField.DayOfYear, 1);
+                                int javaUtilDayOfWeek = calendar.Get(Java.Util.CalendarField.DayOfWeek);
+                                if (javaUtilDayOfWeek == (int)Java.Util.CalendarDay.Saturday)
+                                {
+                                    calendar.Add(Java.Util.CalendarField.DayOfMonth, 2);
+                                }
+                                else if (javaUtilDayOfWeek == (int)Java.Util.CalendarDay.Sunday)
+                                {
+                                    calendar.Add(Java.Util.CalendarField.DayOfMonth, 1);
+                                }
                             }
                         }
                     }
