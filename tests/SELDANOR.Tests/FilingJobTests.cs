@@ -107,6 +107,13 @@ namespace SELDANOR.Tests
                 Assert.Contains("EditText \"ops@office.example\"", screen);
                 Assert.Contains("textView_plainText_main TextView \"Dear Sirs,\\nwe confirm berth 4", screen);
                 Assert.Contains("Document-No. 1002", screen);
+
+                // When the server does not answer, Load HTML gives the screen back.
+                run.StopServer();
+                run.Do("tap button_menu_FolderMessageDetailsView");
+                run.Do("menu Load HTML");
+                run.Do("wait 5");
+                Assert.DoesNotContain("dialog:", run.Screen());
                 Assert.DoesNotContain("[crash]", run.Output);
             }
         }

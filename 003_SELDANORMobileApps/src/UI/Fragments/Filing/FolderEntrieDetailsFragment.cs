@@ -787,13 +787,12 @@ namespace SELDANOR.MobileApps.UI.Fragments.Filing
                                 {
                                     foreach (MessageRcpt messageRcpt in FolderViewModel.getInstance().SelectedMessage.Rcpt)
                                     {
-                                        // A recipient is copied unless its address equals the
-                                        // reply target's address (ignoring case), and, for an
-                                        // internal sender, it also has the same RcptID. For
+                                        // For an internal sender a recipient is copied unless it
+                                        // has the sender's RcptID; for any other sender, unless
+                                        // its address equals the sender's (ignoring case). For
                                         // example, an internal sender at RcptID A: a recipient
-                                        // with A and the same address is skipped, but one with
-                                        // RcptID B is kept even if its address matches.
-                                        if ((isInternalUser && messageRcpt.RcptID != rcpt.RcptID) || messageRcpt.Address.ToLower() != rcpt.Address.ToLower())
+                                        // with A is skipped, one with RcptID B is kept.
+                                        if ((isInternalUser && messageRcpt.RcptID != rcpt.RcptID) || (!isInternalUser && !string.Equals(messageRcpt.Address, rcpt.Address, StringComparison.CurrentCultureIgnoreCase)))
                                         {
                                             EditorViewModel.InsertRcptToMessage(new NewMessageRcpt()
                                             {

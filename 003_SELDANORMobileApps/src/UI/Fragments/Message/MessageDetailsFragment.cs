@@ -958,10 +958,10 @@ namespace SELDANOR.MobileApps.UI.Fragments.Message
                                 {
                                     // Skips the original sender so they are not added twice. When
                                     // the first branch is taken it matches by id. Otherwise it
-                                    // matches by address, ignoring case. ToLower throws on a null
-                                    // Address.
+                                    // matches by address, ignoring case; a recipient without an
+                                    // address is kept.
                                     if ((checkHasExternalUsers_ && currentRcpt_i.RcptID != newRcpt_1_.RcptID)
-                                        || (!checkHasExternalUsers_ && currentRcpt_i.Address.ToLower() != newRcpt_1_.Address.ToLower())
+                                        || (!checkHasExternalUsers_ && !string.Equals(currentRcpt_i.Address, newRcpt_1_.Address, StringComparison.CurrentCultureIgnoreCase))
                                         )
                                     {
                                         // Each copied recipient gets a new Guid ID. The other

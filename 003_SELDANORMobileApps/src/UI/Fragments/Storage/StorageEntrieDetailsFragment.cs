@@ -905,7 +905,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Storage
                                     // according to the condition below.
                                     foreach (MobileData.DataObjects.Comm.MessageRcpt item in Data.ViewModel.Storage.StorageViewModel.getInstance().SelectedMessage.Rcpt)
                                     {
-                                        if ((isInternalSender == true && item.RcptID != baseRcpt_Sender.RcptID) || (item.Address.ToLower() != baseRcpt_Sender.Address.ToLower()))
+                                        if ((isInternalSender == true && item.RcptID != baseRcpt_Sender.RcptID) || (isInternalSender == false && !string.Equals(item.Address, baseRcpt_Sender.Address, StringComparison.CurrentCultureIgnoreCase)))
                                         {
                                             MobileData.DataObjects.Comm.NewMessageRcpt baseRcpt_tmp = new MobileData.DataObjects.Comm.NewMessageRcpt();
                                             baseRcpt_tmp.Address = item.Address;
@@ -1243,6 +1243,10 @@ namespace SELDANOR.MobileApps.UI.Fragments.Storage
                             // View updates are posted to the UI thread, and the finally block
                             // there closes the progress dialog.
                             Utils.DataUtil.RunActionOnUiThread(this.Activity, action);
+                        }
+                        else
+                        {
+                            Utils.DataUtil.RunActionOnUiThread(this.Activity, () => ((MainActivity)this.Activity).ProgressDialog.Dismiss());
                         }
                     }));
                 }
