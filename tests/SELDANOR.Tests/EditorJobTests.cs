@@ -223,12 +223,14 @@ namespace SELDANOR.Tests
 
                 Menu(run, EditorMenu, "Add Vessel");
                 Search(run, "Nordw");
+                // A second search in the same dialog: the pick still inserts once.
+                Search(run, "Nordw");
                 PickRow(run, Records, "MV Nordwind");
                 run.ScreenUntil("IMO 9234567, flag Malta");
                 Menu(run, EditorMenu, "Add AutoText");
                 Search(run, "Signature");
                 PickRow(run, Records, ": Signature");
-                run.ScreenUntil("Operations department");
+                Assert.Equal(2, run.ScreenUntil("Operations department").Split("IMO 9234567").Length);
                 Menu(run, EditorMenu, "Insert Vessel Search Result");
                 Assert.Contains("IMO 9234567, flag Malta", run.ScreenUntil("ETA Rotterdam"));
 

@@ -1152,14 +1152,14 @@ namespace SELDANOR.MobileApps.UI.Fragments.Draft
             {
                 if (copiedDraftttachmentsToClipboard != null && copiedDraftttachmentsToClipboard.Count > 0)
                 {
-                    // Stops at the first attachment whose ID is already in the draft. That one and
-                    // all later entries in the pasted list are skipped.
+                    // An attachment whose ID is already in the draft is skipped; the later entries
+                    // in the pasted list are still added.
                     foreach (DraftMessageAttachName copiedDraftAttachment_ in copiedDraftttachmentsToClipboard)
                     {
-                        //stop as soon as an element with the same id already exists
+                        //skip an element with the same id that already exists
                         if (DraftViewModel.CopiedDraftMessage.DraftAttachNames.Exists(i => i.ID == copiedDraftAttachment_.ID))
                         {
-                            break;
+                            continue;
                         }
 
                         DraftViewModel.CopiedDraftMessage.DraftAttachNames.Add(copiedDraftAttachment_);

@@ -1389,10 +1389,10 @@ namespace SELDANOR.MobileApps.UI.Fragments.Editor
                 {
                     foreach (MessageAttachName copiedMessageAttachment_ in copiedMessageAttachmentsToClipboard)
                     {
-                        // The loop stops at the first attachment that is already in the list.
+                        // An attachment that is already in the list is skipped.
                         if (AttachmentsViewModel.OriginalMessageAttachments.Exists(i => i.ID == copiedMessageAttachment_.ID))
                         {
-                            break;
+                            continue;
                         }
 
                         AttachmentsViewModel.OriginalMessageAttachments.Add(copiedMessageAttachment_);
@@ -1686,11 +1686,12 @@ namespace SELDANOR.MobileApps.UI.Fragments.Editor
                     {
                         //Set Adapter
                         gridView_.Adapter = new ObjectRecGridAdapter(this, presetObjectRecords_);
-                        gridView_.ItemClick += (gridViewSender, gridViewEventArgs) =>
-                        {
-                            ObjectRec_GridView_ItemClick(gridViewSender, gridViewEventArgs, recordSelectorDialog_, presetObjectRecords_, objectType, editText_);
-                        };
                     }
+                    // One handler for the dialog: it reads the list shown now (a new search replaces it).
+                    gridView_.ItemClick += (gridViewSender, gridViewEventArgs) =>
+                    {
+                        ObjectRec_GridView_ItemClick(gridViewSender, gridViewEventArgs, recordSelectorDialog_, EditorViewModel.PresetObjectRecords, objectType, editText_);
+                    };
 
                     componentTitle_ = rootView_.FindViewById<TextView>(Resource.Id.textView_gridHeader_RecordSelector);
                     if (objectType == ObjectType.Vessel)
@@ -1890,10 +1891,6 @@ namespace SELDANOR.MobileApps.UI.Fragments.Editor
                                             EditorViewModel.PresetSelectedObjectTypeForRecords = objectType;
 
                                             gridView.Adapter = new ObjectRecGridAdapter(this, objectRecords_);
-                                            gridView.ItemClick += (gridViewSender, gridViewEventArgs) =>
-                                            {
-                                                ObjectRec_GridView_ItemClick(gridViewSender, gridViewEventArgs, dialog, objectRecords_, objectType, editText);
-                                            };
 
                                             RS_KeyBoard.HideKeyboard(Activity, editText);
                                         }
