@@ -260,8 +260,7 @@ namespace SELDANOR.MobileApps.Data.ViewModel.Attributes
                             attachment = CreateNewLocalAttachment(messageId);
                             attachment.Data = completeData;
                             attachment.SequenceNo = sequenceNo;
-                            // In this branch transferState is not set, so it stays None even
-                            // though an attachment is returned.
+                            transferState = ClientEnums.Trannsfer_Service_State.FromWCF;
                             LocalAttachDL.SaveRecord(attachment, true);
                         }
                     }

@@ -419,6 +419,7 @@ namespace SELDANOR.MobileApps.Data.ViewModel.Client
         public static bool Start_Task_NewAddresses()
         {
             bool succcess = false;
+            bool isStartedHere = false;
             try
             {
                 // The IsAddressTimerRunning flag keeps a second run from starting while one is
@@ -426,6 +427,7 @@ namespace SELDANOR.MobileApps.Data.ViewModel.Client
                 if (BaseSystemData.System5MobileBackroundServices.IsAddressTimerRunning == false)
                 {
                     BaseSystemData.System5MobileBackroundServices.IsAddressTimerRunning = true;
+                    isStartedHere = true;
                     succcess = BaseSystemData.System5MobileBackroundServices.Task_Addresses();
                 }
             }
@@ -436,9 +438,12 @@ namespace SELDANOR.MobileApps.Data.ViewModel.Client
             }
             finally
             {
-                // Runs even when the guard above skipped the task, so a call made while another
-                // run is active clears that run's flag early.
-                BaseSystemData.System5MobileBackroundServices.IsAddressTimerRunning = false;
+                // Only the call that set the flag clears it; one skipped by the guard leaves the
+                // active run's flag alone.
+                if (isStartedHere)
+                {
+                    BaseSystemData.System5MobileBackroundServices.IsAddressTimerRunning = false;
+                }
             }
             return succcess;
         }
