@@ -1721,7 +1721,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Editor
 
                     rootView_.FindViewById<Button>(Resource.Id.button_ok_RecordSelector).Click += (okButtonSender, okButtonEventArgs) =>
                     {
-                        ObjectRec_OkButton_Click(okButtonSender, okButtonEventArgs, recordSelectorDialog_, editText_, gridView_, objectType);
+                        ObjectRec_OkButton_Click(okButtonSender, okButtonEventArgs, editText_, gridView_, objectType);
                     };
 
                     rootView_.FindViewById<Button>(Resource.Id.button_cancel_RecordSelector).Click += (cancelButtonSender, cancelButtonEventArgs) =>
@@ -1843,7 +1843,7 @@ namespace SELDANOR.MobileApps.UI.Fragments.Editor
             }
         }
 
-        void ObjectRec_OkButton_Click(object sender, EventArgs e, Dialog dialog, EditText editText, GridView gridView, ObjectType objectType)
+        void ObjectRec_OkButton_Click(object sender, EventArgs e, EditText editText, GridView gridView, ObjectType objectType)
         {
             try
             {
